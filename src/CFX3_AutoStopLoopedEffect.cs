@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// RequireComponent guarantees a ParticleSystem. OnEnable runs on every activation, not just the
+/// first.
+/// </summary>
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX3_AutoStopLoopedEffect : MonoBehaviour
+{
+	public float effectDuration;
+	private float timer;
+
+	private void OnEnable()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

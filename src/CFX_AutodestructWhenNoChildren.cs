@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour
+{
+	/// <summary>
+	/// Runs every frame while enabled, so work here repeats each frame.
+	/// </summary>
+	private void Update()
+	{
+	}
+}

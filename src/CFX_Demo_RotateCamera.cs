@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour
+{
+	public float speed;
+	public Transform rotationCenter;
+
+	/// <summary>
+	/// Static and shared by every instance. It is not serialized, so the inspector never shows it.
+	/// </summary>
+	public static bool rotating = false;
+
+	private void Update()
+	{
+	}
+}
