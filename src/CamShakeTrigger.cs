@@ -23,8 +23,64 @@ public class CamShakeTrigger : MonoBehaviour {
 	{
 		once = 10,
 		repeating = 20,
+		mult_low = 30,
 	}
     SystemInit sys;
+
+	// Set by the level scripts: while isActive the trigger shakes once, and again every
+	// repeatInterval while doCameraShake stays on. The shake comes from trOne, or from between
+	// trOne and the player when between2Transforms; a player (playerCol) farther than a set
+	// triggerRadius gets none.
+	[HideInInspector] public bool isActive;
+	[HideInInspector] public bool doCameraShake;
+	[HideInInspector] public bool between2Transforms;
+	[HideInInspector] public Transform trOne;
+	[HideInInspector] public Collider playerCol;
+	[HideInInspector] public float triggerRadius;
+	public float repeatInterval = 0.5f;
+	float nextShake;
+
+	/// <summary>
+	/// A script asks for a shake from a position: once, repeating while doCameraShake, or once
+	/// at a low strength.
+	/// </summary>
+	public void ScriptCall(ShakeTypeEnum type, Transform from)
+	{
+		trOne = from;
+		if (type == ShakeTypeEnum.repeating)
+		{
+			doCameraShake = true;
+			isActive = true;
+			return;
+		}
+
+		CallCameraShakeTrigger(from != null ? from.position : transform.position);
+		FadingLerpCam cam = Camera.main.GetComponent<FadingLerpCam>();
+		if (cam != null)
+		{
+			if (!maingooDistDependend)
+				cam.multiplier = 1;
+			if (type == ShakeTypeEnum.mult_low)
+				cam.multiplier *= 0.3f;
+		}
+	}
+
+	void Update() {
+		if (!isActive || Time.time < nextShake)
+			return;
+		if (!doCameraShake)
+			isActive = false;
+		nextShake = Time.time + repeatInterval;
+
+		Vector3 from = trOne != null ? trOne.position : transform.position;
+		Vector3 player = playerCol != null ? playerCol.transform.position : Camera.main.transform.position;
+		if (between2Transforms)
+			from = Vector3.Lerp(from, player, 0.5f);
+		if (playerCol != null && triggerRadius > 0 && Vector3.Distance(from, player) > triggerRadius)
+			return;
+
+		CallCameraShakeTrigger(from);
+	}
 
     void Start() {
         sys = SystemInit.GetInstance();

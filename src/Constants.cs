@@ -55,21 +55,86 @@ public class Constants : MonoBehaviour {
 	/// initOnlyOnce selects whether values are copied only on the first call.
 	/// </summary>
 	public void InitVars(bool initOnlyOnce) {
+		if (initOnlyOnce && varsInited) return;
+		varsInited = true;
+
+		IngameVar.constGooNumberPerLine = gooNumberPerLine;
+		IngameVar.constGooNumberPerLineVariation = gooNumberPerLineVariation;
+		IngameVar.constGooPosWithinLineVariation = gooPosWithinLineVariation;
+		IngameVar.constGooMinDistToEachOther = gooMinDistToEachOther;
+		IngameVar.constLineDistance = lineDistance;
+		IngameVar.constLineDistanceVariationMax = lineDistanceVariationMax;
+		IngameVar.constJumpForceMin = jumpForceMin;
+		IngameVar.constJumpForceMax = jumpForceMax;
+		IngameVar.constChangeMainGooAddLineCount = changeMainGooAddLineCount;
+		IngameVar.constChangeMainGooAddLineCountForThisTime = changeMainGooAddLineCountForThisTime;
+		IngameVar.constFertilePlainsGrassTime_AlwaysNeeded = fertilePlainsGrassTime_AlwaysNeeded;
+		IngameVar.constFertilePlainsGrassTime_forZeroGrass = fertilePlainsGrassTime_forZeroGrass;
+		IngameVar.constFertilePlainsSpawnAsManyGrassAsAvailable = fertilePlainsSpawnAsManyGrassAsAvailable;
+		IngameVar.constFertilePlainsResetTimerAfterGrow = fertilePlainsResetTimerAfterGrow;
+		IngameVar.constPointsGrass = pointsGrass;
+		IngameVar.constPointsGrassRare = pointsGrassRare;
+		IngameVar.constPointsGrassBlossom = pointsGrassBlossom;
+		IngameVar.constPointsGrassBlossomRare = pointsGrassBlossomRare;
+		IngameVar.constPointsMoss = pointsMoss;
+		IngameVar.constPointsMossRare = pointsMossRare;
+		IngameVar.constPointsPlantSmall = pointsPlantSmall;
+		IngameVar.constPointsPlantMedium = pointsPlantMedium;
+		IngameVar.constPointsPlantBig = pointsPlantBig;
+		IngameVar.constPointsShyGrass = pointsShyGrass;
+		IngameVar.constPointsShyGrassRare = pointsShyGrassRare;
+		IngameVar.constPointsPlantBush = pointsPlantBush;
+		IngameVar.constPointsPlantBushRare = pointsPlantBushRare;
+		IngameVar.constLittleJumpHeightMin = littleJumpHeightMin;
+		IngameVar.constLittleJumpHeightMax = littleJumpHeightMax;
+		IngameVar.constHighDivideEnergy = highDivideEnergy;
+		IngameVar.constLowestDivideEnergy = lowDivideEnergy;
+		IngameVar.constJumpTakeOffRadius = jumpTakeOffRadius;
+		IngameVar.constDirectionDifferenceToChangeGoo = directionDifferenceToChangeGoo;
+		IngameVar.constDistanceToBeOutOfSwarm = distanceToBeOutOfSwarm;
+		IngameVar.constDistanceToBecomeInactiv = distanceToBecomeInactiv;
+		IngameVar.constOutOfSwarmGooDiesTime = outOfSwarmGooDiesTime;
+		IngameVar.constHeightToDestroyGoo = heightToDestroyGoo;
+		CameraVar.constHeightDifferenceToChangeY = heightDifferenceToChangeY;
 	}
 
+	static bool varsInited;
+
+	/// <summary>
+	/// The system-wide settings, once per run.
+	/// </summary>
 	public static void Init() {
+		if (SystemVar.constSystemInited) return;
+		SystemVar.constSystemInited = true;
+		if (SystemVar.constFrameRate > 0) Application.targetFrameRate = SystemVar.constFrameRate;
 	}
 
 	public static void InMenu() {
+		IngameVar.constIngameReady = false;
+		IngameVar.constNoInput = false;
+		SystemVar.constGamePaused = false;
+		Time.timeScale = 1;
 	}
 
 	/// <summary>
 	/// thisLevel defaults to 0 when no level is given.
 	/// </summary>
 	public static void InGame(int thisLevel = 0) {
+		// A level given starts it; without one the level being played goes on.
+		if (thisLevel > 0) {
+			IngameVar.constRecentLevel = thisLevel;
+			IngameVar.constLevelStartTime = Time.time;
+		}
+		IngameVar.constLevelName = Application.loadedLevelName;
+		IngameVar.constIngameReady = true;
+		IngameVar.constNoInput = false;
+		SystemVar.constGameLoaded = true;
+		SystemVar.constGamePaused = false;
 	}
 
 	public static void InPause() {
+		IngameVar.constNoInput = true;
+		SystemVar.constGamePaused = true;
 	}
 
 	/// <summary>
@@ -204,24 +269,67 @@ public class Constants : MonoBehaviour {
 		/// which sets the count.
 		/// </summary>
 		public static void SetSwarmGooPerLineCount(int changeVal) {
+			CreateSwarmBehaviour(constActiveGooCount + changeVal);
 		}
 
 		public static void SetSwarmGooPerLineCountAbsolut(int nr) {
+			CreateSwarmBehaviour(nr);
 		}
 
+		/// <summary>
+		/// Splits the goos into lines of constGooNumberPerLine, give or take the variation; in a line
+		/// they lie side by side around its centre, each line behind the one before.
+		/// </summary>
 		public static void CreateSwarmBehaviour(int activeGoos) {
+			constActiveGooCount = Mathf.Max(0, activeGoos);
+			int perLine = Mathf.Max(1, constGooNumberPerLine);
+			int maxPerLine = perLine + Mathf.Max(0, constGooNumberPerLineVariation);
+
+			System.Collections.Generic.List<int> lines = new System.Collections.Generic.List<int>();
+			for (int left = constActiveGooCount; left > 0; left -= lines[lines.Count - 1])
+				lines.Add(Mathf.Clamp(perLine + Random.Range(-constGooNumberPerLineVariation, constGooNumberPerLineVariation + 1), 1, left));
+
+			constNumberOfLines = lines.Count;
+			constGoosPerLineStruct = lines.ToArray();
+			constGoosPosPerLineStruct = new float[constNumberOfLines, maxPerLine];
+			constDistancePerGooPerLine = new float[constNumberOfLines, maxPerLine];
+			constGoosPosAlreadyUsedStruct = new bool[constNumberOfLines, maxPerLine];
+			constLineForGooWithNr = new int[constActiveGooCount];
+			constPosForGooWithNr = new int[constActiveGooCount];
+
+			int nr = 0;
+			for (int line = 0; line < constNumberOfLines; line++) {
+				int count = constGoosPerLineStruct[line];
+				for (int pos = 0; pos < count; pos++) {
+					constGoosPosPerLineStruct[line, pos] = (pos - (count - 1) * 0.5f) * constGooMinDistToEachOther + Random.Range(-constGooPosWithinLineVariation, constGooPosWithinLineVariation);
+					constDistancePerGooPerLine[line, pos] = line * constLineDistance + Random.Range(0f, constLineDistanceVariationMax);
+					constLineForGooWithNr[nr] = line;
+					constPosForGooWithNr[nr] = pos;
+					nr++;
+				}
+				EnsureMinDistanceWithinLines(line);
+				EnsureMinDistanceBetweenLines(line, count);
+			}
 		}
 
 		/// <summary>
 		/// Keeps goos in one line at least the minimum distance apart.
 		/// </summary>
 		static void EnsureMinDistanceWithinLines(int lineNr) {
+			for (int pos = 1; pos < constGoosPerLineStruct[lineNr]; pos++)
+				constGoosPosPerLineStruct[lineNr, pos] = Mathf.Max(constGoosPosPerLineStruct[lineNr, pos], constGoosPosPerLineStruct[lineNr, pos - 1] + constGooMinDistToEachOther);
 		}
 
 		/// <summary>
 		/// Keeps neighbouring lines apart, given how many positions each line holds.
 		/// </summary>
 		static void EnsureMinDistanceBetweenLines(int lineNr, int gooPositionsPerLine) {
+			if (lineNr == 0) return;
+			float previousLine = 0;
+			for (int pos = 0; pos < constGoosPerLineStruct[lineNr - 1]; pos++)
+				previousLine = Mathf.Max(previousLine, constDistancePerGooPerLine[lineNr - 1, pos]);
+			for (int pos = 0; pos < gooPositionsPerLine; pos++)
+				constDistancePerGooPerLine[lineNr, pos] = Mathf.Max(constDistancePerGooPerLine[lineNr, pos], previousLine + constGooMinDistToEachOther);
 		}
 	}
 

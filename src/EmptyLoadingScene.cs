@@ -45,6 +45,10 @@ public class EmptyLoadingScene : MonoBehaviour {
 		versatz = (CustomMath.Utils.Range (versatz, 0.6875f, 0.9583f, 1.2f, 1f) - 1) / 2 + 1;
 		
 		cameraToFit.fieldOfView = cameraToFit.fieldOfView * versatz;
+
+		// Kept through the load, so that the routine can tell the next scene's system it is done.
+		DontDestroyOnLoad(gameObject);
+		StartCoroutine(LoadYourAsyncScene());
 	}
 	
 	public static class Dimensions {
@@ -324,6 +328,8 @@ public class EmptyLoadingScene : MonoBehaviour {
 		GameObject.Find("System").GetComponent<SystemInit>().LoadingSceneFinished();
 
 		yield return 0;
+		// Kept only for the load; a level loaded later starts without waiting for it.
+		Destroy(gameObject);
 
     }	
 

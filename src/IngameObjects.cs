@@ -95,7 +95,7 @@ public partial class IngameObjects : MonoBehaviour
 	
 	private bool hit = false;
 	
-	private Transform tr;	
+	internal Transform tr;	
 	private Animation an;
 	
 	private bool objectEaten = false;	
@@ -459,14 +459,14 @@ public partial class IngameObjects : MonoBehaviour
 	/// <param name="plantToGrow"></param>
 	public void PlantedSeed(GameObject plantToGrow)
 	{
-		DisableObject();
-		
 		if (plantToGrow != null)
 		{
 			// The plant is passed as the coroutine argument, which is why the string overload of
 			// StartCoroutine is used here.
 			StartCoroutine("PlantToGrow", plantToGrow);
 		}
+		
+		DisableObject();
 	}
 	
 	

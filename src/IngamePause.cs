@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Pause screen: a mission icon row, how-to overlays, a sound toggle and buttons to resume, replay,
@@ -88,6 +89,15 @@ public class IngamePause : MonoBehaviour
 	
 	MenuButton.ButtonState state;
 	Transform previousPressedButton;
+	
+	/// <summary>
+	/// A pause screen that IngameUI.ShowPause made joins the level's system.
+	/// </summary>
+	void Start()
+	{
+		if(system == null)
+			Init(SystemInit.GetInstance());
+	}
 	
 	public void Init(SystemInit sys)
 	{
@@ -309,6 +319,13 @@ public class IngamePause : MonoBehaviour
 	
 	void Update()
 	{
+		// a tap on one of the pause screen's buttons
+		if(Input.GetMouseButtonDown(0))
+		{
+			RaycastHit	hit;
+			if(Physics.Raycast(system.ingameUI.uiCam.ScreenPointToRay(Input.mousePosition), out hit) && hit.transform.IsChildOf(transform))
+				TouchedButton(hit.transform);
+		}
 
         // Any tap or Escape press after resume was chosen resets the current coin while back at
         // start.
@@ -338,9 +355,53 @@ public class IngamePause : MonoBehaviour
 		}
 	}
 	
-	void DontTouchAnything()
+	/// <summary>
+	/// Keeps the tap that touched a button from also counting as a tap outside the buttons.
+	/// </summary>
+	IEnumerator DontTouchAnything()
 	{
 		touchedSomething = true;
+		yield return null;
+		touchedSomething = false;
+	}
+	
+	/// <summary>
+	/// Fades to black while the loading text shows, then goes to the menu.
+	/// </summary>
+	IEnumerator FadeIn()
+	{
+		loadMenu = true;
+		loadingText.SetActive(true);
+		
+		// real time, as the game is paused
+		float end = Time.realtimeSinceStartup + 3f;
+		while (Time.realtimeSinceStartup < end)
+			yield return null;
+		
+		Time.timeScale = 1;
+		Application.LoadLevel(Constants.MenuVar.constMenuNr);
+	}
+	
+	/// <summary>
+	/// The game runs again: replay, if it was pressed, starts the level anew, menu goes to the menu,
+	/// else the pause screen just closes.
+	/// </summary>
+	public void RestartGame()
+	{
+		resume = true;
+		
+		if (previousPressedButton != null && previousPressedButton.name == replayButton.name)
+		{
+			restart = true;
+			Application.LoadLevel(Application.loadedLevel);
+		}
+		else if (previousPressedButton != null && previousPressedButton.name == menuButton.name)
+		{
+			loadMenu = true;
+			Application.LoadLevel(Constants.MenuVar.constMenuNr);
+		}
+		
+		Destroy(gameObject);
 	}
 	
 	/// <summary>
@@ -351,8 +412,6 @@ public class IngamePause : MonoBehaviour
 
 			
 		
-		// DontTouchAnything is not an iterator, so starting it by name as a coroutine does not set
-		// touchedSomething.
 		StartCoroutine("DontTouchAnything");
 		
 		// Buttons are matched by GameObject name, so two buttons with the same name would take the

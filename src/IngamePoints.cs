@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Sound;
+using static Sound;
 
 public partial class IngamePoints : MonoBehaviour {
 
@@ -79,7 +79,7 @@ public void Init(SystemInit sys) {
 		// Reuses an existing "SoundGo" object so repeated inits do not stack looping atmosphere
 		// sources.
 		if(GameObject.Find("SoundGo") == null)
-		    atmoEnergy = (GameObject)Instantiate(new GameObject("SoundGo"));
+		    atmoEnergy = (GameObject)Instantiate(new GameObject("SoundGo", typeof(AudioSource)));
 		else
 		    atmoEnergy = GameObject.Find("SoundGo");
 		atmoEnergy.audio.clip = soundAtmo01;

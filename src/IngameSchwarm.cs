@@ -1,5 +1,5 @@
 using UnityEngine;
-using Sound;
+using static Sound;
 public partial class IngameSchwarm : MonoBehaviour {
 
 
@@ -144,6 +144,11 @@ public void UpdateSwarmBehaviour(IngameControls.SwarmBehaveEnum behave)
 }
 public void UpdateSwarmValues(int numberOfGooForSwarmPos)
 {
+	// The goo follows the chosen goo and takes on the swarm's values; the chosen goo leads.
+	thisSwarmNr = numberOfGooForSwarmPos;
+	mainGooTr = ScriptPlayer.geeChoosen;
+	mainGooRg = mainGooTr.GetComponent<Rigidbody>();
+	if(mainGooTr == transform) ThisIsMainGoo(rg.velocity); else SetNewSwarmValues(rg.velocity);
 }
 
 void ChangeSwarmBehaviourOnOurOwn(IngameControls.SwarmBehaveEnum newBehave)
@@ -425,7 +430,7 @@ public void Init(SystemInit sys) {
 	visibleGooModel.GetComponent<MeshRenderer>().material.color = col;
 	#endregion
 	#region IngameGooParticle-Systems
-	GameObject go = new GameObject("Collider",typeof(BoxCollider));
+	GameObject go = new GameObject("Collider",typeof(BoxCollider),typeof(MeshRenderer));
 						
 		go.transform.parent = transform;
 		go.transform.localRotation = Quaternion.identity;
@@ -452,7 +457,7 @@ public void Init(SystemInit sys) {
 	psObj.transform.parent = transform;
 	ps_jumping = psObj.AddComponent<IngameGooStartJumpingParticle>() as IngameGooStartJumpingParticle;
 	ps_jumping.Init(sys);
-	psObj = new GameObject("ParticleSystem_mainGoo_Jumping");
+	psObj = new GameObject("ParticleSystem_mainGoo_Jumping",typeof(ParticleSystem));
 	psObj.transform.position = transform.position;
 	psObj.transform.parent = transform;
 	psObj.GetComponent<ParticleSystem>().renderer.sharedMaterial = Resources.Load("materials/SparkMitAlpha") as Material;

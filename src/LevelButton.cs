@@ -355,6 +355,9 @@ public partial class LevelButton : MonoBehaviour
 		// The level number comes from the distance of the button from its parent; a distance of
 		// 7.9 truncates to 7.
 		levelNrToLoad = (int)tr.localPosition.magnitude;
+		// the newest level made available is the one the start button plays
+		if (val)
+			levelNrPlaying = levelNrToLoad;
 		
 		UpdateConnection(mainCameraUse.MenuController);
 	}

@@ -10,9 +10,17 @@ public class LocalizedTextMesh : MonoBehaviour
 
 	public void Awake()
 	{
+		LocalizeTextMesh(keyValue);
 	}
 
 	public void LocalizeTextMesh(string keyValue)
 	{
+		this.keyValue = keyValue;
+		GetComponent<TextMesh>().text = Language.Get(keyValue);
+	}
+
+	void ChangedLanguage(LanguageCode code)
+	{
+		LocalizeTextMesh(keyValue);
 	}
 }

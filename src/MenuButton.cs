@@ -73,7 +73,8 @@ public class MenuButton : MonoBehaviour
 		none,
 		play,
 		cancel,
-		stop
+		stop,
+		active
 	}
 
 	// this enum should match all button types in OneFingerControl.

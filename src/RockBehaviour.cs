@@ -62,8 +62,14 @@ public class RockBehaviour : MonoBehaviour
             GetComponent<Rigidbody>().WakeUp();
     }
 
+	void Start()
+	{
+		StartRock();
+	}
+
 	public void StartRock()
 	{
+		initiated = true;
 
 		// The downward ray only considers layers 10 and 12 through 16.
 		layerMask = 1 << 10 | 1 << 12 | 1 << 13 | 1 << 14 | 1 << 15 | 1 << 16;

@@ -33,6 +33,7 @@ public class SeedPadChild : MonoBehaviour {
 	/// </summary>
 	public void Init(SeedPadParent _s) {
 		parentScript = _s;
+		system = _s.system;
 		tr = transform;
 		lineMat = line.material;
 		Sleep ();

@@ -233,4 +233,25 @@ public class SeedPadParent : MonoBehaviour {
 	}
 
 	#endregion StartAllOver
+
+	/// <summary>
+	/// Back to the start, as at a checkpoint: the grass is taken in and hidden, the pads sleep
+	/// and none counts as active.
+	/// </summary>
+	public void ResetMe() {
+		StopAllCoroutines();
+		CancelInvoke();
+
+		if (grassToSeed != null) {
+			foreach (IngameObjects igo in grassToSeed) {
+				system.grassManagerScript.RemoveIgo(igo);
+				igo.gameObject.SetActive(false);
+			}
+		}
+		foreach (SeedPadChild child in childs)
+			child.StartAllOver();
+
+		nrWeHave = 0;
+		inactivePlaying = false;
+	}
 }

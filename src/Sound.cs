@@ -16,6 +16,82 @@ public class Sound : MonoBehaviour {
 		public float spreadLvl;
 		public float doppler;
 		public float pitch;
+		// the volume that unmuting gives back to AudioBanks.MasterVolume
+		public float masterVolume = 1.0f;
+		public SoundType soundType;
+		// inspector data: an object's sound plays while entry 0 is 1
+		public int[] frequencyMap;
+		[System.NonSerialized]
+		public AudioSource goAudioSource;
+		[System.NonSerialized]
+		public bool initCheck;
+
+		/// <summary>
+		/// Gives these settings their own source under the system object, set up with them.
+		/// </summary>
+		public void InitAudio (SystemInit system) {
+			GameObject go = new GameObject ("goAudioSource");
+			go.transform.parent = system.transform;
+			go.transform.localPosition = Vector3.zero;
+			goAudioSource = go.AddComponent<AudioSource> ();
+			BrividorAudioSource.instance.SetupWithAudioSettings (goAudioSource, this);
+			initCheck = true;
+		}
+	}
+
+	public enum SoundType {
+		effect,
+		music,
+		atmo,
+		menu
+	}
+
+	/// <summary>
+	/// The volume of everything heard, kept on the listener.
+	/// </summary>
+	public static class AudioBanks {
+		public static float MasterVolume {
+			get { return AudioListener.volume; }
+			set { AudioListener.volume = value; }
+		}
+	}
+
+	/// <summary>
+	/// Plays one-shot sounds on temporary sources and sets sources up from audio settings.
+	/// </summary>
+	public class BrividorAudioSource {
+		public static readonly BrividorAudioSource instance = new BrividorAudioSource ();
+
+		public AudioSource PlayOneShot (Transform tr, AudioClip clip, SoundType type) {
+			GameObject go = new GameObject ("soundAtPos");
+			go.transform.position = tr.position;
+			AudioSource source = go.AddComponent<AudioSource> ();
+			source.clip = clip;
+			source.Play ();
+			Destroy (go, clip.length);
+			return source;
+		}
+
+		public void SetupWithAudioSettings (AudioSource source, BrividorAudioSettings settings) {
+			source.rolloffMode = settings.rolloffMode;
+			source.minDistance = settings.minDist;
+			source.maxDistance = settings.maxDist;
+			source.volume = settings.volume;
+			source.panLevel = settings.panLvl;
+			source.spread = settings.spreadLvl;
+			source.dopplerLevel = settings.doppler;
+			source.pitch = settings.pitch;
+		}
+
+		// A new source on its own child of the object, set up from the settings.
+		public AudioSource CreateNewAudioSource (string name, GameObject parent, BrividorAudioSettings settings) {
+			GameObject go = new GameObject (name);
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			AudioSource source = go.AddComponent<AudioSource> ();
+			SetupWithAudioSettings (source, settings);
+			return source;
+		}
 	}
 
 	public AudioClip ingameSoundClip_Moving01;
@@ -143,6 +219,15 @@ public class Sound : MonoBehaviour {
 	public void SetMovingVolume (float speed) {
 		if (ingameSound_Moving != null)
 			ingameSound_Moving.volume = speed;
+	}
+
+	/// <summary>
+	/// Plays a menu (UI) sound on the shared menu source.
+	/// </summary>
+	public void GLBMPlaySound (AudioClip sound) {
+		if (menuSound == null)
+			menuSound = gameObject.AddComponent<AudioSource> ();
+		menuSound.PlayOneShot (sound);
 	}
 
 	public void PlaySound (AudioClip sound, float vol = 1.0f) {

@@ -16,6 +16,11 @@ public class TriggerForSeedAnimation : MonoBehaviour {
 
     bool activated;
 
+    // Set back by the checkpoints when the level starts over.
+    [HideInInspector] public bool firstPlay = true;
+    [HideInInspector] public bool animIsPlaying;
+    public ParticleSystem particle_explode;
+
 	/// <summary>
 	/// Resets the animations, then applies the speed and wrap-mode overrides per index. Empty names
 	/// skip their slot, so the array indices must line up.

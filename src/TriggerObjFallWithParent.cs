@@ -36,7 +36,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
     bool physiced;
     bool justDoPhysicsOnTrigger;
 
-    CamShakeTrigger camShake;
+    public CamShakeTrigger camShake;
     public Transform posForShakeCalc;
     public bool createRGsInEditor;
 

@@ -27,7 +27,7 @@ public class TriggerPlattformFall : MonoBehaviour {
     bool physiced;
     bool justDoPhysicsOnTrigger;
 
-    CamShakeTrigger camShake;
+    public CamShakeTrigger camShake;
     public Transform posForShakeCalc;
 
     void OnTriggerEnter(Collider cold)

@@ -39,6 +39,8 @@ public class TriggerSpawnRocks : MonoBehaviour {
             if(system)
                 system.TryToActivate(gameObject, tr.gameObject, true);
 
+			spawnRocksObj.StartSpawning();
+
 			//Coroutine
 			StartCoroutine(DistanceCheck());
         }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits beside PointsAndEnergy.
+/// </summary>
+public class DotSpawner : MonoBehaviour
+{
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// On a goo part: the shy grass that went out of its reach.
+/// </summary>
+public class PointHelperForGoo : MonoBehaviour
+{
+	public Transform lastShyGrassGone;
+	public int shyGrassGoneCount;
+
+	public void ShyGrassGone(Transform shyGrass)
+	{
+		lastShyGrassGone = shyGrass;
+		shyGrassGoneCount ++;
+	}
+}
