@@ -66,6 +66,7 @@ public class AnimatedGoo : MonoBehaviour {
     // Use this for initialization
     void Awake () {
         tr = transform;
+        CreateAnimationClips();
     }
 
     /// <summary>

@@ -11,16 +11,20 @@ public class AnimatedGooIdles : MonoBehaviour {
     [System.Serializable]
     public class PositionPath
     {
+        public Vector3[] positions;
         public PositionPath(Vector3[] pos)
         {
+            positions = pos;
         }
     }
 
     [System.Serializable]
     public class RotationPath
     {
+        public Vector3[] rotations;
         public RotationPath(Vector3[] rot)
         {
+            rotations = rot;
         }
     }
 
@@ -35,6 +39,20 @@ public class AnimatedGooIdles : MonoBehaviour {
 
     void Start()
     {
+        if (idleAnimationTextFile == null) return;
+        XMLReader xmlr = new XMLReader();
+        xmlr.ReadAnimationDataForTransformAsText(idleAnimationTextFile);
+        Vector3[] pos = new Vector3[xmlr.animations.Length];
+        Vector3[] rot = new Vector3[xmlr.animations.Length];
+        for (int i = 0; i < pos.Length; i++)
+        {
+            pos[i] = xmlr.animations[i].localPosition;
+            rot[i] = xmlr.animations[i].localAngle;
+        }
+        allPositions = new PositionPath[] { new PositionPath(pos) };
+        allRotations = new RotationPath[] { new RotationPath(rot) };
+        staticPositions = allPositions;
+        staticRotations = allRotations;
     }
 
 }

@@ -33,6 +33,15 @@ public class AnimationOffset : MonoBehaviour {
 	bool animationStacked = false;
 	int stopPlayingLoop = 0;
 
+	// The offset script on the object that carries the Animation: this one, or the child found in Awake.
+	[HideInInspector] public AnimationOffset ao;
+	// Set where a pad put to sleep must also rewind this clip.
+	public bool INSTANTIATE = false;
+	[HideInInspector] public Vector3 objectStartPos;
+	[HideInInspector] public Quaternion objectStartRot;
+	[HideInInspector] public AnimationState animationDetails;
+	public bool playAnimation { get { return play; } set { play = value; } }
+
 
 	void Awake() {
 #if UNITY_EDITOR
@@ -57,6 +66,11 @@ public class AnimationOffset : MonoBehaviour {
 			}
 		}
 		else anim = GetComponent<Animation>();
+		objectStartPos = transform.localPosition;
+		objectStartRot = transform.localRotation;
+		ao = anim.GetComponent<AnimationOffset>();
+		if (animationStack == null) StackClips();
+		if (anim.clip != null) SetAnimation(anim.clip.name);
 
 		int n = 0;
 		foreach (AnimationState state in anim)
@@ -89,6 +103,35 @@ public class AnimationOffset : MonoBehaviour {
 		}
 	}
 	
+	void StackClips() {
+		foreach (AnimationState state in anim)
+		{
+			animationStack = FW.Script.Transform.AddTo(animationStack, state.name);
+			animationSpeedStack = FW.Script.Transform.AddTo(animationSpeedStack, state.speed);
+			wrapStack = FW.Script.Transform.AddTo(wrapStack, state.wrapMode);
+		}
+		animationStacked = animationStack != null;
+	}
+
+	// Invoked by a pad when its clip has played back: hides what the clip showed.
+	void HideAgain() {
+		foreach (MeshRenderer mr in GetComponentsInChildren<MeshRenderer>())
+			mr.enabled = false;
+	}
+
+	public void SetAnimation(string animationName) {
+		clipName = animationName;
+		if (anim != null) animationDetails = anim[clipName];
+	}
+
+	// Starts the chosen clip again from its offset, with the wrap mode its clip holds now.
+	public void Init() {
+		CalcValues();
+		animationDetails.wrapMode = animationDetails.clip.wrapMode;
+		anim.enabled = true;
+		anim.Play(clipName);
+	}
+
 	void CalcValues() {
 		if (randomOffset) offset = Random.Range(randomOffsetFrom, randomOffsetTo);
 		else offset = notRandomOffset;

@@ -12,9 +12,15 @@ public class CFX3_AutoStopLoopedEffect : MonoBehaviour
 
 	private void OnEnable()
 	{
+		timer = effectDuration;
 	}
 
 	private void Update()
 	{
+		if (timer > 0f)
+		{
+			timer -= Time.deltaTime;
+			if (timer <= 0f) particleSystem.Stop(true);
+		}
 	}
 }

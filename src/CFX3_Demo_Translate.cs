@@ -8,11 +8,16 @@ public class CFX3_Demo_Translate : MonoBehaviour
 	/// <summary>
 	/// Start runs once, before the first Update, after the object becomes active.
 	/// </summary>
+	private Vector3 velocity;
+
 	private void Start()
 	{
+		velocity = transform.forward * speed;
 	}
 
 	private void Update()
 	{
+		if (gravity) velocity += Physics.gravity * Time.deltaTime;
+		transform.position += velocity * Time.deltaTime;
 	}
 }

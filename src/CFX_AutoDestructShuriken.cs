@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// RequireComponent guarantees a ParticleSystem. OnEnable runs again each time the object is
@@ -11,5 +12,22 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 
 	private void OnEnable()
 	{
+		StartCoroutine("CheckIfAlive");
+	}
+
+	private IEnumerator CheckIfAlive()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(0.5f);
+			if (!particleSystem.IsAlive(true))
+			{
+				if (OnlyDeactivate)
+					gameObject.SetActive(false);
+				else
+					Destroy(gameObject);
+				break;
+			}
+		}
 	}
 }

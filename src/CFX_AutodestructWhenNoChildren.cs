@@ -7,5 +7,7 @@ public class CFX_AutodestructWhenNoChildren : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
+		if (transform.childCount == 0)
+			Destroy(gameObject);
 	}
 }

@@ -12,5 +12,7 @@ public class CFX_Demo_RotateCamera : MonoBehaviour
 
 	private void Update()
 	{
+		if (rotating)
+			transform.RotateAround(rotationCenter.position, Vector3.up, speed * Time.deltaTime);
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class CFX_ShurikenThreadFix : MonoBehaviour
 {
@@ -10,5 +11,17 @@ public class CFX_ShurikenThreadFix : MonoBehaviour
 
 	private void OnEnable()
 	{
+		systems = GetComponentsInChildren<ParticleSystem>();
+		foreach (ParticleSystem ps in systems)
+			ps.Stop(false);
+		StartCoroutine(WaitFrame());
+	}
+
+	// Starts the systems one frame after activation, once the object is fully set up.
+	private IEnumerator WaitFrame()
+	{
+		yield return null;
+		foreach (ParticleSystem ps in systems)
+			ps.Play(false);
 	}
 }

@@ -55,6 +55,16 @@ public class CheckPoint : MonoBehaviour {
 
     public CheckPoint[] nextCheckpoint;
 
+    // the goos the swarm gets back, whether it was reached, the objects removed on a new start here
+    public int gooCount;
+    public bool gotPlayedAlready = false;
+    public ScriptDimension scriptDim = new ScriptDimension();
+    [System.Serializable]
+    public class ScriptDimension
+    {
+        public GameObject[] reindeers;
+    }
+
     SmiliarObjectClass[] similarObjs;
     public class SmiliarObjectClass
     {
@@ -85,6 +95,42 @@ public class CheckPoint : MonoBehaviour {
 
     void Start()
     {
+        system = SystemInit.GetInstance();
+        SphereCollider sc = GetComponent<SphereCollider>();
+        if (sc != null) {
+            collisionScriptHeight = sc.center.y;
+            collisionScriptDistance = sc.radius;
+        }
+        // the objects under objsToReset are the ones registered with this checkpoint
+        if (objsToReset == null) objsToReset = new GameObject[0];
+        AddGameObjectToReset(objsToReset);
+        if (allMovable == null) allMovable = Registered<IngameObjects>().Where(o => o.isMovable).ToArray();
+        if (allEatableStuff == null) allEatableStuff = Registered<IngameObjects>().Where(o => !o.isMovable).ToArray();
+        if (allShyGrasses == null) allShyGrasses = Registered<ShyGrassCore>();
+        if (allSeedPadParents == null) allSeedPadParents = Registered<SeedPadParent>();
+        if (allMissions == null) allMissions = Registered<MissionTriggerClass>();
+        if (objStruct == null || objStruct.Length == 0) {
+            objStruct = new ObjStructToDelete[] { new ObjStructToDelete(0), new ObjStructToDelete(0), new ObjStructToDelete(0) };
+            objStruct[0].gos = objsToReset;
+        }
+        if (duplicatedObjs == null) duplicatedObjs = new GameObject[0];
+        similarObjs = new SmiliarObjectClass[objStruct.Length];
+    }
+
+    T[] Registered<T>() {
+        return objsToReset.Where(go => go != null).SelectMany(go => go.GetComponentsInChildren<T>(true)).Distinct().ToArray();
+    }
+
+    // what the swarm had here comes back: the registered objects, its goos and its energy
+    void ResetRegisteredObjects() {
+        foreach (IngameObjects igo in allEatableStuff.Concat(allMovable)) if (igo != null) igo.StartAllOver();
+        foreach (ShyGrassCore sgc in allShyGrasses) if (sgc != null) sgc.StartAllOver();
+        foreach (SeedPadParent spp in allSeedPadParents) if (spp != null) spp.StartAllOver();
+        if (system.ingameUI != null) system.ingameUI.StartAllOver(gooCount);
+        if (system.inlay != null) {
+            system.inlay.energyWeHave = energyWeHad;
+            system.inlay.StartAllOver(Mathf.Min(energyWeHad / system.inlay.energyWeNeed, 1f));
+        }
     }
 
 
@@ -217,6 +263,7 @@ public class CheckPoint : MonoBehaviour {
                 b.ResetMe(false);
 
             }
+            ResetRegisteredObjects();
         }
         else {
             // reconnecte all duplicated old checkpoint with this old objects.
@@ -278,6 +325,26 @@ public class CheckPoint : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider col) {
+        // reached by a goo: from now on the swarm starts over here, the checkpoint before is done
+        if (activatedOnce || col.tag != "gooPartA") return;
+        activatedOnce = true;
+        gotPlayedAlready = true;
+        gooCount = goosToActivate;
+        CheckPoint old = Globals.globals.data.checkpointToPlay;
+        if (old != null && old != this) old.DisableOldCheckPoint();
+        Globals.globals.data.checkpointToPlay = this;
+        system.AddActiveCheckpoint(transform);
+        if (system.ingamePoints != null) system.ingamePoints.SetCheckpoint(this);
+        if (system.inlay != null) energyWeHad = system.inlay.energyWeHave;
+        cameraTr = new GameObject("CameraAtCheckPoint").transform;
+        cameraTr.position = Camera.main.transform.position;
+        cameraTr.parent = transform;
+        camRot = Camera.main.transform.rotation;
+
+        foreach (Renderer r in GetComponentsInChildren<Renderer>(true)) r.enabled = true;
+        foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.Play();
+        if (activateSound != null && audioSettings != null && system.soundScript != null)
+            system.soundScript.PlaySoundAtPos(activateSound, transform.position, audioSettings);
     }
 
     public void DisableOldCheckPoint() {

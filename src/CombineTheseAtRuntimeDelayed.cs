@@ -83,8 +83,7 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 			}
 		}
 
-		// Shadow flags are cleared here, so the check in the second pass skips every renderer and
-		// leaves its CombineInstance empty.
+		// Shadow flags are cleared here; the second pass combines every kept renderer all the same.
 		foreach (BrividorShadowSettings multiName in brividorShadowSettings) {
 			if(multiName == null)
 				continue;
@@ -109,7 +108,7 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 				if(combineThese[j] == null) {
 					j ++;
 				} else {
-					if(brividorShadowSettings[j].recieve || brividorShadowSettings[j].cast) {
+					if(brividorShadowSettings[j] != null) {
 						combine [j].mesh = ((MeshFilter)combineThese [j].gameObject.GetComponent (typeof(MeshFilter))).sharedMesh;
 
 						combine [j].transform = combineThese [j].gameObject.transform.localToWorldMatrix;

@@ -27,22 +27,20 @@ public static class EncryptedPlayerPrefs
 	
 	public static bool GetBool(string key)
 	{
-		bool[]	values	=	GetBoolArray(key);
-		return values.Length > 0 && values[0];
+		return GetBoolArray(key)[0];
 	}
 	
 	/// <summary>
-	/// The stored flags of a key, one per character; empty when the key is not set.
+	/// The 32 flags of a key, stored as the bits of its int (a SetBool sets flag 0); all false when
+	/// the key is not set.
 	/// </summary>
 	public static bool[] GetBoolArray(string key)
 	{
-		string	value	=	GetString(key);
-		if(value == null)	return new bool[0];
-		
-		bool[]	values	=	new bool[value.Length];
-		for(int i = 0; i < value.Length; i++)
+		int		bits	=	GetInt(key);
+		bool[]	values	=	new bool[32];
+		for(int i = 0; i < 32; i++)
 		{
-			values[i]	=	value[i] == '1';
+			values[i]	=	(bits & (1 << i)) != 0;
 		}
 		return values;
 	}

@@ -25,12 +25,9 @@ public class GameCenterScript : MonoBehaviour
         instance = this;
         leadBrd = "levelsReached";
 
-        // Signs in once per run of the game.
-        if (!gameCenterScriptActive)
-        {
-            gameCenterScriptActive = true;
-            StartGameCenter();
-        }
+        // Each level's script signs in; a user already signed in is answered at once.
+        gameCenterScriptActive = true;
+        StartGameCenter();
     }
 
     public void StartGameCenter()

@@ -290,9 +290,9 @@ public partial class IngameCamera : MonoBehaviour
 
         for (int i = 1; i < ScriptPlayer.Controls.allGooControls.Length; i += everyPosInGooDistSet)
         {
-            if (i > 1)
+            if (i > 1 && i < everyPosInGooDistAdded)
                 i = everyPosInGooDistAdded;
-            else if (ScriptPlayer.Controls.allGooControls[i] == null || ScriptPlayer.Controls.allGooControls[i].state == GooControls.GooState.dead || !ScriptPlayer.Controls.allGooControls[i].gameObject.activeInHierarchy)
+            if (ScriptPlayer.Controls.allGooControls[i] == null || ScriptPlayer.Controls.allGooControls[i].state == GooControls.GooState.dead || !ScriptPlayer.Controls.allGooControls[i].gameObject.activeInHierarchy)
                 continue;
 
             int aSIGG = ScriptPlayer.Controls.allGooControls[i].arrayIndex;

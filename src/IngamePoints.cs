@@ -415,25 +415,25 @@ if(GameObject.Find("DeathVisualiation") == null)
 			switch(howWeDie)
 			{
 				case IngameSchwarm.GooDiesOccasion.outOfSwarm:
-				PlaySound(gameObject.GetComponent<IngameSchwarm>().gooDeadOutSwarm[UnityEngine.Random.Range(0,gameObject.GetComponent<IngameSchwarm>().gooDeadOutSwarm.Length)]);
+				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadOutSwarm[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadOutSwarm.Length)]);
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.hitByRock:
-				PlaySound(gameObject.GetComponent<IngameSchwarm>().gooDeadHitByRock[UnityEngine.Random.Range(0,gameObject.GetComponent<IngameSchwarm>().gooDeadHitByRock.Length)]);
+				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadHitByRock[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadHitByRock.Length)]);
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.deepFall:
-				PlaySound(gameObject.GetComponent<IngameSchwarm>().gooDeadFall[UnityEngine.Random.Range(0,gameObject.GetComponent<IngameSchwarm>().gooDeadFall.Length)]);	
+				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadFall[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadFall.Length)]);	
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.gotSpiked:
-				PlaySound(gameObject.GetComponent<IngameSchwarm>().gooDeadGotSpiked[UnityEngine.Random.Range(0,gameObject.GetComponent<IngameSchwarm>().gooDeadGotSpiked.Length)]);	
+				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadGotSpiked[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadGotSpiked.Length)]);	
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.poisened:
 
 
-					PlaySound(gameObject.GetComponent<IngameSchwarm>().gooDeadPoisened[UnityEngine.Random.Range(0,gameObject.GetComponent<IngameSchwarm>().gooDeadPoisened.Length)]);	
+					PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadPoisened[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadPoisened.Length)]);	
 				break;
 			}
 		// Rock deaths skip the velocity measurement effect.

@@ -165,6 +165,7 @@ public class IngameTutorials : MonoBehaviour
 					slideNr	=	number;
 					titleNr	=	Random.Range(0, 4);
 					found	=	true;
+					deactivated[number]	=	true;
 					break;
 				}
 			}
@@ -173,7 +174,7 @@ public class IngameTutorials : MonoBehaviour
 			
 			GameObject	slideUI	=	Camera.main.transform.FindInChilds("TutorialSlide").gameObject;
 			// Slide numbers are 1-based here, so slide 1 uses slides[0].
-			slideUI.GetComponent<Renderer>().material	=	slides[slideNr - 1];
+			slideUI.GetComponent<Renderer>().material.mainTexture	=	slides[slideNr - 1];
 			
 			GameObject	title	=	slideUI.transform.FindInChilds("TutorialTitle").gameObject;
 			// titleNr is 0 to 3, which selects tutorialPics 1 to 4; index 0 is the background

@@ -71,9 +71,8 @@ public class LevelEnd : MonoBehaviour
 		}
 
 
-		// Takes the fog-grass and first-terrain layers out of the mask; this is only right if both
-		// bits are set, or the subtraction borrows into other layers.
-		mainCameraUse.ActiveCam.cullingMask	=	mainCameraUse.ActiveCam.cullingMask - (1 << (int)GameObjectLayers.Mask.FOG_GRASS) - (1 << (int)GameObjectLayers.Mask.FIRST_TERRAIN);
+		// Takes the fog-grass and first-terrain layers out of the mask.
+		mainCameraUse.ActiveCam.cullingMask	=	mainCameraUse.ActiveCam.cullingMask & ~(1 << (int)GameObjectLayers.Mask.FOG_GRASS) & ~(1 << (int)GameObjectLayers.Mask.FIRST_TERRAIN);
 		//now see whole world
 		SceneLoading.loadNewLevel	=	true;
 		gameCenterScript.SubmitScore(missionSolvedUdid, LevelButton.levelNrPlaying);

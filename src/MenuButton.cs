@@ -325,6 +325,7 @@ public class MenuButton : MonoBehaviour
 		}
 		else if(button == ButtonType.justLoadScene && !mainCameraUse.ActivatedButton || !mainCameraUse.ActivatedButton && button == ButtonType.touch)
 		{
+			doingButtonStuff	=	true;
 			mainCameraUse.ActivatedButton	=	true;
 			StartCoroutine(PressButton(0.5f));
 		}

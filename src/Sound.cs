@@ -230,6 +230,13 @@ public class Sound : MonoBehaviour {
 		menuSound.PlayOneShot (sound);
 	}
 
+	/// <summary>
+	/// Lowers the music to vol while go is there (create), or raises it again and destroys go.
+	/// </summary>
+	public void PssShh (bool create, GameObject go, float vol) {
+		StartCoroutine (Low_PssShh (create, go, vol));
+	}
+
 	public void PlaySound (AudioClip sound, float vol = 1.0f) {
 		audio.clip = sound;
 		if (sound != cannotDoSound)

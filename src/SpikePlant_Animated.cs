@@ -38,6 +38,7 @@ public class SpikePlant_Animated : MonoBehaviour {
 		triggerCollider = GetComponent<SphereCollider>();
 		// Only active spikes are collected at Start; ones activated later are not included.
 		spikeScripts = spikeRoot.GetComponentsInChildren<SpikeOfPlant_Animated>(false);
+		StartAnimation ();
 	}
 
 	void StartAnimation () {

@@ -36,6 +36,7 @@ public class TriggerObjFall : MonoBehaviour
     void Awake()
     {
         enabled = false;
+        system = SystemInit.GetInstance();
     }
 
     /// <summary>

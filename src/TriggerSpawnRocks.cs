@@ -35,6 +35,7 @@ public class TriggerSpawnRocks : MonoBehaviour {
                 tr = col.transform.parent;
             else
                 tr = col.transform;
+            gooWhichHitsTrigger = tr;
 
             if(system)
                 system.TryToActivate(gameObject, tr.gameObject, true);
@@ -47,8 +48,8 @@ public class TriggerSpawnRocks : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Runs once. gooWhichHitsTrigger is never set in this class, so the loop does not run and
-	/// spawning stops after the timer.
+	/// Runs once: after the timer, spawning goes on until the goo that hit the trigger is back
+	/// within distanceToStopSpawning.
 	/// </summary>
 	IEnumerator DistanceCheck()
 	{

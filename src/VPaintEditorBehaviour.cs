@@ -8,5 +8,9 @@ public class VPaintEditorBehaviour : MonoBehaviour
 {
 	public void OnEnable()
 	{
+		// Only the editor uses it: hidden from the inspector there, removed from a build.
+		hideFlags = HideFlags.HideInInspector;
+		if (!Application.isEditor)
+			Destroy(this);
 	}
 }

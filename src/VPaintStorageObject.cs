@@ -7,5 +7,7 @@ public class VPaintStorageObject : ScriptableObject, Mivolia.VPaint.IVPaintIdent
 	/// </summary>
 	public virtual void OnEnable()
 	{
+		// Stored objects live inside the cache asset and are not listed on their own.
+		hideFlags = HideFlags.HideInHierarchy;
 	}
 }

@@ -13,5 +13,8 @@ public class VertexDataCache : MonoBehaviour
 	[ContextMenu("Cache")]
 	public void Cache()
 	{
+		Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
+		tangents = mesh.tangents;
+		triangles = mesh.triangles;
 	}
 }

@@ -142,6 +142,9 @@ public class TweenPosition : UITweener
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+
+	// The game calls it by name when an overlay's tween finished: the overlay goes back to its start.
+	public void ResetPosition() { ResetToBeginning(); }
 }
 
 public class TweenScale : UITweener

@@ -9,6 +9,7 @@ namespace Mivolia.VPaint
 	    {
 	        set
 	        {
+	            obj = value;
 	        }
 	    }
 	}

@@ -87,6 +87,40 @@ namespace Mivolia.VPaint
 
         public static void BlendRadial(VPaintLayer[] layers, VPaintObject[] blendObjects, VPaintObject[] blendTargets, float radius, float intensity = 1f, Bounds? bounds = null)
         {
+            // World positions of the blend objects' vertices; distance is measured to the nearest.
+            List<Vector3> sources = new List<Vector3>();
+            foreach (VPaintObject obj in blendObjects)
+                foreach (Vector3 v in obj.mesh.vertices)
+                    sources.Add(obj.transform.TransformPoint(v));
+
+            for (int layer = 0; layer < layers.Length; layer++)
+            {
+                VPaintLayerBlender blender = new VPaintLayerBlender(layers.Where((o, i) => i <= layer).ToList());
+                foreach (VPaintObject target in blendTargets)
+                {
+                    Color[] colorBuffer = blender.GetBlendedColors(target);
+                    Vector3[] verts = target.mesh.vertices;
+                    for (int i = 0; i < verts.Length; i++)
+                    {
+                        Vector3 p = target.transform.TransformPoint(verts[i]);
+                        if (bounds != null && !bounds.Value.Contains(p))
+                            continue;
+                        float dist = Mathf.Infinity;
+                        foreach (Vector3 v in sources)
+                            dist = Mathf.Min(dist, Vector3.Distance(p, v));
+                        if (dist > radius)
+                            continue;
+
+                        // The action's full effect at the source fades out linearly to the radius.
+                        Color c = colorBuffer[i];
+                        float alpha = c.a;
+                        layers[layer].action.Apply(ref c, ref alpha, VPaintActionType.PROJECTION);
+                        c.a = alpha;
+                        colorBuffer[i] = Color.Lerp(colorBuffer[i], c, intensity * (radius > 0f ? 1f - dist / radius : 1f));
+                    }
+                    target.RenderVertexData(colorBuffer);
+                }
+            }
         }
 
         /// <summary>

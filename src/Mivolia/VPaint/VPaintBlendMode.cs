@@ -1,0 +1,10 @@
+namespace Mivolia.VPaint
+{
+	public enum VPaintBlendMode
+	{
+		NORMAL,
+		SOURCE_ALPHA,
+		MULTIPLY,
+		ADD
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Only its count of checkpoint trigger types is used: the length of a checkpoint's reset flags.
+/// </summary>
+public static class RegisterDeviceIDForAds
+{
+	public	static	readonly	int	NUMBEROFTRIGGERTYPES	=	System.Enum.GetValues(typeof(CollisionObject.TriggerType)).Length;
+}

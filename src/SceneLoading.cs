@@ -1,0 +1,7 @@
+/// <summary>
+/// Set when the level's end asks for the next level to be loaded.
+/// </summary>
+public static class SceneLoading
+{
+	public	static	bool	loadNewLevel;
+}
