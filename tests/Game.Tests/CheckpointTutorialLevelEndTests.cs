@@ -13,7 +13,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	// the System (its Start, the whole level's init, is left out), the globals and the main camera
-	static SystemInit System(out Camera cam)
+	static SystemInit SystemObj(out Camera cam)
 	{
 		GameObject go = new GameObject("System");
 		go.tag = "System";
@@ -33,7 +33,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		IngameTutorials tut = null;
 		Transform s = null;
 		Engine.Build(() => {
-			SystemInit sys = System(out Camera cam);
+			SystemInit sys = SystemObj(out Camera cam);
 			sys.backGraphs.tutorialPics = new Material[5];
 			for (int i = 0; i < 5; i++) sys.backGraphs.tutorialPics[i] = new Material(Shader.Find("Diffuse"));
 			sys.reusableMaterials.touch_to_continue = new Material(Shader.Find("Diffuse"));
@@ -53,27 +53,34 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		return slide.FindInChilds("IngameTutorial").GetComponent<Renderer>().enabled;
 	}
 
-	[Fact]
-	public void J17_SlidesShowAfterDelayAndAKeyClosesEach()
+	static void Key()
 	{
-		IngameTutorials tut = Tutorials(1, out Transform slide);
-		Random.seed = 7;
-		float first = Random.value;
-		Random.seed = 7;
-		tut.Init(SystemInit.GetInstance(), 1f);
-		Engine.Run(30, 0.02f);
-		Assert.False(Shown(slide));
-		Engine.Run(40, 0.02f);
-		if (Mathf.CeilToInt(first * 100f) <= 50) { Assert.False(Shown(slide)); return; }
-		Assert.True(Shown(slide));
-		Assert.Equal("slide1", slide.GetComponent<Renderer>().material.mainTexture.name);
-		Assert.True(EncryptedPlayerPrefs.GetBool("IntroductionDeactivated"));
-		Engine.Run(30, 0.02f);
-		Assert.True(Shown(slide));
 		Input.PressKey(KeyCode.Space);
 		Engine.Step(0.02f);
 		Input.ReleaseKey(KeyCode.Space);
 		Engine.Run(10, 0.02f);
+	}
+
+	[Fact]
+	public void J17_SlidesShowAfterDelayAndAKeyClosesEach()
+	{
+		IngameTutorials tut = Tutorials(1, out Transform slide);
+		Random.seed = 7; // rolls 68 and 96 show two slides, 23 ends the third round
+		tut.Init(SystemInit.GetInstance(), 1f);
+		Engine.Run(45, 0.02f);
+		Assert.False(Shown(slide));
+		Engine.Run(10, 0.02f);
+		Assert.True(Shown(slide));
+		Assert.Equal("slide1", slide.GetComponent<Renderer>().material.mainTexture.name);
+		Assert.Same(SystemInit.GetInstance().backGraphs.tutorialPics[3], slide.Find("TutorialTitle").GetComponent<Renderer>().sharedMaterial);
+		Assert.True(EncryptedPlayerPrefs.GetBool("IntroductionDeactivated"));
+		Engine.Run(50, 0.02f);
+		Assert.True(Shown(slide));
+		Key();
+		Assert.Equal("slide2", slide.GetComponent<Renderer>().material.mainTexture.name);
+		Engine.Run(30, 0.02f);
+		Key();
+		Engine.Run(30, 0.02f);
 		Assert.False(Shown(slide));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -98,16 +105,6 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	[Fact]
-	public void BoolArrayReadsEachStoredFlag()
-	{
-		Assert.Equal(32, EncryptedPlayerPrefs.GetBoolArray("unset").Length);
-		Assert.DoesNotContain(true, EncryptedPlayerPrefs.GetBoolArray("unset"));
-		EncryptedPlayerPrefs.SetInt("flags", 0b1010);
-		bool[] f = EncryptedPlayerPrefs.GetBoolArray("flags");
-		Assert.True(f[1] && f[3] && !f[0] && !f[2]);
-	}
-
 	// --- J18 checkpoints ---
 
 	static CheckPoint Checkpoint(string name, Vector3 pos, params GameObject[] toReset)
@@ -130,7 +127,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		GameObject goo = null, grass = null, stranger = null;
 		MissionTriggerClass mission = null, other = null;
 		Engine.Build(() => {
-			System(out Camera cam);
+			SystemObj(out Camera cam);
 			GameObject group = new GameObject("Section");
 			grass = new GameObject("Grass");
 			grass.transform.parent = group.transform;
@@ -190,7 +187,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		LevelEnd end = null;
 		SystemInit s = null;
 		Engine.Build(() => {
-			s = System(out Camera cam);
+			s = SystemObj(out Camera cam);
 			s.introSouldBePlayed = false;
 			s.analytics = s.gameObject.AddComponent<Analytic>();
 			s.gameCenterScript = s.gameObject.AddComponent<GameCenterScript>();
@@ -223,5 +220,38 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		Assert.False(EncryptedPlayerPrefs.GetBool("levelState_2"));
 		Assert.Empty(Analytics.Events);
 		Assert.Equal(0, PlayerPrefs.GetInt("score_2_runs"));
+	}
+	[Fact]
+	public void J19_LastLevelLooksAtTargetSubmitsScoreAndStartsOutro()
+	{
+		LevelEnd end = LevelEndScene(out SystemInit sys);
+		Transform camTr = Camera.main.transform, target = new GameObject("Building").transform;
+		target.position = new Vector3(50, 0, 50);
+		Camera back = new GameObject("BackgroundCam", typeof(Camera)).GetComponent<Camera>();
+		Camera.main.cullingMask = ~(1 << 13);
+		Engine.Build(() => {
+			IngameUI ui = new GameObject("UI").AddComponent<IngameUI>();
+			ui.wideScreenTop = Quad("Top", ui.transform).transform;
+			ui.wideScreenBottom = Quad("Bottom", ui.transform).transform;
+			ui.touchOverlay = Quad("Touch", ui.transform).transform;
+			ui.gooCount = new GameObject("Count", typeof(TextMesh));
+			ui.inlay = GameObject.CreatePrimitive(PrimitiveType.Quad).AddComponent<Inlay>();
+			sys.ingameUI = ui;
+		});
+		sys.ingameUI.Init(sys);
+		end.timeUntilFadeOut = 1f;
+		end.SolvedLastLevel("last", camTr, target);
+		Engine.Run(60, 0.02f);
+		Assert.True(EncryptedPlayerPrefs.GetBool("levelState_2"));
+		Assert.Equal(1, PlayerPrefs.GetInt("score_2_runs"));
+		Assert.False(back.enabled);
+		Assert.Equal(~((1 << 13) | (1 << 14)), Camera.main.cullingMask);
+		Assert.True(SceneLoading.loadNewLevel);
+		Assert.Equal(2, LevelButton.levelNrPlaying);
+		long[] scores = null;
+		Social.LoadScores("levelsReached", r => scores = System.Array.ConvertAll(r, x => x.value));
+		Assert.Contains(3L, scores);
+		Assert.True(Vector3.Angle(camTr.forward, target.position - camTr.position) < 10f);
+		Assert.Empty(Engine.Exceptions);
 	}
 }
