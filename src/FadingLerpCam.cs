@@ -25,11 +25,6 @@ public class FadingLerpCam : MonoBehaviour
 		tr = transform;
 	}
 
-	public bool IsShaking
-	{
-		get { return kicksLeft > 0 || offset.sqrMagnitude > 0.0001f; }
-	}
-
 	/// <summary>
 	/// Starts a shake along the direction (any direction when zero). A running shake is only
 	/// replaced when overwrite is set.

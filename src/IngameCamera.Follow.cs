@@ -16,10 +16,11 @@ public partial class IngameCamera
 		cam = Camera.main;
 		calcCenter = false;
 
+		// The rig that is moved to an object or set is the parent of this object and of the inlay.
 		if (inlayCamTr == null)
 		{
 			inlayCamTr = new GameObject("InlayCam").transform;
-			inlayCamTr.parent = new GameObject("InlayCamRig").transform;
+			inlayCamTr.parent = transform.parent ? transform.parent : new GameObject("InlayCamRig").transform;
 			inlayCamTr.position = cam.transform.position;
 		}
 	}

@@ -410,11 +410,9 @@ public partial class IngameCamera : MonoBehaviour
         }
 
 
-        inlayCamTr.position = new Vector3(5, tr.position.y + height + previousCorrectedHeight, -distance);
+        inlayCamTr.position = new Vector3(5, tr.position.y + height, -distance);
 
-        // previousCorrectedHeight ends as the change relative to the value it had at the start of
-        // the call, not as an absolute height.
-        previousCorrectedHeight = tr.position.y - previousY;
+        previousCorrectedHeight = tr.position.y;
 
         if (camBehaviourDebug)
         {

@@ -415,25 +415,25 @@ if(GameObject.Find("DeathVisualiation") == null)
 			switch(howWeDie)
 			{
 				case IngameSchwarm.GooDiesOccasion.outOfSwarm:
-				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadOutSwarm[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadOutSwarm.Length)]);
+				PlaySound(system.somController.deadThroughPing[UnityEngine.Random.Range(0,system.somController.deadThroughPing.Length)]);
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.hitByRock:
-				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadHitByRock[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadHitByRock.Length)]);
+				PlaySound(system.somController.deadByImpactRock[UnityEngine.Random.Range(0,system.somController.deadByImpactRock.Length)]);
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.deepFall:
-				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadFall[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadFall.Length)]);	
+				PlaySound(system.somController.outOfSwarm[UnityEngine.Random.Range(0,system.somController.outOfSwarm.Length)]);	
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.gotSpiked:
-				PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadGotSpiked[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadGotSpiked.Length)]);	
+				PlaySound(system.somController.crushedSounds[UnityEngine.Random.Range(0,system.somController.crushedSounds.Length)]);	
 				break;
 				
 				case IngameSchwarm.GooDiesOccasion.poisened:
 
 
-					PlaySound(gooPrefab.GetComponent<IngameSchwarm>().gooDeadPoisened[UnityEngine.Random.Range(0,gooPrefab.GetComponent<IngameSchwarm>().gooDeadPoisened.Length)]);	
+					PlaySound(system.somController.deadPoisenedSounds[UnityEngine.Random.Range(0,system.somController.deadPoisenedSounds.Length)]);	
 				break;
 			}
 		// Rock deaths skip the velocity measurement effect.

@@ -71,11 +71,13 @@ public partial class IngameSchwarm
 
 		minVelo = system.somController.movingMinVelocity;
 
+		// A goo on top of the main goo (as goos are born) moves off it in any direction along the ground.
+		Vector3 away = dist > 0.001f ? -toMain / dist : Vector3.Scale(Random.onUnitSphere, new Vector3(1, 0, 1)).normalized;
 		Vector3 correction = Vector3.zero;
 		if(dist > maxDist)
-			correction = toMain.normalized * (dist - maxDist);
+			correction = -away * (dist - maxDist);
 		else if(dist < minDist)
-			correction = -toMain.normalized * (minDist - dist);
+			correction = away * (minDist - dist);
 
 		veloToGo += correction;
 		rg.velocity = cVelo += correction;

@@ -418,7 +418,7 @@ public partial class IngameUI : MonoBehaviour
 		
 		// Fades in until it is nearly opaque, removal is requested, or the overlay reaches its
 		// resting height.
-		while(alpha.a < 0.99f && !removeTouchOverlay && defaultPos.y < touchOverlayPosY)
+		while(alpha.a < 0.99f && !removeTouchOverlay && defaultPos.y > touchOverlayPosY)
 		{
 			iterations			+=	Time.deltaTime * 2 * dur;
 			alpha.a				+=	dur * 1.5f;

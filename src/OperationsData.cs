@@ -74,9 +74,9 @@ public class OperationsData
 	[System.Serializable]
 	public class Rests
 	{
-		// Lengths of the ray down from a goo's centre: ground within the first means it stands, within
-		// the second that it hops.
-		public	float	checkGroundedDistance					= 0.3f;
+		// Lengths of the ray down from a goo's centre: ground within the first means the goo is pressed
+		// onto it (it rolls), within the second that it hops along, as a goo resting on the ground does.
+		public	float	checkGroundedDistance					= 0.2f;
 		public	float	checkHoppingDistance					= 1.5f;
 		public	float	fallFromWallGravity						= 1f;
 	}

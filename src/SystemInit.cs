@@ -153,6 +153,9 @@ public class SystemInit : MonoBehaviour
 	/// </summary>
 	public void LoadingSceneFinished()
 	{
+		// the menu has no intro or tutorials to start
+		if(State == LevelState.menu)
+			return;
 		ingameUI.SetIntro(Constants.IngameVar.constLevelName, introSouldBePlayed);
 		if(introSouldBePlayed)
 			ingameUI.FadeIntro();

@@ -99,6 +99,7 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name, true);
 			map[src] = dst;
+			Engine.Register(dst);
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.activeSelfValue = src.activeSelfValue;

@@ -1,0 +1,487 @@
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The game's scenes, built in code as their scene files would hold them: the game's classes with
+/// their inspector values, and blank placeholder art (meshes, materials, textures, sounds).
+/// </summary>
+public static class Scenes
+{
+	public const int Loading = 0, Menu = 1, Level = 2;
+
+	public static void Register()
+	{
+		Engine.RegisterScene(Loading, "Loading", BuildLoading);
+		Engine.RegisterScene(Menu, "Menu", BuildMenu);
+		Engine.RegisterScene(Level, "Meadow", BuildLevel);
+		Resources.Register("materials/spark_gelb", Mat());
+		Resources.Register("materials/SparkMitAlpha", Mat());
+		Resources.Register("materials/tarpGooDeadLight", Mat());
+		Resources.Register("textures/LightGooMulti2", Tex());
+	}
+
+	// ---- placeholder art and small makers ----
+
+	static Material Mat() { return new Material(Shader.Find("Diffuse")); }
+	static Texture2D Tex() { return new Texture2D(4, 4); }
+	static AudioClip Clip() { return AudioClip.Create("sound", 4410, 1, 44100, false, false); }
+	static AudioClip[] Clips() { return new[] { Clip(), Clip() }; }
+	static Sound.BrividorAudioSettings Settings() { return new Sound.BrividorAudioSettings { volume = 1, pitch = 1, minDist = 1, maxDist = 50, frequencyMap = new int[1] }; }
+
+	static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = new Vector3(x, y, z);
+		return go;
+	}
+
+	// an object that shows a blank mesh
+	static GameObject Art(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+	{
+		GameObject go = Obj(name, parent, x, y, z);
+		go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+		go.AddComponent<MeshRenderer>().sharedMaterial = Mat();
+		return go;
+	}
+
+	static TextMesh Text(string name, Transform parent, float x = 0, float y = 0)
+	{
+		return Obj(name, parent, x, y).AddComponent<TextMesh>();
+	}
+
+	static ParticleSystem Particles(string name, Transform parent)
+	{
+		return Obj(name, parent).AddComponent<ParticleSystem>();
+	}
+
+	static T Col<T>(GameObject go, bool trigger) where T : Collider
+	{
+		T c = go.AddComponent<T>();
+		c.isTrigger = trigger;
+		return c;
+	}
+
+	static GameObject Prefab(string name, int children = 0)
+	{
+		GameObject go = Engine.Prefab(name);
+		for (int i = 0; i < children; i++) Art("Part" + i, go.transform);
+		return go;
+	}
+
+	// a serialized private field, as the scene file sets it
+	static void Set(object o, string field, object value)
+	{
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+	}
+
+	static Camera Cam(float x, float y, float z, bool ortho)
+	{
+		GameObject go = Obj("Main Camera", null, x, y, z);
+		go.tag = "MainCamera";
+		go.AddComponent<AudioListener>();
+		Camera cam = go.AddComponent<Camera>();
+		cam.orthographic = ortho;
+		return cam;
+	}
+
+	static SystemInit SystemObj()
+	{
+		GameObject go = Obj("System");
+		go.tag = "System";
+		SystemInit sys = go.AddComponent<SystemInit>();
+		sys.achievementUdids = new[] { "11", "12", "21" };
+		return sys;
+	}
+
+	// ---- scene 0: the loading scene ----
+
+	public static void BuildLoading()
+	{
+		Camera cam = Cam(0, 0, -10, false);
+		GameObject cover = Art("Cover");
+		cover.GetComponent<Renderer>().sharedMaterial.mainTexture = Tex();
+		Obj("BorderMain");
+		EmptyLoadingScene loading = Obj("Loading").AddComponent<EmptyLoadingScene>();
+		loading.textureObjectToFit = cover;
+		loading.cameraToFit = cam;
+		loading.sceneNrToLoad = Menu;
+	}
+
+	// ---- scene 1: the menu with the level map ----
+
+	public static void BuildMenu()
+	{
+		Cam(0, 0, -10, true);
+		SystemInit sys = SystemObj();
+		sys.soundScript = sys.gameObject.AddComponent<Sound>();
+
+		// the skill popup sits on the System object, where it looks its SystemInit up
+		Transform st = sys.transform;
+		SkillPopup popup = sys.gameObject.AddComponent<SkillPopup>();
+		popup.skillUnlocked = Text("SkillUnlocked", st, 0, 1).gameObject;
+		popup.skillDescription = Text("SkillDescription", st).gameObject;
+		popup.congratsText = Text("Congrats", st, 0, 2).gameObject;
+		popup.skillPicMr = Art("SkillPic", st).GetComponent<MeshRenderer>();
+		popup.lostSkillsTextGo = Text("LostSkills", st, 0, -1).gameObject;
+		popup.newMissionsAppear = Art("NewMissions", st);
+		popup.closeButton = Button("Close", st, MenuButton.ButtonType.closeSkillPopup, 0, -2).gameObject;
+		popup.openParticle = Particles("OpenParticle", st);
+		popup.looseSkillsParticle = Particles("LooseSkillsParticle", st);
+		popup.newSkillSound = Clip();
+		popup.audioSettings = Settings();
+
+		Transform map = Obj("LevelMap").transform;
+		LevelButton second = LevelButtonObj("Level2", map, 0, 3, "2", "Cliffs", null);
+		LevelButtonObj("Level1", map, 2, 0, "1", "Meadow", second);
+
+		Button("Start", null, MenuButton.ButtonType.startLevel, 0, -3).gameObject.AddComponent<MenuCalibrate>();
+		MenuButton sound = Button("Sound", null, MenuButton.ButtonType.toggleAudio, 2, -3);
+		sound.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat();
+		sound.muteTexture = Tex();
+		sound.unMuteTexture = Tex();
+		Button("Social", null, MenuButton.ButtonType.goToSocialScreen, -2, -3).relativePosition = MenuButton.PositionRelation.bottomLeft;
+	}
+
+	static MenuButton Button(string name, Transform parent, MenuButton.ButtonType type, float x, float y)
+	{
+		GameObject go = Obj(name, parent, x, y);
+		Art("Mesh", go.transform);
+		Col<BoxCollider>(go, false);
+		MenuButton b = go.AddComponent<MenuButton>();
+		b.button = type;
+		b.objToAnimation = Obj("Anim", go.transform).transform;
+		b.startPressedSound = Clip();
+		b.endPressedSound_active = Clip();
+		b.endPressedSound_cancel = Clip();
+		b.audioSettings = Settings();
+		return b;
+	}
+
+	// the level's number is its distance from the map's centre
+	static LevelButton LevelButtonObj(string name, Transform map, float x, float y, string udid, string title, LevelButton next)
+	{
+		GameObject go = Obj(name, map, x, y);
+		LevelButton lb = go.AddComponent<LevelButton>();
+		lb.icon = Art("Icon", go.transform).GetComponent<MeshRenderer>();
+		lb.iconForeground = Art("IconForeground", go.transform).GetComponent<MeshRenderer>();
+		lb.levelUdid = udid;
+		lb.levelTitel = title;
+		lb.nextLevelsToUnlock = next != null ? new[] { next } : new LevelButton[0];
+		GameObject fog = Obj("Fog", go.transform, 0, 1);
+		fog.AddComponent<LightFog>();
+		Text("FogText", fog.transform);
+		lb.dependingFog = new[] { fog.transform };
+		LineRenderer way = Obj("Way", go.transform).AddComponent<LineRenderer>();
+		way.sharedMaterial = Mat();
+		lb.dependingWay = new[] { way };
+		lb.levelScreenMissionPrefab_fresh = Prefab("MissionFresh", 1);
+		lb.levelScreenMissionPrefab_available = Prefab("MissionAvailable", 1);
+		lb.levelScreenMissionPrefab_solved = Prefab("MissionSolved", 1);
+		lb.speedLerpMissionToSkillbar = 0.5f;
+		lb.waitThisBeforeAnimateMissionNewLevel = 0.3f;
+		lb.lineDurationToAppear = 1f;
+		lb.fadeInDuration = lb.fadeAlphaOutDuration = 0.5f;
+		lb.gapBetweenMissionIcons = 1;
+		lb.missionSolvedStartParticle = Particles("MissionSolvedStart", go.transform);
+		lb.missionSolvedEndParticle = Particles("MissionSolvedEnd", go.transform);
+		lb.levelAvailableTexture = Tex();
+		lb.levelNotAvailableTexture = Tex();
+		LevelMenuMissions.MissionType[] types = { LevelMenuMissions.MissionType.firstLevelExit, LevelMenuMissions.MissionType.plantSeed, LevelMenuMissions.MissionType.noGooDies };
+		LevelMenuMissions[] missions = new LevelMenuMissions[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			missions[i] = Obj("Mission" + (i + 1), go.transform).AddComponent<LevelMenuMissions>();
+			missions[i].missionNr = i + 1;
+			missions[i].missionType = types[i];
+			missions[i].descriptionShort = types[i].ToString();
+			missions[i].missionSolvedAction = LevelMenuMissions.MissionSolvedActionEnum.none;
+		}
+		Set(lb, "missions", missions);
+		return lb;
+	}
+
+	// ---- scene 2: one level ----
+
+	public static void BuildLevel()
+	{
+		Camera cam = Cam(5, 5, -11, false);
+		cam.gameObject.AddComponent<FadingLerpCam>();
+		Transform slide = Art("TutorialSlide", cam.transform, 0, 0, 2).transform;
+		foreach (string n in new[] { "TutorialTitle", "TouchToContinue", "IngameTutorial" }) Art(n, slide).GetComponent<Renderer>().enabled = false;
+		slide.GetComponent<Renderer>().enabled = false;
+
+		SystemInit sys = SystemObj();
+		Constants c = sys.gameObject.AddComponent<Constants>();
+		c.gooNumberPerLine = 3;
+		c.gooNumberPerLineVariation = 1;
+		c.gooPosWithinLineVariation = 0.1f;
+		c.gooMinDistToEachOther = 0.6f;
+		c.lineDistance = 0.8f;
+		c.lineDistanceVariationMax = 0.2f;
+		c.jumpForceMin = 4;
+		c.jumpForceMax = 8;
+		c.pointsGrass = c.pointsMoss = c.pointsShyGrass = 5;
+		c.pointsGrassRare = c.pointsGrassBlossom = c.pointsMossRare = c.pointsShyGrassRare = 8;
+		c.pointsGrassBlossomRare = c.pointsPlantSmall = c.pointsPlantBush = 10;
+		c.pointsPlantMedium = c.pointsPlantBushRare = 15;
+		c.pointsPlantBig = 20;
+		c.highDivideEnergy = 20;
+		c.lowDivideEnergy = 10;
+		c.distanceToBeOutOfSwarm = 5;
+		c.outOfSwarmGooDiesTime = 3;
+		c.heightToDestroyGoo = -20;
+		sys.backGraphs.iconMat = Mat();
+		sys.backGraphs.touch_overlay = Mat();
+		sys.backGraphs.levelNames = new[] { Mat(), Mat(), Mat(), Mat() };
+		sys.backGraphs.tutorialPics = new[] { Mat(), Mat(), Mat(), Mat(), Mat() };
+		sys.reusableMaterials.touch_to_continue = Mat();
+		sys.gooShader = Shader.Find("Goo");
+		sys.static_grassNeededDotPlaneViz = DotPlane();
+		sys.static_plantNeededDotPlaneViz = DotPlane();
+		sys.static_eatingMedallionNeededDotPlaneViz = DotPlane();
+
+		// the ingame parts that SystemInit finds
+		Transform ui = Obj("UI", cam.transform, 0, 0, 3).transform;
+		IngameUI iui = ui.gameObject.AddComponent<IngameUI>();
+		iui.uiCam = cam;
+		iui.fadeBlackObject = Art("FadeBlack", ui);
+		iui.gooCountBackground = Art("GooCountBackground", ui, -1.5f, 2.5f);
+		iui.gooCount = Text("GooCount", ui, -1.5f, 2.5f).gameObject;
+		Transform intro = Obj("IngameIntro", ui).transform;
+		iui.intro = intro.gameObject;
+		iui.wideScreenTop = Art("WideScreenTop", intro).transform;
+		iui.wideScreenBottom = Art("WideScreenBottom", intro).transform;
+		iui.levelTitle = Art("LevelTitle", intro).transform;
+		iui.continueText = Obj("ContinueText", ui).transform;
+		Art("IngameTouchToContinue", iui.continueText);
+		iui.touchOverlay = Art("TouchOverlay", ui).transform;
+		iui.touchPoint = Art("TouchPoint", ui).transform;
+		iui.maxDistForPoint = 45;
+		iui.soundGooPlusUI = Clip();
+		iui.soundGooMinusUI = Clip();
+		iui.pause = PausePrefab();
+		Inlay inlay = Art("EnergyBar", ui, 1.5f, -2).AddComponent<Inlay>();
+		inlay.energybarMaterial = Mat();
+		inlay.yPercentagePosAtScreen = 0.1f;
+		inlay.reachedMaxLerpBackSpeed = 2;
+		inlay.energyWeNeed = 20;
+		inlay.minUpdateSpeed = 60;
+		inlay.energybarUpdateSpeed = 0.1f;
+		inlay.startTextureScale = 1;
+		inlay.energyBarReachedMaxParticle = Particles("EnergyFullParticle", ui);
+		inlay.energyBarLerpedBackParticle = Particles("EnergyBackParticle", ui);
+		iui.inlay = inlay;
+		GameObject plantAnchor = Art("Plantanker", Obj("Floor", Obj("UIAnchor-BottomCenter").transform).transform);
+		plantAnchor.AddComponent<ParticleSystem>();
+
+		IngamePoints points = Obj("IngamePoints").AddComponent<IngamePoints>();
+		points.gooPrefab = GooPrefab();
+		points.gooCreateParticlePrefab = Prefab("GooCreateParticle", 1);
+		points.gameOverPrefab = Prefab("GameOverPrefab", 1);
+		points.energyPercentageBorders = new[] { 25, 50, 75 };
+		points.pingPongSpeedState = new[] { 1f, 2f, 3f };
+		points.gooSoundDivide = Clips();
+		points.audioSettings = Settings();
+		points.soundAtmo01 = points.soundTeilen = points.soundEnergyAtmo1 = points.soundEnergyAtmo2 = points.soundEnergyAtmo3 = Clip();
+		points.soundMusicSmall = points.soundMusicMedium = points.soundMusicBig = points.soundGameOver = Clip();
+		PointsDisplay display = Obj("PointsDisplay", ui, 1.5f, 2.5f).AddComponent<PointsDisplay>();
+		display.pointsText = display.gameObject.AddComponent<TextMesh>();
+		points.coPointsDisp = display;
+		points.goo2Display = Art("Goo2Display", ui);
+		points.gooCount2Display = Art("GooCount2Display", ui);
+
+		Transform rig = Obj("CameraRig").transform;
+		IngameCamera gameCam = Obj("GameCamera", rig, 5, 0, -11).AddComponent<IngameCamera>();
+		gameCam.distance = 11;
+		gameCam.shakeQuantity = 3;
+		gameCam.slowEndingMultiplier = 20;
+		gameCam.heightLerpMultiplier = 1;
+
+		IngameTutorials tutorials = Obj("IngameTutorials").AddComponent<IngameTutorials>();
+		tutorials.slides = new Texture2D[21];
+		for (int i = 0; i < 21; i++) tutorials.slides[i] = Tex();
+
+		GameObject soundGo = Obj("Sound");
+		soundGo.AddComponent<AudioSource>();
+		Obj("Moving", soundGo.transform).AddComponent<AudioSource>();
+		Obj("Atmo", soundGo.transform).AddComponent<AudioSource>();
+		Sound sound = soundGo.AddComponent<Sound>();
+		sound.ingameSoundClip_Moving01 = sound.ingameSoundClip_Atmo01 = sound.ingameMusicClip01 = sound.cannotDoSound = Clip();
+		sound.atmoVolume = 0.6f;
+		sound.musicVolume = 0.8f;
+
+		GameObject hudGo = Obj("HUD");
+		hudGo.AddComponent<AudioSource>();
+		IngameHUD hud = hudGo.AddComponent<IngameHUD>();
+		hud.menuMusic = new[] { Clip(), Clip(), Clip(), Clip(), Clip(), Clip() };
+		hud.energyPoint = Prefab("EnergyPoint", 1);
+
+		SomController som = sys.gameObject.AddComponent<SomController>();
+		som.deadThroughPing = som.deadByImpactRock = som.outOfSwarm = som.crushedSounds = som.deadPoisenedSounds = som.poisenedSounds = Clips();
+		// where IngamePoints shows a goo's death: its light and a burst of particles
+		Art("DeathVisualiation").AddComponent<ParticleEmitter>().emit = false;
+
+		LevelObjects(sys);
+	}
+
+	static T Part<T>(string name, Transform parent) where T : Component
+	{
+		return Art(name, parent).AddComponent<T>();
+	}
+
+	// the pause screen that IngameUI.ShowPause puts up; its buttons are found by the UI camera's ray
+	static GameObject PausePrefab()
+	{
+		GameObject go = Prefab("IngamePause");
+		Transform t = go.transform;
+		IngamePause p = go.AddComponent<IngamePause>();
+		p.fadeBlackBackground = Part<FadeBlackThings>("FadeBlackBackground", t).GetComponent<MeshRenderer>();
+		p.playButton = Part<BoxCollider>("Play", t).gameObject;
+		p.replayButton = Part<BoxCollider>("Replay", t).gameObject;
+		p.menuButton = Part<BoxCollider>("Menu", t).gameObject;
+		p.muteButton = Part<BoxCollider>("Mute", t).gameObject;
+		Art("beaker", p.muteButton.transform);
+		p.changeControlsButton = Part<BoxCollider>("ChangeControls", t).gameObject;
+		p.loadingText = Text("LoadingText", t).gameObject;
+		p.loadingText.SetActive(false);
+		p.controlOverlay = Part<TweenPosition>("ControlOverlay", t).gameObject;
+		Art("Panel", p.controlOverlay.transform);
+		GameObject howTo = Art("HowTo", t);
+		Part<TweenScale>("Panel", howTo.transform);
+		Part<TweenPosition>("Arrow", howTo.transform);
+		p.howToOverlay = new[] { howTo };
+		p.missionIcons = new MeshRenderer[3];
+		for (int i = 0; i < 3; i++) p.missionIcons[i] = Part<TweenScale>("MissionIcon" + i, t).GetComponent<MeshRenderer>();
+		p.levelName = Text("LevelName", t);
+		p.levelStats = Obj("LevelStats", t);
+		Text("Label", p.levelStats.transform);
+		Text("Number", p.levelStats.transform);
+		p.controllerDisconnected = Obj("ControllerDisconnected", t);
+		p.controllerDisconnected.SetActive(false);
+		p.muteTexture = p.unMuteTexture = p.findGooUI = p.firstLevelExitUI = p.hiddenExitUI = p.noGooDiesUI = p.plantSeedUI = Tex();
+		p.fruitsUI = new[] { Tex(), Tex(), Tex() };
+		p.startPressedSound = p.endPressedSound = Clip();
+		p.audioSettings = Settings();
+		return go;
+	}
+
+	static IngameNeededDotPlane DotPlane()
+	{
+		return Prefab("NeededDotPlane", 3).AddComponent<IngameNeededDotPlane>();
+	}
+
+	static GameObject GooPrefab()
+	{
+		GameObject goo = Prefab("Goo");
+		goo.tag = "gooPartA";
+		goo.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+		goo.AddComponent<MeshRenderer>().sharedMaterial = Mat();
+		goo.AddComponent<SphereCollider>();
+		goo.AddComponent<Rigidbody>();
+		IngameSchwarm igs = goo.AddComponent<IngameSchwarm>();
+		igs.lights = new Light[0];
+		igs.massOfGoo = 1;
+		igs.dragOfGoo = 0.5f;
+		igs.angularDragOfGoo = 0.5f;
+		igs.gooComeInDuration = 3;
+		igs.maxLikeMainLerp = 0.5f;
+		igs.maxAngleForMainVelo = 45;
+		return goo;
+	}
+
+	// the level, left to right in the camera's view: start, grass, a plant, a falling platform in
+	// the ground, a checkpoint, the end; the spike plant stands off the way
+	static void LevelObjects(SystemInit sys)
+	{
+		Ground("Ground", -2, 16);
+		Ground("GroundRight", 17.5f, 21);
+		sys.startCheckpoint = CheckPointObj("StartCheckPoint", 2, new GameObject[0]);
+		GameObject grass = Eatable("Grass", IngameObjects.CollectionType.Grass, 3.5f, 1);
+		GameObject plant = Eatable("Plant", IngameObjects.CollectionType.PlantSmall, 5, 2);
+		CheckPointObj("CheckPoint", 7.5f, new[] { grass, plant });
+
+		GameObject fall = Obj("FallingPlatform", Obj("Platforms").transform, 6.5f, -0.25f, 0);
+		fall.layer = 12;
+		Col<BoxCollider>(fall, true).size = new Vector3(0.8f, 2, 4);
+		TriggerPlattformFall tpf = fall.AddComponent<TriggerPlattformFall>();
+		Mesh slab = new Mesh();
+		slab.vertices = new[] { new Vector3(-0.5f, -0.25f, -2), new Vector3(0.5f, 0.25f, 2) };
+		Col<MeshCollider>(fall, false).sharedMesh = slab;
+		GameObject piece = Prefab("PlatformPiece");
+		piece.AddComponent<BoxCollider>();
+		piece.AddComponent<MeshCollider>();
+		tpf.pieceToBreakDown = piece;
+		tpf.rigidbodyMass = 5;
+		tpf.rigidbodyDrag = 0.5f;
+		tpf.rigidbodyAngularDrag = 0.5f;
+		tpf.secondsUntilItBreak = 1;
+		tpf.audiolizeWillBreakDown = tpf.audioDuringBreakDown = Clip();
+		tpf.camShake = fall.AddComponent<CamShakeTrigger>();
+		tpf.camShake.audioSettings = Settings();
+		tpf.posForShakeCalc = fall.transform;
+
+		GameObject spikes = Obj("SpikePlant", null, 4, 0.5f, 4);
+		Col<SphereCollider>(spikes, true).radius = 1;
+		SpikePlant sp = spikes.AddComponent<SpikePlant>();
+		sp.forcePower = 20;
+		sp.forceToStart = 1;
+		sp.waitBeforeAttack = 0.3f;
+		sp.timeToReset = 3;
+		sp.attackSound = sp.relaxSound = Clip();
+		sp.audioSettings = Settings();
+		sp.posForShakeCalc = spikes.transform;
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject spike = Art("Spike" + i, spikes.transform, i - 1, 0.5f);
+			spike.AddComponent<Rigidbody>().isKinematic = true;
+			spike.AddComponent<SpikeOfPlant>();
+			Obj("Tip", spike.transform).SetActive(false);
+		}
+
+		GameObject end = Obj("LevelEnd", null, 8.6f, 1, 0);
+		Col<BoxCollider>(end, true).size = new Vector3(0.4f, 4, 4);
+		LevelEnd le = end.AddComponent<LevelEnd>();
+		le.timeUntilFadeOut = 2;
+		le.timeForFadeOut = 1;
+	}
+
+	static void Ground(string name, float x, float width)
+	{
+		GameObject go = Obj(name, null, x, -0.5f, 0);
+		go.layer = 12;
+		Col<BoxCollider>(go, false).size = new Vector3(width, 1, 10);
+	}
+
+	static CheckPoint CheckPointObj(string name, float x, GameObject[] reset)
+	{
+		GameObject go = Art(name, null, x, 0.5f, 0);
+		go.GetComponent<Renderer>().enabled = false;
+		Col<SphereCollider>(go, true).radius = 0.5f;
+		CheckPoint cp = go.AddComponent<CheckPoint>();
+		cp.objsToReset = reset;
+		cp.gooPrefab = GooPrefab();
+		cp.goosToActivate = 3;
+		cp.activateSound = cp.toLessGoesSound = Clip();
+		cp.audioSettings = Settings();
+		return cp;
+	}
+
+	static GameObject Eatable(string name, IngameObjects.CollectionType type, float x, int goos)
+	{
+		GameObject go = Art(name, null, x, 0.5f, 0);
+		go.AddComponent<Animation>();
+		Col<SphereCollider>(go, true).radius = 0.5f;
+		IngameObjects igo = go.AddComponent<IngameObjects>();
+		igo.collectionType = type;
+		igo.goosUneed = goos;
+		igo.audioSettings = Settings();
+		igo.eatingSound = igo.lumberSounds = igo.plantSnapSounds = igo.plantFallingSound = igo.plantHitGroundSound = Clips();
+		igo.gooSoundLumber = igo.gooSoundEatPlantEnd = igo.gooRareSoundEat = Clips();
+		igo.plantRootToEat = Art("Stem", go.transform).transform;
+		igo.lumberParticles = Particles("LumberParticles", go.transform);
+		igo.eatingParticles = Particles("EatingParticles", go.transform);
+		igo.grasslikeParticles = Particles("GrassParticles", go.transform);
+		return go;
+	}
+}

@@ -1,0 +1,186 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using MS = LevelMenuMissions.MissionStatus;
+using A = System.Array;
+
+public class MenuTests : EngineTest
+{
+	public MenuTests() { mainCameraUse.ActivatedButton = false; mainCameraUse.ActiveCam = null; AudioListener.volume = 1; }
+
+	static T Get<T>(object o, string f) { return (T)o.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+	static T Find<T>(string n) { return GameObject.Find(n).GetComponent<T>(); }
+	static LevelMenuMissions[] Missions(LevelButton lb) { return Get<LevelMenuMissions[]>(lb, "missions"); }
+	static LevelButton L(int n) { return Find<LevelButton>("Level" + n); }
+	static void Menu() { Scenes.Register(); Engine.LoadNow(Scenes.Menu); Engine.Run(2); }
+
+	[Fact]
+	public void J01_LoadingSceneFitsCoverAndViewThenStartsTheLevel()
+	{
+		Screen.SetResolution(480, 900, false);
+		try
+		{
+			Scenes.Register();
+			Engine.RegisterScene(Scenes.Loading, "Loading", () =>
+			{
+				Scenes.BuildLoading();
+				EmptyLoadingScene l = Object.FindObjectOfType<EmptyLoadingScene>();
+				l.cameraToFit = null;	// the main camera is taken
+				l.sceneNrToLoad = Scenes.Level;
+			});
+			Engine.LoadNow(Scenes.Loading);
+			Assert.Equal(10.3f, GameObject.Find("Cover").transform.localScale.y, 3);
+			Camera cam = Camera.main;
+			Engine.Run(6);
+			Assert.Equal(61.62f, cam.fieldOfView, 2);
+			Assert.Equal(Scenes.Level, Application.loadedLevel);
+			Assert.Null(Object.FindObjectOfType<EmptyLoadingScene>());
+			Assert.Equal(1f / 18f, Camera.main.rect.y, 4);	// the intro began
+		}
+		finally { Screen.SetResolution(480, 800, false); }
+	}
+
+	[Fact]
+	public void J02_FirstLevelUnlocksTheNextAndLockingTakesItBack()
+	{
+		Menu();
+		L(1).FirstLevel();
+		Engine.Run(130);
+		Assert.Same(L(2).levelAvailableTexture, L(2).icon.sharedMaterial.mainTexture);
+		Assert.Equal(new[] { 10, 12, 14 }, A.ConvertAll(Missions(L(2)), m => m.unlockLevelNrFromLevelButton));
+		Assert.Equal(3, LevelButton.levelNrPlaying);
+		Assert.Equal(Vector2.zero, L(2).dependingWay[0].material.mainTextureOffset);
+		Assert.Equal("Meadow", Find<TextMesh>("LevelMap/Level1/Fog/FogText").text);
+		L(1).ButtonNotAvailable(0);
+		Engine.Run(130);
+		Assert.Same(L(2).levelNotAvailableTexture, L(2).icon.sharedMaterial.mainTexture);
+		Assert.Equal(new Vector2(1, 0), L(2).dependingWay[0].material.mainTextureOffset);	// taken back
+		Assert.Equal(0.632f, L(1).GetComponent<ResetLevels>().resetButton.localPosition.y, 4);
+		Assert.Equal(2.528f, L(2).GetComponent<ResetLevels>().resetButton.localPosition.y, 4);
+	}
+
+	[Fact]
+	public void J02_MissionsSortGetUdidsAndTheJustSolvedOneIsKept()
+	{
+		Menu();
+		LevelButton lb = L(1);
+		Missions(lb)[0].udid = "13"; Missions(lb)[2].udid = "11";
+		lb.InitMissionPlayerPrefs();
+		Assert.Equal(new[] { "12", "13", "11" }, A.ConvertAll(Missions(lb), m => m.udid));
+		EncryptedPlayerPrefs.SetInt("11", (int)MS.solvedRightNow);
+		EncryptedPlayerPrefs.SetInt("12", (int)MS.unlocked);
+		lb.UpdateSolvedMissions(mainCameraUse.MenuController);
+		Engine.Run(70);
+		Assert.Equal(new[] { "MissionAvailable(Clone)", "MissionFresh(Clone)", "MissionSolved(Clone)" }, A.ConvertAll(Get<Transform[]>(lb, "missionIcons"), t => t.name));
+		Assert.Equal((int)MS.solved, EncryptedPlayerPrefs.GetInt("11"));
+		Assert.True(lb.missionSolvedEndParticle.isPlaying);
+	}
+
+	[Fact]
+	public void J03_MissionStatesAreStoredEncryptedWithMd5()
+	{
+		Menu();
+		LevelMenuMissions m = Find<LevelMenuMissions>("LevelMap/Level2/Mission1");
+		m.unlockLevelNrFromLevelButton = 12;
+		m.Init("2");
+		Assert.Equal(MS.locked, Get<MS>(m, "status"));	// never set
+		m.PlayLevel();
+		EncryptedPlayerPrefs.SetBool("levelState_12", true);
+		PlayerPrefs.Save(); PlayerPrefs.Reload();
+		Assert.False(PlayerPrefs.HasKey("21"));
+		m.Init("2");
+		Assert.Equal(MS.solved, Get<MS>(m, "status"));
+		m.ResetXp();
+		Assert.Equal((int)MS.unlocked, EncryptedPlayerPrefs.GetInt("21"));
+		Assert.False(EncryptedPlayerPrefs.GetBool("levelState_12"));
+		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", MD5Core.GetHashString(""));
+		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Core.GetHashString("abc"));
+		Assert.Equal("57edf4a22be3c955ac49da2e2107b67a", MD5Core.GetHashString(string.Concat(A.ConvertAll(new int[8], i => "1234567890"))));
+	}
+
+	[Fact]
+	public void J04_SoundButtonMutesAndUnmutesAndStartLoadsTheLevel()
+	{
+		Menu();
+		MenuButton sound = Find<MenuButton>("Sound");
+		Vector3 at = sound.transform.localPosition;
+		sound.InvokeButton();
+		Engine.Run(10);
+		Assert.Equal(at + new Vector3(0, 0.5f, -0.5f), sound.transform.localPosition);
+		Engine.Run(30);
+		Assert.Equal(0f, Sound.AudioBanks.MasterVolume);
+		Assert.Same(sound.muteTexture, sound.renderer.material.mainTexture);
+		sound.InvokeButton();
+		Engine.Run(40);
+		Assert.Equal(1f, Sound.AudioBanks.MasterVolume);
+		Assert.Same(sound.unMuteTexture, sound.renderer.material.mainTexture);
+		Assert.Equal(4, Sound.menuSound.OneShotCount);
+		LevelButton.levelNrPlaying = Scenes.Level;
+		Find<MenuButton>("Start").InvokeButton();
+		Engine.Run(60);
+		Assert.Equal(Scenes.Level, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void J04_RepositionRefusedPressAndJustLoadScene()
+	{
+		Menu();
+		MenuButton social = Find<MenuButton>("Social");
+		social.Reposition();
+		Assert.Equal(new Vector2(-3, -5), (Vector2)social.transform.GetChild(0).renderer.bounds.min);
+		Vector3 at = social.transform.localPosition;
+		Find<MenuButton>("Sound").InvokeButton();
+		social.InvokeButton();	// refused while another press runs
+		Engine.Run(40);
+		Assert.Equal(at, social.transform.localPosition);
+		social.button = MenuButton.ButtonType.justLoadScene;
+		LevelButton.levelNrPlaying = Scenes.Level;
+		social.InvokeButton();
+		Engine.Run(40);
+		Assert.Equal(Scenes.Level, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void J05_SkillPopupOpensWithTheSkillAndItsCloseButtonClosesIt()
+	{
+		Menu();
+		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
+		SystemInit sys = popup.GetComponent<SystemInit>();
+		Texture pic = popup.skillPicMr.material.mainTexture;
+		popup.Close();
+		Engine.Run(20);
+		Assert.NotNull(GameObject.Find("System/soundAtPos"));
+		Engine.Run(40);
+		Assert.Equal("CLIMB up the wall", popup.skillUnlocked.GetComponent<TextMesh>().text + " " + popup.skillDescription.GetComponent<TextMesh>().text);
+		Assert.True(sys.skillJump && sys.skillWallturn);
+		Assert.Same(pic, popup.skillPicMr.material.GetTexture("_MainTex"));
+		popup.closeButton.GetComponent<MenuButton>().InvokeButton();
+		Assert.False(popup.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J05_NothingLeftToGrantHidesThePopup()
+	{
+		Menu();
+		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
+		SystemInit sys = popup.GetComponent<SystemInit>();
+		sys.startWithNrSkills = sys.skillJump = sys.skillWallturn = true;
+		popup.Close();
+		Assert.False(popup.gameObject.activeSelf);
+	}
+
+	class Probe : MonoBehaviour { public int seen; void LateUpdate() { if (Get<bool>(GetComponent<MenuCalibrate>(), "start")) seen++; } }
+
+	[Fact]
+	public void J06_StartButtonSetsTheCalibrationForOneFrame()
+	{
+		Menu();
+		Probe p = GameObject.Find("Start").AddComponent<Probe>();
+		Input.PressButton("Fire1");
+		Engine.Run(2);
+		Assert.Equal(0, p.seen);
+		Input.PressButton("Start");
+		Engine.Run(3);
+		Assert.Equal(1, p.seen);
+	}
+}
