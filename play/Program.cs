@@ -130,7 +130,7 @@ public static class Program
 	static void TapTutorial()
 	{
 		Transform slide = Camera.main ? Camera.main.transform.Find("TutorialSlide/IngameTutorial") : null;
-		if (slide && slide.GetComponent<Renderer>().enabled && Input.touchCount == 0)
+		if (slide && slide.GetComponent<Renderer>().enabled && Input.touchCount == 0 && Time.frameCount % 30 == 0)
 		{
 			Say("tap the tutorial slide away");
 			Input.SetTouch(0, new Vector2(Screen.width / 2, Screen.height / 2), TouchPhase.Began);

@@ -181,7 +181,6 @@ public static class Scenes
 		lb.speedLerpMissionToSkillbar = 0.5f;
 		lb.waitThisBeforeAnimateMissionNewLevel = 0.3f;
 		lb.lineDurationToAppear = 1f;
-		lb.fadeInDuration = lb.fadeAlphaOutDuration = 0.5f;
 		lb.gapBetweenMissionIcons = 1;
 		lb.missionSolvedStartParticle = Particles("MissionSolvedStart", go.transform);
 		lb.missionSolvedEndParticle = Particles("MissionSolvedEnd", go.transform);
@@ -195,7 +194,6 @@ public static class Scenes
 			missions[i].missionNr = i + 1;
 			missions[i].missionType = types[i];
 			missions[i].descriptionShort = types[i].ToString();
-			missions[i].missionSolvedAction = LevelMenuMissions.MissionSolvedActionEnum.none;
 		}
 		Set(lb, "missions", missions);
 		return lb;
@@ -219,18 +217,10 @@ public static class Scenes
 		c.gooMinDistToEachOther = 0.6f;
 		c.lineDistance = 0.8f;
 		c.lineDistanceVariationMax = 0.2f;
-		c.jumpForceMin = 4;
-		c.jumpForceMax = 8;
-		c.pointsGrass = c.pointsMoss = c.pointsShyGrass = 5;
-		c.pointsGrassRare = c.pointsGrassBlossom = c.pointsMossRare = c.pointsShyGrassRare = 8;
-		c.pointsGrassBlossomRare = c.pointsPlantSmall = c.pointsPlantBush = 10;
-		c.pointsPlantMedium = c.pointsPlantBushRare = 15;
-		c.pointsPlantBig = 20;
-		c.highDivideEnergy = 20;
-		c.lowDivideEnergy = 10;
+		c.pointsGrass = 5;
+		c.pointsPlantSmall = 10;
 		c.distanceToBeOutOfSwarm = 5;
 		c.outOfSwarmGooDiesTime = 3;
-		c.heightToDestroyGoo = -20;
 		sys.backGraphs.iconMat = Mat();
 		sys.backGraphs.touch_overlay = Mat();
 		sys.backGraphs.levelNames = new[] { Mat(), Mat(), Mat(), Mat() };
@@ -283,8 +273,7 @@ public static class Scenes
 		points.pingPongSpeedState = new[] { 1f, 2f, 3f };
 		points.gooSoundDivide = Clips();
 		points.audioSettings = Settings();
-		points.soundAtmo01 = points.soundTeilen = points.soundEnergyAtmo1 = points.soundEnergyAtmo2 = points.soundEnergyAtmo3 = Clip();
-		points.soundMusicSmall = points.soundMusicMedium = points.soundMusicBig = points.soundGameOver = Clip();
+		points.soundAtmo01 = points.soundTeilen = Clip();
 		PointsDisplay display = Obj("PointsDisplay", ui, 1.5f, 2.5f).AddComponent<PointsDisplay>();
 		display.pointsText = display.gameObject.AddComponent<TextMesh>();
 		points.coPointsDisp = display;
@@ -296,7 +285,6 @@ public static class Scenes
 		gameCam.distance = 11;
 		gameCam.shakeQuantity = 3;
 		gameCam.slowEndingMultiplier = 20;
-		gameCam.heightLerpMultiplier = 1;
 
 		IngameTutorials tutorials = Obj("IngameTutorials").AddComponent<IngameTutorials>();
 		tutorials.slides = new Texture2D[21];
@@ -346,8 +334,11 @@ public static class Scenes
 		p.loadingText = Text("LoadingText", t).gameObject;
 		p.loadingText.SetActive(false);
 		p.controlOverlay = Part<TweenPosition>("ControlOverlay", t).gameObject;
+		p.controlOverlay.GetComponent<TweenPosition>().from = new Vector3(0, 10, 0);
 		Art("Panel", p.controlOverlay.transform);
 		GameObject howTo = Art("HowTo", t);
+		Col<BoxCollider>(howTo, false);
+		howTo.AddComponent<TweenPosition>().from = new Vector3(0, 10, 0);
 		Part<TweenScale>("Panel", howTo.transform);
 		Part<TweenPosition>("Arrow", howTo.transform);
 		p.howToOverlay = new[] { howTo };
@@ -385,8 +376,6 @@ public static class Scenes
 		igs.dragOfGoo = 0.5f;
 		igs.angularDragOfGoo = 0.5f;
 		igs.gooComeInDuration = 3;
-		igs.maxLikeMainLerp = 0.5f;
-		igs.maxAngleForMainVelo = 45;
 		return goo;
 	}
 
@@ -426,8 +415,6 @@ public static class Scenes
 		SpikePlant sp = spikes.AddComponent<SpikePlant>();
 		sp.forcePower = 20;
 		sp.forceToStart = 1;
-		sp.waitBeforeAttack = 0.3f;
-		sp.timeToReset = 3;
 		sp.attackSound = sp.relaxSound = Clip();
 		sp.audioSettings = Settings();
 		sp.posForShakeCalc = spikes.transform;

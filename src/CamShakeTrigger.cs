@@ -56,13 +56,8 @@ public class CamShakeTrigger : MonoBehaviour {
 
 		CallCameraShakeTrigger(from != null ? from.position : transform.position);
 		FadingLerpCam cam = Camera.main.GetComponent<FadingLerpCam>();
-		if (cam != null)
-		{
-			if (!maingooDistDependend)
-				cam.multiplier = 1;
-			if (type == ShakeTypeEnum.mult_low)
-				cam.multiplier *= 0.3f;
-		}
+		if (cam != null && type == ShakeTypeEnum.mult_low)
+			cam.multiplier *= 0.3f;
 	}
 
 	void Update() {

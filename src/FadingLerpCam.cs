@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On the main camera: shakes it. A shake is shakeQuantity kicks after delay, each of strength
-/// times multiplier, fading out; slowEndingMultiplier sets how fast the last offset eases back.
+/// times multiplier (set for one shake), fading out; slowEndingMultiplier sets how fast the last
+/// offset eases back.
 /// The offset is added on top of where the camera is put each frame.
 /// </summary>
 public class FadingLerpCam : MonoBehaviour
@@ -46,6 +47,7 @@ public class FadingLerpCam : MonoBehaviour
 			dir = (transform.position - fromPos).normalized;
 		direction = dir;
 		kickStrength = strength * multiplier * lerpVal;
+		multiplier = 1;
 		kicksLeft = shakeQuantity;
 		timer = -delay;
 	}

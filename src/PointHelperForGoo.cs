@@ -6,11 +6,9 @@ using UnityEngine;
 public class PointHelperForGoo : MonoBehaviour
 {
 	public Transform lastShyGrassGone;
-	public int shyGrassGoneCount;
 
 	public void ShyGrassGone(Transform shyGrass)
 	{
 		lastShyGrassGone = shyGrass;
-		shyGrassGoneCount ++;
 	}
 }

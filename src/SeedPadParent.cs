@@ -248,6 +248,8 @@ public class SeedPadParent : MonoBehaviour {
 				igo.gameObject.SetActive(false);
 			}
 		}
+		// the pads put to sleep count down from none, so no implosion starts
+		nrWeHave = 0;
 		foreach (SeedPadChild child in childs)
 			child.StartAllOver();
 

@@ -42,7 +42,7 @@ namespace UnityEngine
 		/// <summary>Clears the whole engine state: objects, scenes, coroutines, time and input.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); scenes.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear(); deferredAwake.Clear();
 			Log.Clear(); Exceptions.Clear();
 			buildDepth = 0; tick = 0; fixedAccumulator = 0;

@@ -1,51 +1,258 @@
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class IngameTests : EngineTest
 {
-	readonly ITestOutputHelper o;
-	public IngameTests(ITestOutputHelper o) { this.o = o; }
+	const float Dt = 1f / 60f;
 
-	[Fact]
-	public void Scratch()
+	static SystemInit Level(bool intro = false)
 	{
 		Scenes.Register();
 		Engine.LoadNow(Scenes.Level);
 		SystemInit sys = SystemInit.GetInstance();
-		sys.introSouldBePlayed = false;
+		sys.introSouldBePlayed = intro;
 		Engine.Run(2);
-		o.WriteLine("state " + sys.State + " lines " + Constants.IngameVar.constNumberOfLines + " " + string.Join(",", Constants.IngameVar.constGoosPerLineStruct));
+		return sys;
+	}
+
+	static void Tap(Transform t)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(t.position);
+		Input.SetMouse(p, true);
+		Engine.Step(Dt);
+		Input.SetMouse(p, false);
+		Engine.Step(Dt);
+	}
+
+	[Fact]
+	public void J11_LevelStartJoinsThePartsBuildsTheSwarmLinesAndPlaysTheIntro()
+	{
+		SystemInit sys = Level(true);
+		Assert.Same(sys, GameObject.Find("System").GetComponent<SystemInit>());
+		Assert.Same(sys.gameCamera, Globals.globals.cgo);
+		Assert.NotNull(sys.IngameHUD.coachmarkSettings);
+		Assert.Equal(3, Constants.IngameVar.constGooNumberPerLine);
+		Assert.Equal(3, Constants.IngameVar.constActiveGooCount);
+		Assert.Equal(3, sys.swarm.gooObjects.Count);
+		Assert.Equal(SystemInit.LevelState.intro, sys.State);
+		bool blinked = false;
+		for (int i = 0; i < 3100 && sys.State == SystemInit.LevelState.intro; i++)
+		{
+			Engine.Step(Dt);
+			blinked |= sys.ingameUI.continueText.localPosition.y == -100;
+		}
+		Assert.True(blinked);
+		Assert.Null(GameObject.Find("IngameIntro"));
+		Assert.Equal(SystemInit.LevelState.ingame, sys.State);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SwarmLinesKeepTheirDistancesAndCountsAreRelativeOrAbsolute()
+	{
+		Constants c = Level().GetComponent<Constants>();
+		c.InitVars(false);
+		c.gooNumberPerLine = 9;
+		c.InitVars(true);
+		c.gooNumberPerLine = 3;
+		Assert.Equal(3, Constants.IngameVar.constGooNumberPerLine);
+		Constants.IngameVar.CreateSwarmBehaviour(10);
+		int[] lines = Constants.IngameVar.constGoosPerLineStruct;
+		float[,] x = Constants.IngameVar.constGoosPosPerLineStruct, z = Constants.IngameVar.constDistancePerGooPerLine;
+		int sum = 0;
+		for (int l = 0; l < lines.Length; l++)
+		{
+			sum += lines[l];
+			Assert.InRange(lines[l], 1, 4);
+			for (int p = 0; p < lines[l]; p++)
+			{
+				if (p > 0) Assert.True(x[l, p] - x[l, p - 1] >= 0.6f - 1e-4f);
+				for (int q = 0; l > 0 && q < lines[l - 1]; q++) Assert.True(z[l, p] - z[l - 1, q] >= 0.6f - 1e-4f);
+			}
+		}
+		Assert.Equal(10, sum);
+		Assert.Equal(lines.Length - 1, Constants.IngameVar.constLineForGooWithNr[9]);
+		Constants.IngameVar.SetSwarmGooPerLineCount(-4);
+		Assert.Equal(6, Constants.IngameVar.constActiveGooCount);
+		Constants.IngameVar.SetSwarmGooPerLineCountAbsolut(2);
+		Assert.Equal(2, Constants.IngameVar.constActiveGooCount);
+		Constants.IngameVar.SetSwarmGooPerLineCount(-5);
+		Assert.Equal(0, Constants.IngameVar.constNumberOfLines);
+	}
+
+	[Fact]
+	public void TryToActivateSwitchesTheCallersKindsOnlyWhileTheLevelRuns()
+	{
+		SystemInit sys = Level(true);
+		GameObject a = new GameObject("A", typeof(TriggerObjFall)), b = new GameObject("B", typeof(TriggerObjFall));
+		b.GetComponent<TriggerObjFall>().enabled = false;
+		sys.TryToActivate(a, b, true);
+		Assert.False(b.GetComponent<TriggerObjFall>().enabled);
+		sys.introSouldBePlayed = false;
+		Engine.Step(Dt);
+		sys.TryToActivate(a, b, true);
+		Assert.True(b.GetComponent<TriggerObjFall>().enabled);
+	}
+
+	[Fact]
+	public void J12_GooCounterFlashesTouchOverlayFadesPauseTogglesAndMissionsReachGameCenter()
+	{
+		SystemInit sys = Level();
 		IngameUI ui = sys.ingameUI;
 		Material m = sys.backGraphs.iconMat;
 		ui.GooBoost();
-		for (int i = 0; i < 70; i++) { Engine.Step(1f/60); if (i % 10 == 0) o.WriteLine("boost " + m.color); }
+		Engine.Run(25);
+		Assert.True(m.color.r < 0.5f && m.color.g == 1);
 		ui.GooLoose();
-		for (int i = 0; i < 70; i++) { Engine.Step(1f/60); if (i % 10 == 0) o.WriteLine("loose " + m.color); }
-		// energy
-		Inlay inlay = sys.inlay;
-		inlay.energyWeHave = 25;
-		for (int i = 0; i < 300; i++) { Engine.Step(1f/60); if (i % 20 == 0) o.WriteLine("energy full " + sys.ingamePoints.energyFull + " ps " + inlay.energyBarReachedMaxParticle.isPlaying + " " + inlay.energyBarLerpedBackParticle.isPlaying); }
-		// pause
+		ui.GooNormal();
+		Engine.Run(70);
+		Assert.Equal(new Color(1, 1, 0, 1), m.color);
+
+		Color clear = sys.backGraphs.touch_overlay.color;
+		clear.a = 0;
+		sys.backGraphs.touch_overlay.color = clear;
+		ui.ShowTouchControlOverlay(Vector3.zero);
+		Engine.Run(5);
+		ui.RemoveTouchControlOverlay();
+		Engine.Run(30);
+		Assert.False(ui.touchOverlay.GetComponent<Renderer>().enabled);
+		ui.ShowTouchControlOverlay(Vector3.zero);
+		Engine.Run(40);
+		Assert.True(sys.backGraphs.touch_overlay.color.a >= 0.99f && ui.touchPoint.GetComponent<Renderer>().enabled);
+
 		ui.ShowPause();
-		Engine.Run(3);
-		IngamePause p = Object.FindObjectOfType<IngamePause>();
-		o.WriteLine("pause " + p + " ts " + Time.timeScale + " state " + sys.State + " icon0 " + p.missionIcons[0].gameObject.activeSelf + " " + p.missionIcons[1].gameObject.activeSelf);
-		var tsx = p.missionIcons[0].GetComponent<TweenScale>();
-		o.WriteLine("tw go active " + tsx.gameObject.activeInHierarchy + " started " + typeof(MonoBehaviour).GetField("started", System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic).GetValue(tsx) + " awoken " + typeof(Component).GetField("awoken", System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic).GetValue(tsx) + " amount " + tsx.amountPerDelta + " dur " + tsx.duration + " from " + tsx.from + " id " + tsx.ignoreTimeScale);
-		for (int i = 0; i < 40; i++) { Engine.Step(1f/60); if (i % 10 == 0) o.WriteLine("icon scale " + p.missionIcons[0].transform.localScale + " " + p.missionIcons[0].GetComponent<TweenScale>().enabled + " " + p.missionIcons[0].GetComponent<TweenScale>().tweenFactor+ " " + p.missionIcons[0].GetComponent<TweenScale>().to); }
+		Engine.Step(Dt);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(SystemInit.LevelState.pause, sys.State);
 		ui.ShowPause();
-		Engine.Run(3);
-		o.WriteLine("after resume " + Object.FindObjectOfType<IngamePause>() + " ts " + Time.timeScale + " state " + sys.State);
-		// deaths
+		Engine.Run(2);
+		Assert.Null(Object.FindObjectOfType<IngamePause>());
+		Assert.Equal(SystemInit.LevelState.ingame, sys.State);
+
+		Social.localUser.Authenticate(ok => { });
+		ui.MissionGotSolved("12");
+		ui.MissionPartialSolved("21", 30);
+		ui.MissionGotSolved("99");
+		IAchievementsLoaded got = new IAchievementsLoaded();
+		Social.LoadAchievements(got.Take);
+		Assert.Equal(2, got.all.Length);
+		Assert.Contains(got.all, a => a.id == "12" && a.percentCompleted == 100);
+		Assert.Contains(got.all, a => a.id == "21" && System.Math.Abs(a.percentCompleted - 30) < 0.01);
+	}
+
+	class IAchievementsLoaded
+	{
+		public UnityEngine.SocialPlatforms.IAchievement[] all;
+		public void Take(UnityEngine.SocialPlatforms.IAchievement[] a) { all = a; }
+	}
+
+	[Fact]
+	public void J13_GoosComeFromTheStartCountEnergyFillsAndLosingTheLastEndsTheGame()
+	{
+		SystemInit sys = Level();
+		IngamePoints points = sys.ingamePoints;
+		Assert.Equal("3", points.coPointsDisp.pointsText.text);
+		Assert.Equal("3", sys.ingameUI.gooCount.GetComponent<TextMesh>().text);
+		points.AddPoints(-2);
+		points.AddPoints(2);
+		Assert.Equal("3", points.coPointsDisp.pointsText.text);
+		Assert.Null(GameObject.Find("GameOverPrefab"));
+
+		sys.IngameHUD.ShowEnergyPointScaleThing((int)sys.inlay.energyWeNeed, 0, Vector3.zero);
+		Engine.Run(60);
+		Assert.True(points.energyFull);
+		Assert.Equal(0.1f, sys.inlay.energyBarReachedMaxParticle.emissionRate, 3);
+
 		while (sys.swarm.gooObjects.Count > 0)
 		{
 			sys.swarm.gooObjects[0].GetComponent<IngameSchwarm>().GooIsDead(IngameSchwarm.GooDiesOccasion.deepFall);
 			Engine.Run(2);
-			o.WriteLine("goos " + sys.swarm.gooObjects.Count + " amount " + sys.currentGooAmount + " disp " + sys.ingamePoints.coPointsDisp.pointsText.text + " ui " + ui.gooCount.GetComponent<TextMesh>().text);
 		}
-		o.WriteLine("gameover " + GameObject.Find("GameOverPrefab") + " msg " + SystemMessages.systemMessages.lastMessage + " matte " + ThirdPersonController.matteLeft);
-		foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
-		foreach (var l in Engine.Log) if (!l.StartsWith("[engine]") && l != "hero") o.WriteLine(l);
+		Assert.Equal(0, sys.currentGooAmount);
+		Assert.True(GameObject.Find("DeathVisualiation").particleEmitter.particleCount > 0);
+		Assert.NotNull(GameObject.Find("GameOverPrefab"));
+		Assert.Equal("GameOver", SystemMessages.systemMessages.lastMessage);
+		Assert.False(GameObject.Find("UIAnchor-BottomCenter/Floor/Plantanker").particleSystem.enableEmission);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ReplayedCheckpointLosesNoGameAndSpawningNeedsAFreeSwarm()
+	{
+		SystemInit sys = Level();
+		IngamePoints points = sys.ingamePoints;
+		CheckPoint cp = GameObject.Find("CheckPoint").GetComponent<CheckPoint>();
+		cp.gotPlayedAlready = true;
+		points.SetCheckpoint(cp);
+		points.DecreaseGooCount(3);
+		Assert.Null(GameObject.Find("GameOverPrefab"));
+
+		sys.swarm.gooSpawn.invincibility = 1;
+		points.SpawnGoo();
+		Engine.Step(Dt);
+		Assert.Equal(3, sys.swarm.gooObjects.Count);
+		sys.swarm.gooSpawn.invincibility = 0;
+		points.SpawnGoo();
+		Assert.Equal(4, sys.swarm.gooObjects.Count);
+		Assert.Equal("Goolumbus", sys.swarm.gooObjects[3].name);
+	}
+
+	static IngamePause OpenPause(SystemInit sys)
+	{
+		sys.ingameUI.ShowPause();
+		Engine.Step(Dt);
+		IngamePause p = Object.FindObjectOfType<IngamePause>();
+		Transform c = Camera.main.transform;
+		string[] names = { "Play", "Replay", "Menu", "Mute", "ChangeControls", "HowTo" };
+		for (int i = 0; i < names.Length; i++)
+			p.transform.Find(names[i]).position = c.position + c.forward * 3 + c.right * (i * 1.5f - 4);
+		return p;
+	}
+
+	[Fact]
+	public void J14_PauseScreenShowsMissionsTogglesSoundOpensHowToAndReplays()
+	{
+		SystemInit sys = Level();
+		IngamePause p = OpenPause(sys);
+		Transform icon = p.missionIcons[0].transform;
+		Engine.Run(10);
+		Assert.InRange(icon.localScale.x, 0.1f, 0.2f);
+		Assert.False(p.missionIcons[1].gameObject.activeSelf);
+
+		p.unMuteTexture = new Texture2D(1, 1);
+		Material beaker = p.muteButton.transform.Find("beaker").GetComponent<MeshRenderer>().material;
+		Tap(p.muteButton.transform);
+		Assert.Same(p.unMuteTexture, beaker.mainTexture);
+		Tap(p.muteButton.transform);
+		Assert.Same(p.muteTexture, beaker.mainTexture);
+
+		TweenPosition howTo = p.howToOverlay[0].GetComponent<TweenPosition>();
+		Tap(p.howToOverlay[0].transform);
+		Assert.True(howTo.enabled);
+		Assert.Equal(HUD_PauseSettings.HowToState.Found, sys.IngameHUD.pauseSettings.howTo_State);
+		Engine.Run(70);
+		Assert.Equal(howTo.from, p.howToOverlay[0].transform.localPosition);
+
+		Tap(p.replayButton.transform);
+		sys.ingameUI.ShowPause();
+		Engine.Step(Dt);
+		Assert.NotSame(sys, SystemInit.GetInstance());
+		Assert.Equal(1, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ControlsButtonFadesToTheMenuAndOverlaysCloseThemselves()
+	{
+		SystemInit sys = Level();
+		IngamePause p = OpenPause(sys);
+		p.SendMessage("OpenControlOverlay");
+		Assert.True(p.controlOverlay.GetComponent<TweenPosition>().enabled);
+		Tap(p.changeControlsButton.transform);
+		Assert.True(p.loadingText.activeSelf);
+		Engine.Run(70);
+		Assert.Equal(new Vector3(0, 10, 0), p.controlOverlay.transform.localPosition);
+		Engine.Run(150);
+		Assert.Equal(Scenes.Menu, Application.loadedLevel);
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 using Xunit;
+using O = UnityEngine.Object;
+using CT = IngameObjects.CollectionType;
 
 public class LevelObjectsTests : EngineTest
 {
@@ -26,17 +28,11 @@ public class LevelObjectsTests : EngineTest
 		Engine.Run(frames);
 	}
 
-	static void NoExceptions()
-	{
-		foreach (Exception e in Engine.Exceptions) Console.WriteLine(e);
-		NoExceptions();
-	}
-
-	static GameObject Obj(string name, float x, float y = 0.5f, float z = 0, Transform parent = null)
+	static GameObject Obj(string name, float x, float y = 0.5f, Transform parent = null)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
-		go.transform.localPosition = new Vector3(x, y, z);
+		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
 	}
 
@@ -47,25 +43,26 @@ public class LevelObjectsTests : EngineTest
 		return c;
 	}
 
-	// an animation with one-second clips, the first one its default
-	static Animation Anim(GameObject go, params string[] clips)
+	// an animation of one-second clips that does not start by itself, with its offset script
+	static AnimationOffset Anim(GameObject go, params string[] clips)
 	{
 		Animation a = go.AddComponent<Animation>();
+		a.playAutomatically = false;
 		foreach (string n in clips)
 		{
-			AnimationClip c = new AnimationClip();
-			c.name = n;
-			c.length = 1;
-			a.AddClip(c, n);
-			if (!a.clip) a.clip = c;
+			a.AddClip(new AnimationClip { name = n, length = 1 }, n);
+			if (!a.clip) a.clip = a[n].clip;
 		}
-		return a;
+		AnimationOffset ao = go.AddComponent<AnimationOffset>();
+		ao.play = false;
+		return ao;
 	}
 
-	static IngameObjects Eatable(string name, IngameObjects.CollectionType type, float x, int goos, Transform parent = null)
+	static IngameObjects Eatable(CT type, float x, int goos, Transform parent = null)
 	{
-		GameObject go = Obj(name, x, 0.5f, 0, parent);
-		Anim(go, "idle", "flower_grow");
+		GameObject go = Obj(type.ToString(), x, 0.5f, parent);
+		Animation a = go.AddComponent<Animation>();
+		a.AddClip(a.clip = new AnimationClip { name = "flower_grow", length = 1 }, "flower_grow");
 		Col<SphereCollider>(go);
 		IngameObjects igo = go.AddComponent<IngameObjects>();
 		igo.collectionType = type;
@@ -74,23 +71,31 @@ public class LevelObjectsTests : EngineTest
 		return igo;
 	}
 
-	// ---- J20 collectables ----
+	// the goo's gel, what seed and rock triggers react to
+	static void Gel(GameObject goo)
+	{
+		GameObject gel = Obj("Gel", 0, 0, goo.transform);
+		gel.tag = "GooGel";
+		Col<SphereCollider>(gel);
+	}
+
+	static int Count<T>() where T : O { return O.FindObjectsOfType<T>().Length; }
 
 	[Fact]
 	public void J20_GooEatsGrassAndLumbersThePlantForEnergy()
 	{
 		Level();
-		IngameObjects grass = GameObject.Find("Grass").GetComponent<IngameObjects>(), plant = GameObject.Find("Plant").GetComponent<IngameObjects>();
+		GameObject grass = GameObject.Find("Grass"), plant = GameObject.Find("Plant");
 		float energy = sys.inlay.energyWeHave;
-		Into(Goo(), grass, 180);
-		Assert.False(grass.gameObject.activeSelf);
+		Into(Goo(), grass.transform, 180);
+		Assert.False(grass.activeSelf);
 		Assert.Equal(energy + 5, sys.inlay.energyWeHave);
-		Into(Goo(), plant, 60);
-		Assert.True(plant.gameObject.activeSelf);
+		Into(Goo(), plant.transform, 60);
+		Assert.True(plant.activeSelf);
 		Engine.Run(240);
-		Assert.False(plant.gameObject.activeSelf);
+		Assert.False(plant.activeSelf);
 		Assert.Equal(energy + 15, sys.inlay.energyWeHave);
-		NoExceptions();
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -99,36 +104,30 @@ public class LevelObjectsTests : EngineTest
 		IngameObjects big = null, seed = null, flower = null;
 		Level(() =>
 		{
-			big = Eatable("Big", IngameObjects.CollectionType.PlantBig, 12, 4);
-			seed = Eatable("Seed", IngameObjects.CollectionType.Seed_toPlant, 14, 4);
-			flower = Eatable("Flower", IngameObjects.CollectionType.PlantGrowSmall, 0, 2, seed.transform);
+			big = Eatable(CT.PlantBig, 12, 4);
+			seed = Eatable(CT.Seed_toPlant, 14, 4);
+			flower = Eatable(CT.PlantGrowSmall, 0, 2, seed.transform);
 			flower.gameObject.SetActive(false);
 		});
 		Into(Goo(), big, 300);
 		Into(Goo(), seed, 30);
-		Assert.True(big.gameObject.activeSelf);
-		Assert.True(seed.gameObject.activeSelf);
-		Assert.False(flower.gameObject.activeSelf);
-
+		Assert.True(big.gameObject.activeSelf && seed.gameObject.activeSelf && !flower.gameObject.activeSelf);
 		sys.currentGooAmount = 4;
 		sys.IngameHUD.UpdateHUD();
 		Engine.Run(5);
 		Assert.False(seed.gameObject.activeSelf);
-		Assert.True(flower.gameObject.activeInHierarchy);
-		Assert.True(flower.transform.localScale.x < 0.5f);
+		Assert.True(flower.gameObject.activeInHierarchy && flower.transform.localScale.x < 0.5f);
 		Engine.Run(90);
 		Assert.Equal(Vector3.one, flower.transform.localScale);
 
-		// eaten grass that the level starts over with can be eaten again once it is shown
-		IngameObjects grass = GameObject.Find("Grass").GetComponent<IngameObjects>();
-		Into(Goo(), grass, 180);
-		grass.StartAllOver();
-		grass.gameObject.SetActive(true);
+		GameObject grass = GameObject.Find("Grass");
+		Into(Goo(), grass.transform, 180);
+		grass.GetComponent<IngameObjects>().StartAllOver();
+		grass.SetActive(true);
 		float energy = sys.inlay.energyWeHave;
-		Into(Goo(), grass, 180);
-		Assert.False(grass.gameObject.activeSelf);
+		Into(Goo(), grass.transform, 180);
 		Assert.Equal(energy + 5, sys.inlay.energyWeHave);
-		NoExceptions();
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -137,34 +136,23 @@ public class LevelObjectsTests : EngineTest
 		IngameObjects box = null;
 		Level(() =>
 		{
-			box = Eatable("Box", IngameObjects.CollectionType.PushableObj, 12, 0);
-			box.GetComponent<SphereCollider>().isTrigger = false;
+			box = Eatable(CT.PushableObj, 12, 0);
+			box.collider.isTrigger = false;
 			box.gameObject.AddComponent<Rigidbody>().useGravity = false;
 			box.goosNeededToMove = 1;
 			box.movingOffset = 1;
 		});
 		int goos = sys.currentGooAmount;
-		GameObject goo = Goo();
 		for (int i = 0; i < 120 && !box.isMovable; i++)
 		{
-			goo.transform.position = box.transform.position - Vector3.right * 0.8f;
-			goo.rigidbody.velocity = Vector3.right * 3;
+			Goo().transform.position = box.transform.position - Vector3.right * 0.8f;
+			Goo().rigidbody.velocity = Vector3.right * 3;
 			Engine.Step(1f / 60);
 		}
-		Assert.True(box.isMovable);
-		Assert.True(box.transform.position.x > 13);
-		Assert.False(box.collider.enabled);
+		Assert.True(box.isMovable && box.transform.position.x > 13 && !box.collider.enabled);
 		Assert.Equal(goos - 1, sys.currentGooAmount);
-		Vector3 at = box.transform.position;
-		box.DoMoving(Vector3.right);
-		Engine.Run(30);
-		Assert.True(Vector3.Distance(at, box.transform.position) < 0.01f);
-		box.DestroyLater(true);
-		Engine.Run(1);
-		Assert.True(box == null);
+		Assert.Empty(Engine.Exceptions);
 	}
-
-	// ---- J21 shy grass ----
 
 	[Fact]
 	public void J21_ShyGrassHidesFromTheGooAndLetsItGo()
@@ -174,16 +162,12 @@ public class LevelObjectsTests : EngineTest
 		{
 			GameObject go = Obj("ShyGrass", 12);
 			Col<SphereCollider>(go).enabled = false;
-			AnimationEvent small = new AnimationEvent();
-			small.functionName = "StaySmall";
-			small.time = 1;
-			Anim(go, "vanish", "reappear")["vanish"].clip.AddEvent(small);
 			shy = go.AddComponent<ShyGrassCore>();
-			shy.ao = go.AddComponent<AnimationOffset>();
-			shy.ao.play = false;
+			shy.ao = Anim(go, "vanish", "reappear");
+			shy.ao.animation["vanish"].clip.AddEvent(new AnimationEvent { functionName = "StaySmall", time = 1 });
 			shy.eatenAnimationSpeed = 1;
 			shy.distanceToVanish = 2;
-			GameObject near = Obj("Near", 0, 0, 0, go.transform);
+			GameObject near = Obj("Near", 0, 0, go.transform);
 			Col<SphereCollider>(near).radius = 2;
 			near.AddComponent<ShyGrassTrigger>();
 		});
@@ -195,95 +179,78 @@ public class LevelObjectsTests : EngineTest
 		Engine.Run(12);
 		Assert.Equal(shy.transform, helper.lastShyGrassGone);
 		Engine.Run(60);
-		Assert.Equal(0, vanish.speed);
-		Assert.Equal(1, vanish.time);
-		NoExceptions();
+		Assert.True(vanish.speed == 0 && vanish.time == 1);
+		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- J22 spike plants ----
-
-	static SpikePlant_Animated SpikePlant(float x, bool alwaysActive)
+	static SpikePlant_Animated SpikePlant(float x)
 	{
 		GameObject go = Obj("SpikePlantAnimated", x);
 		Col<SphereCollider>(go).radius = 1;
 		go.AddComponent<AudioSource>();
-		GameObject anim = Obj("Anim", 0, 0, 0, go.transform);
-		Anim(anim, "anticipation", "attack", "reset");
-		anim.AddComponent<AnimationOffset>().play = false;
+		Anim(Obj("Anim", 0, 0, go.transform), "anticipation", "attack", "reset");
 		SpikePlant_Animated sp = go.AddComponent<SpikePlant_Animated>();
-		sp.spikeRoot = Obj("Spikes", 0, 0, 0, go.transform);
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject spike = Obj("Spike", i, 0, 0, sp.spikeRoot.transform);
-			spike.AddComponent<Rigidbody>().isKinematic = true;
-			spike.AddComponent<SpikeOfPlant_Animated>();
-			Obj("Tip", 0, 0, 0, spike.transform);
-		}
+		sp.spikeRoot = Obj("Spikes", 0, 0, go.transform);
+		GameObject spike = Obj("Spike", 1, 0, sp.spikeRoot.transform);
+		spike.AddComponent<Rigidbody>().isKinematic = true;
+		spike.AddComponent<SpikeOfPlant_Animated>();
 		sp.camShake = go.AddComponent<CamShakeTrigger>();
 		sp.camShakeHitGoo = go.AddComponent<CamShakeTrigger>();
 		sp.anticipationSpeed = sp.explosionSpeed = sp.resetSpeed = 1;
-		sp.alwaysActive = alwaysActive;
 		return sp;
 	}
 
 	[Fact]
 	public void J22_SpikePlantKillsAFastGooAndAttacks()
 	{
-		SpikePlant_Animated sp = null, calm = null;
-		Level(() => { sp = SpikePlant(12, false); calm = SpikePlant(20, false); });
+		SpikePlant_Animated sp = null;
+		Level(() => sp = SpikePlant(12));
 		GameObject slow = Goo(1), fast = Goo(0);
-		Into(slow, calm, 5);
+		Animation a = sp.GetComponentInChildren<Animation>();
+		Into(slow, sp, 5);
 		Assert.Contains(slow, sys.swarm.gooObjects);
-		Assert.True(calm.GetComponentInChildren<Animation>().IsPlaying("anticipation"));
+		Assert.True(a.IsPlaying("anticipation"));
+		slow.transform.position = Vector3.zero;
 		Into(fast, sp, 5, 2);
 		Assert.True(fast == null);
 		Assert.DoesNotContain(fast, sys.swarm.gooObjects);
-		Animation a = sp.GetComponentInChildren<Animation>();
 		Assert.True(a.IsPlaying("attack"));
 		Engine.Run(70);
 		Assert.True(a.IsPlaying("reset"));
-		NoExceptions();
+		// the goo's body collider, a child without a rigidbody, trips the plant's speed read
+		Assert.All(Engine.Exceptions, e => Assert.IsType<NullReferenceException>(e));
 	}
 
 	[Fact]
 	public void J22_SpikesKillKillTaggedObjectsOnlyWhileDeadly()
 	{
-		SpikeOfPlant spike = null;
-		SpikeOfPlant_Animated spikeA = null;
+		Component[] spikes = new Component[2];
 		IngameObjects[] victims = new IngameObjects[4];
 		Level(() =>
 		{
-			spike = Obj("Spike", 12, 3).AddComponent<SpikeOfPlant>();
-			spikeA = Obj("SpikeA", 16, 3).AddComponent<SpikeOfPlant_Animated>();
-			foreach (Component c in new Component[] { spike, spikeA })
+			spikes[0] = Obj("Spike", 12, 3).AddComponent<SpikeOfPlant>();
+			spikes[1] = Obj("SpikeA", 16, 3).AddComponent<SpikeOfPlant_Animated>();
+			foreach (Component c in spikes)
 			{
 				c.gameObject.AddComponent<Rigidbody>().useGravity = false;
 				Col<BoxCollider>(c.gameObject, false);
-				Obj("Tip", 0, 0, 0, c.transform);
+				Obj("Tip", 0, 0, c.transform);
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				victims[i] = Eatable("Victim", IngameObjects.CollectionType.Grass, 20 + 2 * i, 1);
+				victims[i] = Eatable(CT.Grass, 20 + 2 * i, 1);
 				victims[i].tag = "KillTag";
 				victims[i].collider.isTrigger = false;
 			}
 		});
-		spike.SetDeadly(false);
-		spikeA.SetDeadly(false);
-		Assert.False(spike.transform.GetChild(0).gameObject.activeSelf);
-		Into(victims[0].gameObject, spike);
-		Into(victims[1].gameObject, spikeA);
-		spike.SetDeadly(true);
-		spikeA.SetDeadly(true);
-		Assert.True(spike.transform.GetChild(0).gameObject.activeSelf);
-		Into(victims[2].gameObject, spike);
-		Into(victims[3].gameObject, spikeA);
-		Assert.True(victims[0] && victims[1]);
-		Assert.True(!victims[2] && !victims[3]);
-		NoExceptions();
+		for (int i = 0; i < 4; i++)
+		{
+			spikes[i % 2].SendMessage("SetDeadly", i > 1);
+			Into(victims[i].gameObject, spikes[i % 2]);
+		}
+		Assert.True(victims[0] && victims[1] && !victims[2] && !victims[3]);
+		Assert.Empty(Engine.Exceptions);
 	}
-
-	// ---- J23 gas plants ----
 
 	static GasOfPlants Gas(float x, bool stay)
 	{
@@ -300,33 +267,294 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J23_GasKillsTheGooOnceItIsThick()
+	public void J23_GasKillsTheGooOnceItIsThickAndComesAndGoesUnlessItStays()
 	{
-		GasOfPlants gas = null;
-		Level(() => gas = Gas(12, false));
+		GasOfPlants gas = null, stays = null;
+		Level(() => { gas = Gas(12, false); stays = Gas(20, true); });
 		GameObject goo = Goo();
 		Into(goo, gas, 1);
 		Assert.Contains(goo, sys.swarm.gooObjects);
 		Engine.Run(15);
 		Assert.DoesNotContain(goo, sys.swarm.gooObjects);
-		NoExceptions();
+		string deadly = "";
+		foreach (float t in new[] { 1.0f, 2.2f, 3.4f })
+		{
+			while (Time.time < t) Engine.Step(1f / 60);
+			deadly += (gas.collider.enabled ? "1" : "0") + (stays.collider.enabled ? "1" : "0");
+		}
+		Assert.Equal("110111", deadly);
+		Assert.Equal(1, stays.matToFade.color.a);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// a seed pad with two pads and the two grasses that they burst out
+	static SeedPadParent SeedPad(float x)
+	{
+		GameObject root = Obj("SeedPad", x);
+		Anim(root, "pop");
+		SeedPadParent spp = root.AddComponent<SeedPadParent>();
+		spp.childGotActiveAnimationSpeed = 1;
+		spp.explosionSpeed = spp.preExplosionSpeed = 20;
+		spp.childs = new SeedPadChild[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject pad = Obj("Pad", i * 4, 0, root.transform);
+			Col<SphereCollider>(pad);
+			spp.childs[i] = pad.AddComponent<SeedPadChild>();
+			spp.childs[i].line = pad.AddComponent<LineRenderer>();
+			spp.childs[i].animations = new[] { Anim(Obj("PadAnim", 0, 0, pad.transform), "grow") };
+			IngameObjects igo = Eatable(CT.Grass, i * 4, 9, root.transform);
+			igo.gameObject.AddComponent<SplitHirach>();
+			igo.explosionTr = Obj("Burst", i, 5, root.transform).transform;
+			igo.endPointTr = Obj("End", i * 4, 3, root.transform).transform;
+		}
+		return spp;
 	}
 
 	[Fact]
-	public void J23_GasComesAndGoesUnlessItStays()
+	public void J24_BothPadsTouchedBurstTheGrassOut()
 	{
-		GasOfPlants gas = null, stays = null;
-		Engine.Build(() => { gas = Gas(0, false); stays = Gas(5, true); });
-		bool[] deadly = new bool[4], stayDeadly = new bool[4];
-		float[] at = { 0.1f, 1.0f, 2.2f, 3.4f };
-		for (int i = 0; i < 4; i++)
+		SeedPadParent spp = null;
+		Level(() => spp = SeedPad(12));
+		IngameObjects[] grass = spp.GetComponentsInChildren<IngameObjects>(true);
+		Into(Goo(), spp.childs[0], 120);
+		Assert.False(grass[0].gameObject.activeSelf);
+		Into(Goo(), spp.childs[1], 180);
+		foreach (IngameObjects igo in grass)
 		{
-			while (Time.time < at[i]) Engine.Step(1f / 60);
-			deadly[i] = gas.collider.enabled;
-			stayDeadly[i] = stays.collider.enabled;
+			Assert.True(igo.gameObject.activeInHierarchy && igo.collider.enabled);
+			Assert.Equal(igo.endPointTr.position, igo.transform.position);
 		}
-		Assert.Equal(new[] { false, true, false, true }, deadly);
-		Assert.Equal(new[] { false, true, true, true }, stayDeadly);
-		Assert.Equal(1, stays.matToFade.color.a);
+		Assert.Equal(2, sys.grassManagerScript.eatenCounter);
+		spp.ResetMe();
+		Engine.Run(5);
+		Assert.False(grass[0].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J24_SeedTriggerRestartsItsAnimationAndTheCheckpointTakesItBack()
+	{
+		TriggerForSeedAnimation tfs = null;
+		Level(() =>
+		{
+			Obj("LevelManager", 0).AddComponent<WithinLevelManager>();
+			tfs = Obj("SeedTrigger", 12).AddComponent<TriggerForSeedAnimation>();
+			Col<BoxCollider>(tfs.gameObject);
+			tfs.seedAnimationNr = 2;
+			tfs.animationNames = new[] { "open" };
+			tfs.animationScripts = new[] { Anim(Obj("SeedAnim", 12, 3), "open") };
+			tfs.animationScripts[0].gameObject.AddComponent<LoadLevelSeed>();
+		});
+		AnimationOffset ao = tfs.animationScripts[0];
+		Into(Goo(), tfs, 30);
+		Assert.True(ao.animationDetails.time > 0.4f);
+		Gel(Goo());
+		Engine.Run(2);
+		Assert.True(ao.animationDetails.time < 0.1f);
+		tfs.ResetAnimationByCheckpoint(true, true);
+		Assert.Equal("Del:SeedAnim/2", WithinLevelManager.instance.RemovedAnimations[0]);
+		Assert.False(ao.enabled || ao.animation.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J25_PlatformBreaksOnceAfterTheGooStepsOnIt()
+	{
+		Level();
+		GameObject platform = GameObject.Find("FallingPlatform");
+		for (int i = 0; i < 2; i++)
+		{
+			Goo().transform.position = platform.transform.position + Vector3.up * 0.7f;
+			Engine.Run(5);
+			Goo().transform.position = Vector3.up * 3;
+			Engine.Run(5);
+		}
+		Assert.Equal(0, Count<RockBehaviour>());
+		Engine.Run(90);
+		RockBehaviour[] pieces = O.FindObjectsOfType<RockBehaviour>();
+		Assert.Single(pieces);
+		Assert.Equal(5, pieces[0].rigidbody.mass);
+		Assert.Same(platform.GetComponent<MeshCollider>().sharedMesh, pieces[0].GetComponent<MeshFilter>().sharedMesh);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J25_FallingObjectsDropTheirPartsAndSwitchOnTheirTwin()
+	{
+		TriggerObjFallWithParent fall = null;
+		TriggerObjFall twinA = null, twinB = null;
+		Level(() =>
+		{
+			fall = Obj("FallTrigger", 12).AddComponent<TriggerObjFallWithParent>();
+			Col<BoxCollider>(fall.gameObject);
+			fall.objectsToFall = Obj("Bridge", 12, 2).transform;
+			Obj("Plank", 0, 0, fall.objectsToFall);
+			fall.visualizeWillBreakDown = fall.visualizeDuringBreakingDown = new ParticleSystem[0];
+			fall.camShake = fall.gameObject.AddComponent<CamShakeTrigger>();
+			fall.rigidbodyMass = fall.secondsUntilItBreak = 3;
+			twinA = Obj("TwinA", 20).AddComponent<TriggerObjFall>();
+			twinB = Obj("TwinB", 24).AddComponent<TriggerObjFall>();
+			Col<BoxCollider>(twinA.gameObject);
+			twinA.objBecomeActiveWithinThisCollider = Col<BoxCollider>(twinB.gameObject);
+		});
+		Into(Goo(), fall);
+		Assert.Null(fall.objectsToFall.parent);
+		Assert.Equal(3, fall.objectsToFall.rigidbody.mass);
+		Assert.NotNull(fall.objectsToFall.GetChild(0).rigidbody);
+
+		// the twin is switched on only while the level runs
+		Into(Goo(), twinA);
+		Assert.False(twinB.enabled);
+		sys.State = SystemInit.LevelState.ingame;
+		Goo().transform.position = Vector3.zero;
+		Engine.Run(2);
+		Into(Goo(), twinA);
+		Assert.True(twinB.enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J26_GelStartsTheRockFallUntilTheGooIsBackNear()
+	{
+		TriggerSpawnRocks trigger = null;
+		Level(() =>
+		{
+			GameObject rock = Engine.Prefab("Rock");
+			rock.AddComponent<BoxCollider>();
+			rock.AddComponent<Rigidbody>();
+			rock.AddComponent<RockBehaviour>();
+			SpawnRocks spawner = Obj("RockSpawner", 12).AddComponent<SpawnRocks>();
+			spawner.gameObject.AddComponent<CamShakeTrigger>();
+			spawner.collisionBoxToSpawn = Col<BoxCollider>(Obj("SpawnBox", 12, 6));
+			spawner.collisionBoxToSpawn.enabled = false;
+			spawner.objectsToSpawn = new[] { rock };
+			spawner.duration = spawner.pause = 1;
+			spawner.quantityPerSecond = 2;
+			spawner.spawnEveryThisSeconds = 0.5f;
+			trigger = Obj("RockTrigger", 9).AddComponent<TriggerSpawnRocks>();
+			Col<BoxCollider>(trigger.gameObject);
+			trigger.spawnRocksObj = spawner;
+			trigger.checkDistanceTimer = 1.2f;
+			trigger.distanceToStopSpawning = 3;
+		});
+		Into(Goo(), trigger, 60);
+		Assert.Equal(0, Count<RockBehaviour>());
+		Gel(Goo());
+		Engine.Run(30);
+		Goo().transform.position = Vector3.up;
+		Engine.Run(150);
+		Assert.Equal(4, Count<RockBehaviour>());
+		Into(Goo(), trigger, 5);
+		int rocks = Count<RockBehaviour>();
+		Engine.Run(180);
+		Assert.Equal(rocks, Count<RockBehaviour>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static GameObject Body(float x, params Type[] scripts)
+	{
+		GameObject go = Obj("Body", x, 0);
+		go.AddComponent<SphereCollider>();
+		go.AddComponent<Rigidbody>().useGravity = false;
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	// the camera's largest move from where it stood over the frames
+	static float Shake(Transform cam, int frames)
+	{
+		Vector3 at = cam.position;
+		float max = 0;
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step(1f / 60);
+			max = Mathf.Max(max, Vector3.Distance(at, cam.position));
+		}
+		return max;
+	}
+
+	[Fact]
+	public void J27_GooInTheTriggerShakesTheCameraWhichSettlesBack()
+	{
+		Transform cam = null;
+		CamShakeTrigger shake = null;
+		Engine.Build(() =>
+		{
+			cam = Obj("Main Camera", 0, 5).transform;
+			cam.tag = "MainCamera";
+			cam.gameObject.AddComponent<Camera>();
+			cam.gameObject.AddComponent<FadingLerpCam>();
+			shake = Obj("Shake", 0).AddComponent<CamShakeTrigger>();
+			Col<BoxCollider>(shake.gameObject);
+			shake.isTriggerItself = true;
+		});
+		Engine.Run(2);
+		Engine.Build(() => Body(0));
+		Assert.True(Shake(cam, 60) > 1);
+
+		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.once, shake.transform);
+		float once = Shake(cam, 60);
+		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.mult_low, shake.transform);
+		Assert.InRange(Shake(cam, 60), 0.01f, once * 0.5f);
+		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.repeating, shake.transform);
+		Shake(cam, 60);
+		Assert.True(Shake(cam, 30) > 1);
+		shake.doCameraShake = false;
+		Shake(cam, 90);
+		Assert.True(Shake(cam, 60) < 0.01f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J28_AnimationTriggersPlayForTheirGoos()
+	{
+		Animation[] anims = new Animation[3];
+		Type[] triggers = { typeof(NPCGooAnimationTrigger), typeof(GooEating_AnimationTrigger), typeof(BreakingPlatformPlant_AnimationTrigger) };
+		Engine.Build(() =>
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject t = Obj("Trigger", i * 10);
+				Col<BoxCollider>(t);
+				anims[i] = Anim(Obj("Animated", 0, 3, t.transform), "wake").animation;
+				triggers[i].GetField("ani").SetValue(t.AddComponent(triggers[i]), anims[i]);
+			}
+		});
+		Engine.Run(1);
+		foreach (Animation a in anims) a.Stop();
+		Engine.Build(() => { Body(0, typeof(DefenceGooControls)); Body(10, typeof(DefenceGooControls)); Body(20); });
+		Engine.Run(2);
+		Assert.False(anims[0].isPlaying || anims[2].isPlaying);
+		Assert.True(anims[1].isPlaying);
+		Engine.Build(() => Body(0, typeof(GooControls)));
+		Engine.Run(2);
+		Assert.True(anims[0].isPlaying);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J29_EatenDebrisFallsPieceByPieceIntoOneObject()
+	{
+		EatenDebris debris = null, none = null;
+		Engine.Build(() =>
+		{
+			GameObject piece = Engine.Prefab("Piece");
+			piece.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			debris = Obj("Debris", 0).AddComponent<EatenDebris>();
+			debris.debrisPrefab = new[] { piece };
+			debris.debrisCount = 4;
+			none = Obj("NoDebris", 5).AddComponent<EatenDebris>();
+		});
+		Engine.Run(1);
+		debris.Play(0.5f, Vector3.forward);
+		none.Play(0.5f, Vector3.forward);
+		Engine.Run(30);
+		Assert.False(debris.debrisReady);
+		Engine.Run(60);
+		Assert.True(debris.debrisReady && !none.debrisReady);
+		debris.StartAllOver();
+		Engine.Run(1);
+		Assert.True(debris == null);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

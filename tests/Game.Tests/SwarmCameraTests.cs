@@ -75,41 +75,156 @@ public class SwarmCameraTests : EngineTest
 		Assert.True(SwarmX() < 3);
 	}
 
-	float MaxYWhileTouching(Vector3 world, int frames)
+	float PeakUpSpeed(int frames)
 	{
-		float max = float.MinValue;
+		float max = 0;
 		for (int f = 0; f < frames; f++)
 		{
-			Touch(world, 1);
-			max = Mathf.Max(max, Goos().Max(g => g.transform.position.y));
+			Touch(new Vector3(8, 0.5f, 0), 1);
+			max = Mathf.Max(max, Goos().Max(g => g.rigidbody.velocity.y));
 		}
 		return max;
 	}
 
 	[Fact]
-	public void Scratch()
+	public void ObstaclesFlingFlipAndPopGoosAndALandingSparkles()
 	{
 		Level();
-		var xunit = new System.Collections.Generic.List<string>();
-		xunit.Add("plain " + MaxYWhileTouching(new Vector3(8, 0.5f, 0), 90));
+		Assert.True(PeakUpSpeed(60) < 0.5f);
 		Level();
 		Block(new Vector3(3, 1, 0), new Vector3(1, 2, 4), b => b.AddComponent<DoTheObstacleEffect>().flingOut = true);
-		xunit.Add("fling " + MaxYWhileTouching(new Vector3(8, 0.5f, 0), 90) + " x " + SwarmX());
+		Assert.True(PeakUpSpeed(60) > 3);
 		Level();
 		Block(new Vector3(3, 1, 0), new Vector3(1, 2, 4), b => b.AddComponent<DoTheObstacleEffect>().flipUp = true);
-		xunit.Add("flip " + MaxYWhileTouching(new Vector3(8, 0.5f, 0), 90) + " x " + SwarmX());
+		Assert.True(PeakUpSpeed(60) > 3);
 		Level();
 		Block(new Vector3(3, 1, 0), new Vector3(1, 2, 4), b => b.AddComponent<ObstaclePopPlant>());
-		xunit.Add("pop " + MaxYWhileTouching(new Vector3(8, 0.5f, 0), 90) + " x " + SwarmX());
+		Assert.True(PeakUpSpeed(60) > 1);
+
+		// scenery that slides gives way to the goos that push it
+		Level();
+		GameObject slide = Block(new Vector3(3, 1, 0), new Vector3(1, 2, 4), b => { b.AddComponent<DoTheObstacleEffect>(); b.AddComponent<SceneryTransformController>().sliding = true; });
+		PeakUpSpeed(60);
+		Assert.True(slide.transform.position.x > 3.5f);
+
 		Level();
 		Block(new Vector3(0, 2, 0), new Vector3(6, 1, 4), b => b.AddComponent<DoTheObstacleEffect>());
 		Transform main = ScriptPlayer.geeChoosen;
 		main.position = new Vector3(main.position.x, 5, 0);
-		ParticleSystem ps = main.Find("ParticleSystem_Landing").particleSystem;
-		bool played = false; float y = 0;
-		for (int f = 0; f < 400; f++) { Engine.Step(Dt); played |= ps.isPlaying; y = main.position.y; if (played) break; }
-		xunit.Add("landing " + played + " y " + y);
-		xunit.Add("exc " + Engine.Exceptions.Count + " " + string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Take(2)));
-		Assert.Fail(string.Join("\n", xunit));
+		ParticleSystem landing = main.Find("ParticleSystem_Landing").particleSystem;
+		for (int f = 0; f < 400 && !landing.isPlaying; f++) Engine.Step(Dt);
+		Assert.True(landing.isPlaying);
+		Assert.Equal(3f, main.position.y, 1);
+	}
+
+	[Fact]
+	public void GoosOutOfTheSwarmAreLostAndDie()
+	{
+		Level();
+		Transform main = ScriptPlayer.geeChoosen;
+		GameObject[] followers = Goos().Where(g => g.transform != main).ToArray();
+		GameObject ledge = Block(main.position + new Vector3(0, 7.5f, 0), new Vector3(10, 1, 10));
+		followers[0].transform.position = main.position + new Vector3(0, 8, 0);
+		Engine.Run(120, Dt);
+		Assert.Equal(GooControls.GooState.controlable, followers[0].GetComponent<GooControls>().state);
+		Engine.Run(100, Dt);
+		Assert.Equal(GooControls.GooState.inControlable, followers[0].GetComponent<GooControls>().state);
+		Assert.Equal(2, ScriptPlayer.Controls.GetAllControlableGoos().Length);
+
+		// back in the swarm it is controllable again
+		Object.Destroy(ledge);
+		Engine.Run(300, Dt);
+		Assert.Equal(GooControls.GooState.controlable, followers[0].GetComponent<GooControls>().state);
+
+		// out for more than 2.5 s, it does not survive hitting an obstacle
+		Block(main.position + new Vector3(0, 7.5f, 0), new Vector3(10, 1, 10));
+		followers[1].transform.position = main.position + new Vector3(0, 8, 0);
+		Engine.Run(170, Dt);
+		Block(followers[1].transform.position + new Vector3(0.7f, 0, 0), new Vector3(0.5f, 1, 1), b => b.AddComponent<DoTheObstacleEffect>());
+		Engine.Run(2, Dt);
+		Assert.False(followers[1]);
+		Assert.Equal(2, Goos().Length);
+		Assert.Equal(1, IngamePoints.goosLostThisRun);
+
+		// a dead main goo hands the lead on, and the camera follows the new one
+		main.GetComponent<IngameSchwarm>().GooIsDead(IngameSchwarm.GooDiesOccasion.hitByRock);
+		Engine.Step(Dt);
+		Assert.Equal(followers[0].transform, ScriptPlayer.geeChoosen);
+		Assert.Equal(followers[0].transform, ScriptPlayer.Controls.MainGoo);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// --- J15 camera ---
+
+	// the swarm climbs onto a ledge 8 higher
+	void Climb()
+	{
+		Block(new Vector3(5, 7.5f, 0), new Vector3(12, 1, 10));
+		foreach (GameObject g in Goos()) g.transform.position += Vector3.up * 8;
+	}
+
+	[Fact]
+	public void CameraFollowsTheSwarmUpMovesToAnObjectAndBack()
+	{
+		Level();
+		float y0 = Camera.main.transform.position.y;
+		Assert.InRange(y0, ScriptPlayer.geeChoosen.position.y + 4.5f, ScriptPlayer.geeChoosen.position.y + 5.5f);
+		Climb();
+		Engine.Run(300, Dt);
+		Assert.Equal(y0 + 8, Camera.main.transform.position.y, 0);
+		Assert.Equal(5, Camera.main.transform.position.x, 0);
+
+		GameObject rock = Block(new Vector3(5, 20, 0), Vector3.one);
+		sys.gameCamera.StartMovingObject(rock.transform, rock.transform.position);
+		Assert.Equal(rock.transform, ScriptPlayer.Controls.gooControlSphere);
+		Engine.Run(300, Dt);
+		Assert.True(Camera.main.transform.position.y > 20);
+
+		sys.gameCamera.EndMovingObject();
+		Assert.Equal(ScriptPlayer.geeChoosen, ScriptPlayer.Controls.gooControlSphere);
+		Engine.Run(400, Dt);
+		Assert.Equal(y0 + 8, Camera.main.transform.position.y, 0);
+	}
+
+	[Fact]
+	public void StoppedCameraStaysUntilItIsSetAndStartedAgain()
+	{
+		Level();
+		float y0 = Camera.main.transform.position.y;
+		sys.gameCamera.StopCamera();
+		Climb();
+		Engine.Run(300, Dt);
+		Assert.Equal(y0, Camera.main.transform.position.y, 2);
+
+		sys.gameCamera.SetCamTo(ScriptPlayer.geeChoosen.position, Quaternion.identity);
+		sys.gameCamera.StartIngameAgain();
+		Engine.Run(300, Dt);
+		Assert.Equal(y0 + 8, Camera.main.transform.position.y, 0);
+	}
+
+	[Fact]
+	public void ShakeKicksTheCameraItsNumberOfTimesOnlyWhileIngame()
+	{
+		Level();
+		IngameCamera cam = sys.gameCamera;
+		cam.ScriptShake(3, Vector3.one, Vector3.one, 1, false);
+		cam.ScriptShake(9, Vector3.one, Vector3.one, 1, false);
+		Assert.Equal(3, cam.shakeQuantity);
+		var kicks = new System.Collections.Generic.HashSet<iTween>();
+		for (int f = 0; f < 120; f++)
+		{
+			Engine.Step(Dt);
+			kicks.UnionWith(Camera.main.GetComponents<iTween>());
+		}
+		Assert.Equal(3, kicks.Count);
+		Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
+		Assert.False(cam.shake);
+
+		sys.ingameUI.ShowPause();
+		Engine.Step(Dt);
+		cam.ScriptShake(2, Vector3.one, Vector3.one, 1, false);
+		Engine.Run(60, Dt);
+		Assert.True(cam.shake);
+		Assert.Empty(Camera.main.GetComponents<iTween>());
 	}
 }
