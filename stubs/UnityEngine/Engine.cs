@@ -284,7 +284,7 @@ namespace UnityEngine
 			MethodInfo[] ms = Methods(b.GetType(), name);
 			MethodInfo pick = null;
 			object[] args = null;
-			foreach (MethodInfo m in ms)
+			foreach (MethodInfo m in value == NoArgs ? new MethodInfo[0] : ms)
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType || ps[0].HasDefaultValue : ps[0].ParameterType.IsInstanceOfType(value)))
@@ -299,7 +299,7 @@ namespace UnityEngine
 			if (!forCoroutine && result is IEnumerator e) return StartCoroutine(b, e, name);
 			return result;
 		}
-		internal static readonly object NoMethod = new object();
+		internal static readonly object NoMethod = new object(), NoArgs = new object();
 
 		internal static void Message(MonoBehaviour b, string name, object value = null)
 		{
@@ -426,7 +426,7 @@ namespace UnityEngine
 				if (i.at > Time.time || !invokes.Contains(i)) continue;
 				if (i.owner.destroyed) { invokes.Remove(i); continue; }
 				if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
-				Message(i.owner, i.method);
+				if (Invoke(i.owner, i.method, NoArgs, false) == NoMethod) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 		}
 	}

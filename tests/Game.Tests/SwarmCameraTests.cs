@@ -139,12 +139,13 @@ public class SwarmCameraTests : EngineTest
 		// out for more than 2.5 s, it does not survive hitting an obstacle
 		Block(main.position + new Vector3(0, 7.5f, 0), new Vector3(10, 1, 10));
 		followers[1].transform.position = main.position + new Vector3(0, 8, 0);
+		int lost = IngamePoints.goosLostThisRun;
 		Engine.Run(170, Dt);
 		Block(followers[1].transform.position + new Vector3(0.7f, 0, 0), new Vector3(0.5f, 1, 1), b => b.AddComponent<DoTheObstacleEffect>());
 		Engine.Run(2, Dt);
 		Assert.False(followers[1]);
 		Assert.Equal(2, Goos().Length);
-		Assert.Equal(1, IngamePoints.goosLostThisRun);
+		Assert.Equal(lost + 1, IngamePoints.goosLostThisRun);
 
 		// a dead main goo hands the lead on, and the camera follows the new one
 		main.GetComponent<IngameSchwarm>().GooIsDead(IngameSchwarm.GooDiesOccasion.hitByRock);
