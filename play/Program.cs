@@ -12,7 +12,7 @@ public static class Program
 {
 	const float Dt = 1f / 60f;
 
-	static int gooAmount;
+	static int gooAmount, scene, playing;
 	static CheckPoint checkpoint;
 
 	public static int Main(string[] args)
@@ -32,6 +32,8 @@ public static class Program
 		Scenes.Register();
 		gooAmount = 0;
 		checkpoint = null;
+		Program.scene = scene;
+		playing = LevelButton.levelNrPlaying;
 		Engine.LoadNow(scene);
 
 		bool done = true;
@@ -69,9 +71,16 @@ public static class Program
 		return false;
 	}
 
-	// what a player sees change: the goo count and the checkpoint
+	// what a player sees change: the goo count, the checkpoint, the level's state when it is left
 	static void Watch()
 	{
+		if (Application.loadedLevel != scene)
+		{
+			if (scene == Scenes.Level)
+				Say("level " + playing + (EncryptedPlayerPrefs.GetBool("levelState_" + (playing - 1)) ? " solved" : " left unsolved"));
+			scene = Application.loadedLevel;
+			playing = LevelButton.levelNrPlaying;
+		}
 		SystemInit sys = SystemInit.GetInstance();
 		if (Application.loadedLevel != Scenes.Level || sys == null) return;
 		if (sys.currentGooAmount != gooAmount)

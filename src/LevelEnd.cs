@@ -21,6 +21,15 @@ public class LevelEnd : MonoBehaviour
 		previousJumped = UnparsedPrefs.GetInt("timesJumped");
 		previousGrassEaten = UnparsedPrefs.GetInt("PlatsEaten");
 		previousDebris = UnparsedPrefs.GetInt("debrisCreated");
+		reachedLevelEnd = false;
+	}
+	
+	// a goo of the swarm reaching the level end solves the level
+	void OnTriggerEnter(Collider col)
+	{
+		if(reachedLevelEnd || col.tag != "gooPartA")	return;
+		reachedLevelEnd	=	true;
+		Solved("end");
 	}
 
 	public	void Solved(string missionSolvedUdid)

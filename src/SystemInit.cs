@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using System.Collections.Generic;
 
 /// <summary>
@@ -96,6 +97,11 @@ public class SystemInit : MonoBehaviour
 		{
 			State	=	LevelState.menu;
 			Constants.InMenu();
+			// the level map opens from its first level, the button that no other level unlocks
+			LevelButton[]	buttons	=	(LevelButton[])FindObjectsOfType(typeof(LevelButton));
+			foreach(LevelButton lb in buttons)
+				if(!buttons.Any(o => o.nextLevelsToUnlock != null && System.Array.IndexOf(o.nextLevelsToUnlock, lb) >= 0))
+					lb.FirstLevel();
 			return;
 		}
 		
