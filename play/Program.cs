@@ -1,12 +1,11 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start: does the engine's part. It registers the scenes, loads the first one and steps the
-/// frame loop; the full run plays as a player: the loading scene loads the menu, the level's start
-/// button is pressed, the swarm is steered by touches to eat, to the checkpoint and to the level end,
-/// and the solved level returns to the menu. Options: --scene N starts at scene N, --frames N only
-/// steps N frames. It prints what the game logs and what a player sees change.
+/// The start: does the engine's part and plays the full run as a player would: the menu's start
+/// button, the level steered by touch, back to the menu. --scene N starts at scene N, --frames N
+/// only steps N frames.
 /// </summary>
 public static class Program
 {
@@ -15,10 +14,7 @@ public static class Program
 	static int gooAmount, scene, playing;
 	static CheckPoint checkpoint;
 
-	public static int Main(string[] args)
-	{
-		return Run(args);
-	}
+	public static int Main(string[] args) { return Run(args); }
 
 	public static int Run(string[] args)
 	{
@@ -30,10 +26,7 @@ public static class Program
 		}
 		Engine.Reset();
 		Scenes.Register();
-		gooAmount = 0;
-		checkpoint = null;
-		Program.scene = scene;
-		playing = LevelButton.levelNrPlaying;
+		gooAmount = 0; checkpoint = null; Program.scene = scene; playing = LevelButton.levelNrPlaying;
 		Engine.LoadNow(scene);
 
 		bool done = true;
@@ -42,38 +35,34 @@ public static class Program
 		else
 		{
 			if (Application.loadedLevel == Scenes.Loading)
-				done = Until(() => Application.loadedLevel == Scenes.Menu && !UnityEngine.Object.FindObjectOfType<EmptyLoadingScene>(), 600, "the menu");
+				done = Until(() => Application.loadedLevel == Scenes.Menu && !Object.FindObjectOfType<EmptyLoadingScene>(), 600, "the menu");
 			if (done && Application.loadedLevel == Scenes.Menu)
 				done = Until(() => false, 60) && PressStart() && Until(() => Application.loadedLevel == Scenes.Level, 600, "the level");
 			if (done && Application.loadedLevel == Scenes.Level)
-				done = PlayLevel() && Until(() => Application.loadedLevel == Scenes.Menu, 1200, "the menu after the level") && Until(() => false, 60);
+				done = PlayLevel() && BackToMenu() && Until(() => Application.loadedLevel == Scenes.Menu, 1200, "the menu after the level") && Until(() => false, 60);
 		}
 		Say("frames " + Time.frameCount + ", exceptions " + Engine.Exceptions.Count + (done ? "" : ", the run did not finish"));
 		return done && Engine.Exceptions.Count == 0 ? 0 : 1;
 	}
 
-	static void Say(string line)
-	{
-		if (Engine.Echo) Console.WriteLine("[play] " + line);
-	}
+	static void Say(string line) { if (Engine.Echo) Console.WriteLine("[play] " + line); }
 
-	// steps frames until the condition holds (false when it did not within max frames)
+	// steps frames until the condition holds (false if not within max frames)
 	static bool Until(Func<bool> condition, int max, string what = null)
 	{
 		for (int i = 0; i < max; i++)
 		{
 			if (condition()) return true;
-			Engine.Step(Dt);
-			Watch();
+			Step();
 		}
-		if (what == null) return true;
-		Say("did not reach " + what);
-		return false;
+		if (what != null) Say("did not reach " + what);
+		return what == null;
 	}
 
-	// what a player sees change: the goo count, the checkpoint, the level's state when it is left
-	static void Watch()
+	// a frame, and what the player sees change: goo count, checkpoint, the level's state when left
+	static void Step()
 	{
+		Engine.Step(Dt);
 		if (Application.loadedLevel != scene)
 		{
 			if (scene == Scenes.Level)
@@ -92,59 +81,82 @@ public static class Program
 	// the player presses the level's start button on the level map
 	static bool PressStart()
 	{
-		foreach (MenuButton b in UnityEngine.Object.FindObjectsOfType<MenuButton>())
-		{
-			if (b.button != MenuButton.ButtonType.startLevel) continue;
-			Say("press " + b.name + " (level " + LevelButton.levelNrPlaying + ")");
-			Input.PressButton("Start");
-			b.InvokeButton();
-			Engine.Step(Dt);
-			Input.ReleaseButton("Start");
-			return true;
-		}
-		Say("no start button");
-		return false;
-	}
-
-	// the intro plays, tutorial slides are tapped away, then the swarm is steered by touch
-	static bool PlayLevel()
-	{
-		SystemInit sys = SystemInit.GetInstance();
-		if (!Until(() => { TapTutorial(); return sys.State == SystemInit.LevelState.ingame; }, 6000, "the level's start"))
-			return false;
-		foreach (string target in new[] { "Grass", "Plant", "CheckPoint", "LevelEnd" })
-		{
-			GameObject go = GameObject.Find(target);
-			Say("steer to " + target);
-			bool reached = Until(() =>
-			{
-				if (Application.loadedLevel != Scenes.Level) return true;
-				if (target == "CheckPoint" ? checkpoint == go.GetComponent<CheckPoint>() : !go.activeInHierarchy) return true;
-				Touch(go.transform.position);
-				return false;
-			}, 1800, target);
-			Input.SetTouch(0, Vector2.zero, TouchPhase.Ended);
-			if (!reached) return false;
-		}
+		MenuButton b = Array.Find(Object.FindObjectsOfType<MenuButton>(), m => m.button == MenuButton.ButtonType.startLevel);
+		Say("press " + b.name + " (level " + LevelButton.levelNrPlaying + ")");
+		Input.PressButton("Start");
+		b.InvokeButton();
+		Step();
+		Input.ReleaseButton("Start");
 		return true;
 	}
 
-	static void Touch(Vector3 world)
+	// after the intro and tutorials, by touch: eat, slowly back into the spike plant (it spikes the
+	// goo that comes in first), on to the checkpoint and the level end
+	static bool PlayLevel()
 	{
-		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		Vector2 pos = new Vector2(Mathf.Clamp(p.x, 0, Screen.width), Mathf.Clamp(p.y, 0, Screen.height));
-		Input.SetTouch(0, pos, Input.touchCount == 0 ? TouchPhase.Began : TouchPhase.Moved);
+		SystemInit sys = SystemInit.GetInstance();
+		GameObject grass = GameObject.Find("Grass"), plant = GameObject.Find("Plant");
+		int goos = 0;
+		return Until(() => { TapTutorial(); return sys.State == SystemInit.LevelState.ingame; }, 6000, "the level's start")
+			&& Steer("Grass", () => !grass.activeInHierarchy)
+			&& Steer("Plant", () => !plant.activeInHierarchy)
+			&& (goos = sys.currentGooAmount) > 0
+			&& Steer("SpikePlant", () => sys.currentGooAmount < goos, -0.2f)
+			&& Steer("CheckPoint", () => checkpoint && checkpoint.name == "CheckPoint")
+			&& Steer("LevelEnd", () => LevelEnd.reachedLevelEnd);
+	}
+
+	// the finger on the target, or lead ahead of the swarm's main goo (behind, when negative)
+	static bool Steer(string target, Func<bool> done, float lead = 0)
+	{
+		Transform t = GameObject.Find(target).transform;
+		Say("steer to " + target);
+		bool reached = Until(() =>
+		{
+			if (Application.loadedLevel != Scenes.Level || done()) return true;
+			Touch(Camera.main.WorldToScreenPoint(lead == 0 ? t.position : ScriptPlayer.geeChoosen.position + Vector3.right * lead), Input.touchCount == 0 ? TouchPhase.Began : TouchPhase.Moved);
+			return false;
+		}, 1800, target);
+		Touch(Vector2.zero, TouchPhase.Ended);
+		return reached && Application.loadedLevel == Scenes.Level;
+	}
+
+	// opens the pause (as the level's pause button would; the game has no script for it), taps the
+	// pause screen's menu button and resumes
+	static bool BackToMenu()
+	{
+		IngameUI ui = SystemInit.GetInstance().ingameUI;
+		ui.ShowPause();
+		Until(() => false, 5);
+		IngamePause pause = Object.FindObjectOfType<IngamePause>();
+		Say("pause, tap " + pause.menuButton.name + ", resume");
+		Tap(ui.uiCam.WorldToScreenPoint(pause.menuButton.transform.position));
+		Until(() => false, 5);
+		ui.ShowPause();
+		return true;
+	}
+
+	static void Tap(Vector2 at)
+	{
+		Touch(at, TouchPhase.Began);
+		Step();
+		Touch(at, TouchPhase.Ended);
+		Step();
+	}
+
+	// a finger on the screen, kept within it
+	static void Touch(Vector2 at, TouchPhase phase)
+	{
+		Input.SetTouch(0, new Vector2(Mathf.Clamp(at.x, 0, Screen.width), Mathf.Clamp(at.y, 0, Screen.height)), phase);
 	}
 
 	static void TapTutorial()
 	{
 		Transform slide = Camera.main ? Camera.main.transform.Find("TutorialSlide/IngameTutorial") : null;
-		if (slide && slide.GetComponent<Renderer>().enabled && Input.touchCount == 0 && Time.frameCount % 30 == 0)
+		if (slide && slide.renderer.enabled && Input.touchCount == 0 && Time.frameCount % 30 == 0)
 		{
-			Say("tap the tutorial slide away");
-			Input.SetTouch(0, new Vector2(Screen.width / 2, Screen.height / 2), TouchPhase.Began);
-			Engine.Step(Dt);
-			Input.SetTouch(0, new Vector2(Screen.width / 2, Screen.height / 2), TouchPhase.Ended);
+			Say("tap the tutorial away");
+			Tap(new Vector2(Screen.width / 2, Screen.height / 2));
 		}
 	}
 }

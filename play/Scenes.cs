@@ -1,10 +1,10 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
+using BT = MenuButton.ButtonType;
+using MT = LevelMenuMissions.MissionType;
 
-/// <summary>
-/// The game's scenes, built in code as their scene files would hold them: the game's classes with
-/// their inspector values, and blank placeholder art (meshes, materials, textures, sounds).
-/// </summary>
+/// <summary>The game's scenes, built in code as their scene files hold them, with placeholder art.</summary>
 public static class Scenes
 {
 	public const int Loading = 0, Menu = 1, Level = 2;
@@ -18,9 +18,20 @@ public static class Scenes
 		Resources.Register("materials/SparkMitAlpha", Mat());
 		Resources.Register("materials/tarpGooDeadLight", Mat());
 		Resources.Register("textures/LightGooMulti2", Tex());
+		Languages("EN", "DE");
 	}
 
-	// ---- placeholder art and small makers ----
+	// Resources/Languages: the settings and the shipped sheets (embedded in play)
+	public static void Languages(params string[] codes)
+	{
+		LocalizationSettings set = ScriptableObject.CreateInstance<LocalizationSettings>();
+		set.sheetTitles = new[] { "Texts" };
+		set.useSystemLanguagePerDefault = true;
+		set.defaultLangCode = "EN";
+		Resources.Register("Languages/LocalizationSettings", set);
+		foreach (string code in codes)
+			Resources.Register("Languages/" + code + "/Texts", new TextAsset(new StreamReader(typeof(Scenes).Assembly.GetManifestResourceStream(code)).ReadToEnd()));
+	}
 
 	static Material Mat() { return new Material(Shader.Find("Diffuse")); }
 	static Texture2D Tex() { return new Texture2D(4, 4); }
@@ -45,15 +56,8 @@ public static class Scenes
 		return go;
 	}
 
-	static TextMesh Text(string name, Transform parent, float x = 0, float y = 0)
-	{
-		return Obj(name, parent, x, y).AddComponent<TextMesh>();
-	}
-
-	static ParticleSystem Particles(string name, Transform parent)
-	{
-		return Obj(name, parent).AddComponent<ParticleSystem>();
-	}
+	static TextMesh Text(string name, Transform parent, float x = 0, float y = 0) { return Obj(name, parent, x, y).AddComponent<TextMesh>(); }
+	static ParticleSystem Particles(string name, Transform parent) { return Obj(name, parent).AddComponent<ParticleSystem>(); }
 
 	static T Col<T>(GameObject go, bool trigger) where T : Collider
 	{
@@ -70,10 +74,7 @@ public static class Scenes
 	}
 
 	// a serialized private field, as the scene file sets it
-	static void Set(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-	}
+	static void Set(object o, string field, object value) { o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value); }
 
 	static Camera Cam(float x, float y, float z, bool ortho)
 	{
@@ -94,13 +95,13 @@ public static class Scenes
 		return sys;
 	}
 
-	// ---- scene 0: the loading scene ----
+	// scene 0: the loading scene
 
 	public static void BuildLoading()
 	{
 		Camera cam = Cam(0, 0, -10, false);
 		GameObject cover = Art("Cover");
-		cover.GetComponent<Renderer>().sharedMaterial.mainTexture = Tex();
+		cover.renderer.sharedMaterial.mainTexture = Tex();
 		Obj("BorderMain");
 		EmptyLoadingScene loading = Obj("Loading").AddComponent<EmptyLoadingScene>();
 		loading.textureObjectToFit = cover;
@@ -108,7 +109,7 @@ public static class Scenes
 		loading.sceneNrToLoad = Menu;
 	}
 
-	// ---- scene 1: the menu with the level map ----
+	// scene 1: the menu with the level map
 
 	public static void BuildMenu()
 	{
@@ -116,7 +117,7 @@ public static class Scenes
 		SystemInit sys = SystemObj();
 		sys.soundScript = sys.gameObject.AddComponent<Sound>();
 
-		// the skill popup sits on the System object, where it looks its SystemInit up
+		// the skill popup, on the System object where it finds SystemInit
 		Transform st = sys.transform;
 		SkillPopup popup = sys.gameObject.AddComponent<SkillPopup>();
 		popup.skillUnlocked = Text("SkillUnlocked", st, 0, 1).gameObject;
@@ -125,25 +126,25 @@ public static class Scenes
 		popup.skillPicMr = Art("SkillPic", st).GetComponent<MeshRenderer>();
 		popup.lostSkillsTextGo = Text("LostSkills", st, 0, -1).gameObject;
 		popup.newMissionsAppear = Art("NewMissions", st);
-		popup.closeButton = Button("Close", st, MenuButton.ButtonType.closeSkillPopup, 0, -2).gameObject;
+		popup.closeButton = Button("Close", st, BT.closeSkillPopup, 0, -2).gameObject;
 		popup.openParticle = Particles("OpenParticle", st);
 		popup.looseSkillsParticle = Particles("LooseSkillsParticle", st);
 		popup.newSkillSound = Clip();
 		popup.audioSettings = Settings();
 
 		Transform map = Obj("LevelMap").transform;
-		LevelButton second = LevelButtonObj("Level2", map, 0, 3, "2", "Cliffs", null);
-		LevelButtonObj("Level1", map, 2, 0, "1", "Meadow", second);
+		// the first level opens the second, the one played
+		LevelButton second = LevelButtonObj("Level2", map, 2, 0, "2", "Cliffs", null);
+		LevelButtonObj("Level1", map, 0, 1, "1", "Meadow", second);
 
-		Button("Start", null, MenuButton.ButtonType.startLevel, 0, -3).gameObject.AddComponent<MenuCalibrate>();
-		MenuButton sound = Button("Sound", null, MenuButton.ButtonType.toggleAudio, 2, -3);
+		Button("Start", null, BT.startLevel, 0, -3).gameObject.AddComponent<MenuCalibrate>();
+		MenuButton sound = Button("Sound", null, BT.toggleAudio, 2, -3);
 		sound.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat();
-		sound.muteTexture = Tex();
-		sound.unMuteTexture = Tex();
-		Button("Social", null, MenuButton.ButtonType.goToSocialScreen, -2, -3).relativePosition = MenuButton.PositionRelation.bottomLeft;
+		sound.muteTexture = Tex(); sound.unMuteTexture = Tex();
+		Button("Social", null, BT.goToSocialScreen, -2, -3).relativePosition = MenuButton.PositionRelation.bottomLeft;
 	}
 
-	static MenuButton Button(string name, Transform parent, MenuButton.ButtonType type, float x, float y)
+	static MenuButton Button(string name, Transform parent, BT type, float x, float y)
 	{
 		GameObject go = Obj(name, parent, x, y);
 		Art("Mesh", go.transform);
@@ -151,9 +152,7 @@ public static class Scenes
 		MenuButton b = go.AddComponent<MenuButton>();
 		b.button = type;
 		b.objToAnimation = Obj("Anim", go.transform).transform;
-		b.startPressedSound = Clip();
-		b.endPressedSound_active = Clip();
-		b.endPressedSound_cancel = Clip();
+		b.startPressedSound = b.endPressedSound_active = b.endPressedSound_cancel = Clip();
 		b.audioSettings = Settings();
 		return b;
 	}
@@ -178,15 +177,11 @@ public static class Scenes
 		lb.levelScreenMissionPrefab_fresh = Prefab("MissionFresh", 1);
 		lb.levelScreenMissionPrefab_available = Prefab("MissionAvailable", 1);
 		lb.levelScreenMissionPrefab_solved = Prefab("MissionSolved", 1);
-		lb.speedLerpMissionToSkillbar = 0.5f;
-		lb.waitThisBeforeAnimateMissionNewLevel = 0.3f;
-		lb.lineDurationToAppear = 1f;
-		lb.gapBetweenMissionIcons = 1;
+		lb.speedLerpMissionToSkillbar = 0.5f; lb.waitThisBeforeAnimateMissionNewLevel = 0.3f; lb.lineDurationToAppear = 1f; lb.gapBetweenMissionIcons = 1;
 		lb.missionSolvedStartParticle = Particles("MissionSolvedStart", go.transform);
 		lb.missionSolvedEndParticle = Particles("MissionSolvedEnd", go.transform);
-		lb.levelAvailableTexture = Tex();
-		lb.levelNotAvailableTexture = Tex();
-		LevelMenuMissions.MissionType[] types = { LevelMenuMissions.MissionType.firstLevelExit, LevelMenuMissions.MissionType.plantSeed, LevelMenuMissions.MissionType.noGooDies };
+		lb.levelAvailableTexture = Tex(); lb.levelNotAvailableTexture = Tex();
+		MT[] types = { MT.firstLevelExit, MT.plantSeed, MT.noGooDies };
 		LevelMenuMissions[] missions = new LevelMenuMissions[types.Length];
 		for (int i = 0; i < types.Length; i++)
 		{
@@ -199,28 +194,21 @@ public static class Scenes
 		return lb;
 	}
 
-	// ---- scene 2: one level ----
+	// scene 2: one level
 
 	public static void BuildLevel()
 	{
 		Camera cam = Cam(5, 5, -11, false);
 		cam.gameObject.AddComponent<FadingLerpCam>();
 		Transform slide = Art("TutorialSlide", cam.transform, 0, 0, 2).transform;
-		foreach (string n in new[] { "TutorialTitle", "TouchToContinue", "IngameTutorial" }) Art(n, slide).GetComponent<Renderer>().enabled = false;
-		slide.GetComponent<Renderer>().enabled = false;
+		foreach (string n in new[] { "TutorialTitle", "TouchToContinue", "IngameTutorial" }) Art(n, slide).renderer.enabled = false;
+		slide.renderer.enabled = false;
 
 		SystemInit sys = SystemObj();
 		Constants c = sys.gameObject.AddComponent<Constants>();
-		c.gooNumberPerLine = 3;
-		c.gooNumberPerLineVariation = 1;
-		c.gooPosWithinLineVariation = 0.1f;
-		c.gooMinDistToEachOther = 0.6f;
-		c.lineDistance = 0.8f;
-		c.lineDistanceVariationMax = 0.2f;
-		c.pointsGrass = 5;
-		c.pointsPlantSmall = 10;
-		c.distanceToBeOutOfSwarm = 5;
-		c.outOfSwarmGooDiesTime = 3;
+		c.gooNumberPerLine = 3; c.gooNumberPerLineVariation = 1; c.gooPosWithinLineVariation = 0.1f; c.gooMinDistToEachOther = 0.6f;
+		c.lineDistance = 0.8f; c.lineDistanceVariationMax = 0.2f; c.pointsGrass = 5; c.pointsPlantSmall = 10;
+		c.distanceToBeOutOfSwarm = 5; c.outOfSwarmGooDiesTime = 3;
 		sys.backGraphs.iconMat = Mat();
 		sys.backGraphs.touch_overlay = Mat();
 		sys.backGraphs.levelNames = new[] { Mat(), Mat(), Mat(), Mat() };
@@ -286,6 +274,9 @@ public static class Scenes
 		gameCam.shakeQuantity = 3;
 		gameCam.slowEndingMultiplier = 20;
 
+		// where the sounds are heard from
+		Obj("Player", gameCam.transform, 0, 0, 11).tag = "Player";
+
 		IngameTutorials tutorials = Obj("IngameTutorials").AddComponent<IngameTutorials>();
 		tutorials.slides = new Texture2D[21];
 		for (int i = 0; i < 21; i++) tutorials.slides[i] = Tex();
@@ -307,30 +298,28 @@ public static class Scenes
 
 		SomController som = sys.gameObject.AddComponent<SomController>();
 		som.deadThroughPing = som.deadByImpactRock = som.outOfSwarm = som.crushedSounds = som.deadPoisenedSounds = som.poisenedSounds = Clips();
-		// where IngamePoints shows a goo's death: its light and a burst of particles
+		// where IngamePoints shows a goo's death
 		Art("DeathVisualiation").AddComponent<ParticleEmitter>().emit = false;
 
 		LevelObjects(sys);
 	}
 
-	static T Part<T>(string name, Transform parent) where T : Component
-	{
-		return Art(name, parent).AddComponent<T>();
-	}
+	static T Part<T>(string name, Transform parent, float x = 0) where T : Component { return Art(name, parent, x).AddComponent<T>(); }
 
-	// the pause screen that IngameUI.ShowPause puts up; its buttons are found by the UI camera's ray
+	// the pause screen that IngameUI.ShowPause puts up before the camera
 	static GameObject PausePrefab()
 	{
 		GameObject go = Prefab("IngamePause");
 		Transform t = go.transform;
+		t.position = new Vector3(5, 5, -6);
 		IngamePause p = go.AddComponent<IngamePause>();
 		p.fadeBlackBackground = Part<FadeBlackThings>("FadeBlackBackground", t).GetComponent<MeshRenderer>();
-		p.playButton = Part<BoxCollider>("Play", t).gameObject;
-		p.replayButton = Part<BoxCollider>("Replay", t).gameObject;
+		p.playButton = Part<BoxCollider>("Play", t, -1.6f).gameObject;
+		p.replayButton = Part<BoxCollider>("Replay", t, -0.8f).gameObject;
 		p.menuButton = Part<BoxCollider>("Menu", t).gameObject;
-		p.muteButton = Part<BoxCollider>("Mute", t).gameObject;
+		p.muteButton = Part<BoxCollider>("Mute", t, 0.8f).gameObject;
 		Art("beaker", p.muteButton.transform);
-		p.changeControlsButton = Part<BoxCollider>("ChangeControls", t).gameObject;
+		p.changeControlsButton = Part<BoxCollider>("ChangeControls", t, 1.6f).gameObject;
 		p.loadingText = Text("LoadingText", t).gameObject;
 		p.loadingText.SetActive(false);
 		p.controlOverlay = Part<TweenPosition>("ControlOverlay", t).gameObject;
@@ -379,8 +368,7 @@ public static class Scenes
 		return goo;
 	}
 
-	// the level, left to right in the camera's view: start, grass, a plant, a falling platform in
-	// the ground, a checkpoint, the end; the spike plant stands off the way
+	// left to right: a spike plant, start, grass, a plant, a falling platform, a checkpoint, the end
 	static void LevelObjects(SystemInit sys)
 	{
 		Ground("Ground", -2, 16);
@@ -410,21 +398,24 @@ public static class Scenes
 		tpf.camShake.audioSettings = Settings();
 		tpf.posForShakeCalc = fall.transform;
 
-		GameObject spikes = Obj("SpikePlant", null, 4, 0.5f, 4);
-		Col<SphereCollider>(spikes, true).radius = 1;
-		SpikePlant sp = spikes.AddComponent<SpikePlant>();
-		sp.forcePower = 20;
-		sp.forceToStart = 1;
-		sp.attackSound = sp.relaxSound = Clip();
+		// half in the ground, behind the start
+		GameObject spikes = Obj("SpikePlant", null, 1, 2, 0);
+		Col<SphereCollider>(spikes, true).radius = 0.4f;
+		spikes.AddComponent<AudioSource>();
+		Animation anim = Obj("Anim", spikes.transform).AddComponent<Animation>();
+		anim.clip = new AnimationClip { name = "anticipation", length = 0.5f };
+		foreach (string n in new[] { "anticipation", "attack", "reset" }) anim.AddClip(anim.clip, n);
+		anim.gameObject.AddComponent<AnimationOffset>();
+		SpikePlant_Animated sp = spikes.AddComponent<SpikePlant_Animated>();
+		sp.anticipationSpeed = sp.explosionSpeed = sp.resetSpeed = 1;
+		sp.attackSound = sp.relaxSound = sp.anticipateSound = Clip();
 		sp.audioSettings = Settings();
-		sp.posForShakeCalc = spikes.transform;
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject spike = Art("Spike" + i, spikes.transform, i - 1, 0.5f);
-			spike.AddComponent<Rigidbody>().isKinematic = true;
-			spike.AddComponent<SpikeOfPlant>();
-			Obj("Tip", spike.transform).SetActive(false);
-		}
+		sp.camShake = sp.camShakeHitGoo = spikes.AddComponent<CamShakeTrigger>();
+		sp.spikeRoot = Obj("Spikes", spikes.transform);
+		GameObject spike = Art("Spike", sp.spikeRoot.transform, 0, 0.5f);
+		spike.AddComponent<Rigidbody>().isKinematic = true;
+		spike.AddComponent<SpikeOfPlant_Animated>();
+		Obj("Tip", spike.transform).SetActive(false);
 
 		GameObject end = Obj("LevelEnd", null, 8.6f, 1, 0);
 		Col<BoxCollider>(end, true).size = new Vector3(0.4f, 4, 4);
@@ -443,7 +434,7 @@ public static class Scenes
 	static CheckPoint CheckPointObj(string name, float x, GameObject[] reset)
 	{
 		GameObject go = Art(name, null, x, 0.5f, 0);
-		go.GetComponent<Renderer>().enabled = false;
+		go.renderer.enabled = false;
 		Col<SphereCollider>(go, true).radius = 0.5f;
 		CheckPoint cp = go.AddComponent<CheckPoint>();
 		cp.objsToReset = reset;

@@ -48,7 +48,7 @@ public class MenuTests : EngineTest
 		Engine.Run(130);
 		Assert.Same(L(2).levelAvailableTexture, L(2).icon.sharedMaterial.mainTexture);
 		Assert.Equal(new[] { 10, 12, 14 }, A.ConvertAll(Missions(L(2)), m => m.unlockLevelNrFromLevelButton));
-		Assert.Equal(3, LevelButton.levelNrPlaying);
+		Assert.Equal(Scenes.Level, LevelButton.levelNrPlaying);
 		Assert.Equal(Vector2.zero, L(2).dependingWay[0].material.mainTextureOffset);
 		Assert.Equal("Meadow", Find<TextMesh>("LevelMap/Level1/Fog/FogText").text);
 		L(1).ButtonNotAvailable(0);

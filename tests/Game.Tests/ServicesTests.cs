@@ -66,17 +66,12 @@ public class ServicesTests : EngineTest
 		Assert.Equal("design: event_id=LEVEL_SUCCESS level=3", Analytics.Events[3].category + ": " + Fields(3));
 	}
 
-	// the host's part: the settings asset and the shipped sheets, as a fresh start finds them
+	// a fresh start: no sheets read yet, the host's settings asset and shipped sheets there
 	static void Sheets(params string[] codes)
 	{
 		typeof(Language).GetField("currentEntrySheets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		LocalizationSettings set = ScriptableObject.CreateInstance<LocalizationSettings>();
-		set.sheetTitles = new[] { "Texts" };
-		set.defaultLangCode = "EN";
-		Resources.Register("Languages/LocalizationSettings", set);
-		foreach (string code in codes) Resources.Register("Languages/" + code + "/Texts", new TextAsset(File.ReadAllText(Src("Resources/Languages/" + code + "/Texts.txt"))));
+		Scenes.Languages(codes);
 	}
-	static string Src(string f, [CallerFilePath] string here = "") { return Path.Combine(Path.GetDirectoryName(here), "../../src", f); }
 
 	[Fact]
 	public void J09_SwitchingLanguageRetextsMeshesAndSwapsAssets()
