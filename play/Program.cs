@@ -90,31 +90,30 @@ public static class Program
 		return true;
 	}
 
-	// after the intro and tutorials, by touch: eat, slowly back into the spike plant (it spikes the
-	// goo that comes in first), on to the checkpoint and the level end
+	// after the intro and tutorials, by touch: eat, to the checkpoint, push the box on (it costs a
+	// goo), to the level end
 	static bool PlayLevel()
 	{
 		SystemInit sys = SystemInit.GetInstance();
 		GameObject grass = GameObject.Find("Grass"), plant = GameObject.Find("Plant");
-		int goos = 0;
+		IngameObjects box = GameObject.Find("Box").GetComponent<IngameObjects>();
 		return Until(() => { TapTutorial(); return sys.State == SystemInit.LevelState.ingame; }, 6000, "the level's start")
 			&& Steer("Grass", () => !grass.activeInHierarchy)
 			&& Steer("Plant", () => !plant.activeInHierarchy)
-			&& (goos = sys.currentGooAmount) > 0
-			&& Steer("SpikePlant", () => sys.currentGooAmount < goos, -0.2f)
 			&& Steer("CheckPoint", () => checkpoint && checkpoint.name == "CheckPoint")
+			&& Steer("Box", () => box.isMovable)
 			&& Steer("LevelEnd", () => LevelEnd.reachedLevelEnd);
 	}
 
-	// the finger on the target, or lead ahead of the swarm's main goo (behind, when negative)
-	static bool Steer(string target, Func<bool> done, float lead = 0)
+	// the finger on the target until done
+	static bool Steer(string target, Func<bool> done)
 	{
 		Transform t = GameObject.Find(target).transform;
 		Say("steer to " + target);
 		bool reached = Until(() =>
 		{
 			if (Application.loadedLevel != Scenes.Level || done()) return true;
-			Touch(Camera.main.WorldToScreenPoint(lead == 0 ? t.position : ScriptPlayer.geeChoosen.position + Vector3.right * lead), Input.touchCount == 0 ? TouchPhase.Began : TouchPhase.Moved);
+			Touch(Camera.main.WorldToScreenPoint(t.position), Input.touchCount == 0 ? TouchPhase.Began : TouchPhase.Moved);
 			return false;
 		}, 1800, target);
 		Touch(Vector2.zero, TouchPhase.Ended);

@@ -274,9 +274,6 @@ public static class Scenes
 		gameCam.shakeQuantity = 3;
 		gameCam.slowEndingMultiplier = 20;
 
-		// where the sounds are heard from
-		Obj("Player", gameCam.transform, 0, 0, 11).tag = "Player";
-
 		IngameTutorials tutorials = Obj("IngameTutorials").AddComponent<IngameTutorials>();
 		tutorials.slides = new Texture2D[21];
 		for (int i = 0; i < 21; i++) tutorials.slides[i] = Tex();
@@ -368,7 +365,8 @@ public static class Scenes
 		return goo;
 	}
 
-	// left to right: a spike plant, start, grass, a plant, a falling platform, a checkpoint, the end
+	// left to right: start, grass, a plant, a falling platform, a checkpoint, a box to push, the end;
+	// the spike plant stands off the way
 	static void LevelObjects(SystemInit sys)
 	{
 		Ground("Ground", -2, 16);
@@ -377,6 +375,13 @@ public static class Scenes
 		GameObject grass = Eatable("Grass", IngameObjects.CollectionType.Grass, 3.5f, 1);
 		GameObject plant = Eatable("Plant", IngameObjects.CollectionType.PlantSmall, 5, 2);
 		CheckPointObj("CheckPoint", 7.5f, new[] { grass, plant });
+		// pushing it on costs the swarm a goo
+		IngameObjects box = Eatable("Box", IngameObjects.CollectionType.PushableObj, 8.05f, 0).GetComponent<IngameObjects>();
+		box.animation.clip = new AnimationClip { name = "idle", length = 1 };
+		box.collider.isTrigger = false;
+		box.gameObject.AddComponent<Rigidbody>().drag = 5;
+		box.goosNeededToMove = 1;
+		box.movingOffset = 0.1f;
 
 		GameObject fall = Obj("FallingPlatform", Obj("Platforms").transform, 6.5f, -0.25f, 0);
 		fall.layer = 12;
@@ -398,9 +403,8 @@ public static class Scenes
 		tpf.camShake.audioSettings = Settings();
 		tpf.posForShakeCalc = fall.transform;
 
-		// half in the ground, behind the start
-		GameObject spikes = Obj("SpikePlant", null, 1, 2, 0);
-		Col<SphereCollider>(spikes, true).radius = 0.4f;
+		GameObject spikes = Obj("SpikePlant", null, 4, 0.5f, 4);
+		Col<SphereCollider>(spikes, true).radius = 1;
 		spikes.AddComponent<AudioSource>();
 		Animation anim = Obj("Anim", spikes.transform).AddComponent<Animation>();
 		anim.clip = new AnimationClip { name = "anticipation", length = 0.5f };
@@ -417,7 +421,7 @@ public static class Scenes
 		spike.AddComponent<SpikeOfPlant_Animated>();
 		Obj("Tip", spike.transform).SetActive(false);
 
-		GameObject end = Obj("LevelEnd", null, 8.6f, 1, 0);
+		GameObject end = Obj("LevelEnd", null, 8.9f, 1, 0);
 		Col<BoxCollider>(end, true).size = new Vector3(0.4f, 4, 4);
 		LevelEnd le = end.AddComponent<LevelEnd>();
 		le.timeUntilFadeOut = 2;

@@ -10,6 +10,7 @@ public abstract class EngineTest
 	{
 		Engine.Reset();
 		Engine.Echo = false;
+		Random.seed = 1;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Application.persistentDataPath);
 		PlayerPrefs.Reload();
