@@ -90,8 +90,8 @@ public static class Program
 		return true;
 	}
 
-	// after the intro and tutorials, by touch: eat, to the checkpoint, push the box on (it costs a
-	// goo), to the level end
+	// after the intro and tutorials, by touch: eat, to the checkpoint, push the box (costs a goo), to
+	// the level end
 	static bool PlayLevel()
 	{
 		SystemInit sys = SystemInit.GetInstance();
@@ -105,7 +105,6 @@ public static class Program
 			&& Steer("LevelEnd", () => LevelEnd.reachedLevelEnd);
 	}
 
-	// the finger on the target until done
 	static bool Steer(string target, Func<bool> done)
 	{
 		Transform t = GameObject.Find(target).transform;

@@ -376,7 +376,7 @@ public static class Scenes
 		GameObject plant = Eatable("Plant", IngameObjects.CollectionType.PlantSmall, 5, 2);
 		CheckPointObj("CheckPoint", 7.5f, new[] { grass, plant });
 		// pushing it on costs the swarm a goo
-		IngameObjects box = Eatable("Box", IngameObjects.CollectionType.PushableObj, 8.05f, 0).GetComponent<IngameObjects>();
+		IngameObjects box = Eatable("Box", IngameObjects.CollectionType.PushableObj, 7.95f, 0).GetComponent<IngameObjects>();
 		box.animation.clip = new AnimationClip { name = "idle", length = 1 };
 		box.collider.isTrigger = false;
 		box.gameObject.AddComponent<Rigidbody>().drag = 5;
@@ -421,7 +421,7 @@ public static class Scenes
 		spike.AddComponent<SpikeOfPlant_Animated>();
 		Obj("Tip", spike.transform).SetActive(false);
 
-		GameObject end = Obj("LevelEnd", null, 8.9f, 1, 0);
+		GameObject end = Obj("LevelEnd", null, 9.1f, 1, 0);
 		Col<BoxCollider>(end, true).size = new Vector3(0.4f, 4, 4);
 		LevelEnd le = end.AddComponent<LevelEnd>();
 		le.timeUntilFadeOut = 2;
