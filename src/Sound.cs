@@ -30,11 +30,7 @@ public class Sound : MonoBehaviour {
 		/// Gives these settings their own source under the system object, set up with them.
 		/// </summary>
 		public void InitAudio (SystemInit system) {
-			GameObject go = new GameObject ("goAudioSource");
-			go.transform.parent = system.transform;
-			go.transform.localPosition = Vector3.zero;
-			goAudioSource = go.AddComponent<AudioSource> ();
-			BrividorAudioSource.instance.SetupWithAudioSettings (goAudioSource, this);
+			goAudioSource = BrividorAudioSource.instance.CreateNewAudioSource ("goAudioSource", system.gameObject, this);
 			initCheck = true;
 		}
 	}
