@@ -124,6 +124,7 @@ public static class Scenes
 		popup.skillDescription = Text("SkillDescription", st).gameObject;
 		popup.congratsText = Text("Congrats", st, 0, 2).gameObject;
 		popup.skillPicMr = Art("SkillPic", st).GetComponent<MeshRenderer>();
+		popup.skillPicMr.sharedMaterial.mainTexture = Tex();
 		popup.lostSkillsTextGo = Text("LostSkills", st, 0, -1).gameObject;
 		popup.newMissionsAppear = Art("NewMissions", st);
 		popup.closeButton = Button("Close", st, BT.closeSkillPopup, 0, -2).gameObject;
@@ -142,6 +143,7 @@ public static class Scenes
 		sound.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat();
 		sound.muteTexture = Tex(); sound.unMuteTexture = Tex();
 		Button("Social", null, BT.goToSocialScreen, -2, -3).relativePosition = MenuButton.PositionRelation.bottomLeft;
+		Button("GameCenter", null, BT.gameCenter, 0, -4);
 	}
 
 	static MenuButton Button(string name, Transform parent, BT type, float x, float y)

@@ -15,6 +15,8 @@ public static class Button
 				return new Action1(LoadLevel);
 			case MenuButton.ButtonType.closeSkillPopup:
 				return new Action1(CloseSkillPopup);
+			case MenuButton.ButtonType.gameCenter:
+				return new Action1(ShowGameCenter);
 		}
 		return new Action1(null);
 	}
@@ -31,5 +33,10 @@ public static class Button
 	{
 		SkillPopup	popup	=	(SkillPopup)Object.FindObjectOfType(typeof(SkillPopup));
 		if(popup != null)	popup.gameObject.SetActive(false);
+	}
+	
+	static void ShowGameCenter(MenuControls mc)
+	{
+		SystemInit.GetInstance().gameCenterScript.ShowGameCenter();
 	}
 }

@@ -97,11 +97,17 @@ public class SystemInit : MonoBehaviour
 		{
 			State	=	LevelState.menu;
 			Constants.InMenu();
-			// the level map opens from its first level, the button that no other level unlocks
+			// the level map opens from its first level, the button that no other level unlocks;
+			// each button shows its missions by their saved states
 			LevelButton[]	buttons	=	(LevelButton[])FindObjectsOfType(typeof(LevelButton));
 			foreach(LevelButton lb in buttons)
+			{
+				lb.InitMissionPlayerPrefs();
+				lb.UpdateSolvedMissions(mainCameraUse.MenuController);
 				if(!buttons.Any(o => o.nextLevelsToUnlock != null && System.Array.IndexOf(o.nextLevelsToUnlock, lb) >= 0))
 					lb.FirstLevel();
+			}
+			gameCenterScript	=	FindOrCreate(gameCenterScript);
 			return;
 		}
 		

@@ -60,20 +60,20 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J02_MissionsSortGetUdidsAndTheJustSolvedOneIsKept()
+	public void J02_TheMenuShowsMissionsByTheirSavedStatesAndKeepsTheJustSolvedOne()
 	{
-		Menu();
-		LevelButton lb = L(1);
-		Missions(lb)[0].udid = "13"; Missions(lb)[2].udid = "11";
-		lb.InitMissionPlayerPrefs();
-		Assert.Equal(new[] { "12", "13", "11" }, A.ConvertAll(Missions(lb), m => m.udid));
 		EncryptedPlayerPrefs.SetInt("11", (int)MS.solvedRightNow);
 		EncryptedPlayerPrefs.SetInt("12", (int)MS.unlocked);
-		lb.UpdateSolvedMissions(mainCameraUse.MenuController);
+		Menu();
+		LevelButton lb = L(1);
 		Engine.Run(70);
-		Assert.Equal(new[] { "MissionAvailable(Clone)", "MissionFresh(Clone)", "MissionSolved(Clone)" }, A.ConvertAll(Get<Transform[]>(lb, "missionIcons"), t => t.name));
+		Assert.Equal(new[] { "MissionSolved(Clone)", "MissionAvailable(Clone)", "MissionFresh(Clone)" }, A.ConvertAll(Get<Transform[]>(lb, "missionIcons"), t => t.name));
+		Assert.Equal(3, Get<Transform[]>(L(2), "missionIcons").Length);
 		Assert.Equal((int)MS.solved, EncryptedPlayerPrefs.GetInt("11"));
 		Assert.True(lb.missionSolvedEndParticle.isPlaying);
+		Missions(lb)[0].udid = "14";
+		lb.InitMissionPlayerPrefs();
+		Assert.Equal(new[] { "12", "13", "11" }, A.ConvertAll(Missions(lb), m => m.udid));
 	}
 
 	[Fact]
@@ -141,6 +141,16 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void J07_TheGameCenterButtonOpensTheLeaderboard()
+	{
+		Menu();
+		Find<MenuButton>("GameCenter").InvokeButton();
+		Engine.Run(40);
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal(1, Social.shownLeaderboardUI);
+	}
+
+	[Fact]
 	public void J05_SkillPopupOpensWithTheSkillAndItsCloseButtonClosesIt()
 	{
 		Menu();
@@ -153,6 +163,7 @@ public class MenuTests : EngineTest
 		Engine.Run(40);
 		Assert.Equal("CLIMB up the wall", popup.skillUnlocked.GetComponent<TextMesh>().text + " " + popup.skillDescription.GetComponent<TextMesh>().text);
 		Assert.True(sys.skillJump && sys.skillWallturn);
+		Assert.NotNull(pic);
 		Assert.Same(pic, popup.skillPicMr.material.GetTexture("_MainTex"));
 		popup.closeButton.GetComponent<MenuButton>().InvokeButton();
 		Assert.False(popup.gameObject.activeSelf);

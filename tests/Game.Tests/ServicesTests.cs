@@ -19,11 +19,9 @@ public class ServicesTests : EngineTest
 		ui.MissionPartialSolved("21", 30);
 		ui.MissionPartialSolved("21", 30);
 		ui.FadeOutroIn("12");
-		mainCameraUse.System.gameCenterScript.ShowGameCenter();
 		Assert.Equal(100, Progress("12"));
 		Assert.Equal(60, Progress("21"), 3);
 		Assert.Equal(new long[] { 3 }, Scores());
-		Assert.Equal(1, Social.shownLeaderboardUI);
 	}
 
 	[Fact]
