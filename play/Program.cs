@@ -115,7 +115,7 @@ public static class Program
 			Touch(Camera.main.WorldToScreenPoint(t.position), Input.touchCount == 0 ? TouchPhase.Began : TouchPhase.Moved);
 			return false;
 		}, 1800, target);
-		Touch(Vector2.zero, TouchPhase.Ended);
+		if (Input.touchCount > 0) Touch(Input.GetTouch(0).position, TouchPhase.Ended);
 		return reached && Application.loadedLevel == Scenes.Level;
 	}
 

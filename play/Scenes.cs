@@ -14,6 +14,8 @@ public static class Scenes
 		Engine.RegisterScene(Loading, "Loading", BuildLoading);
 		Engine.RegisterScene(Menu, "Menu", BuildMenu);
 		Engine.RegisterScene(Level, "Meadow", BuildLevel);
+		// the project's physics settings: the goos' hidden body colliders (layer 10) meet no Default-layer object
+		Physics.IgnoreLayerCollision(10, 0);
 		Resources.Register("materials/spark_gelb", Mat());
 		Resources.Register("materials/SparkMitAlpha", Mat());
 		Resources.Register("materials/tarpGooDeadLight", Mat());
@@ -295,6 +297,11 @@ public static class Scenes
 		hud.menuMusic = new[] { Clip(), Clip(), Clip(), Clip(), Clip(), Clip() };
 		hud.energyPoint = Prefab("EnergyPoint", 1);
 
+		// the player, found by its tag, with its motor
+		GameObject player = Obj("Player");
+		player.tag = "Player";
+		player.AddComponent<ThirdPersonController>();
+
 		SomController som = sys.gameObject.AddComponent<SomController>();
 		som.deadThroughPing = som.deadByImpactRock = som.outOfSwarm = som.crushedSounds = som.deadPoisenedSounds = som.poisenedSounds = Clips();
 		// where IngamePoints shows a goo's death
@@ -322,14 +329,18 @@ public static class Scenes
 		p.loadingText = Text("LoadingText", t).gameObject;
 		p.loadingText.SetActive(false);
 		p.controlOverlay = Part<TweenPosition>("ControlOverlay", t).gameObject;
-		p.controlOverlay.GetComponent<TweenPosition>().from = new Vector3(0, 10, 0);
+		Overlay(p.controlOverlay.GetComponent<TweenPosition>());
 		Art("Panel", p.controlOverlay.transform);
-		GameObject howTo = Art("HowTo", t);
-		Col<BoxCollider>(howTo, false);
-		howTo.AddComponent<TweenPosition>().from = new Vector3(0, 10, 0);
-		Part<TweenScale>("Panel", howTo.transform);
-		Part<TweenPosition>("Arrow", howTo.transform);
-		p.howToOverlay = new[] { howTo };
+		// one how-to overlay for each index that IngamePause opens; the first is the one tapped
+		p.howToOverlay = new GameObject[6];
+		for (int i = 0; i < p.howToOverlay.Length; i++)
+		{
+			GameObject howTo = p.howToOverlay[i] = Art("HowTo", t);
+			if (i == 0) Col<BoxCollider>(howTo, false);
+			Overlay(howTo.AddComponent<TweenPosition>());
+			Part<TweenScale>("Panel", howTo.transform);
+			Part<TweenPosition>("Arrow", howTo.transform);
+		}
 		p.missionIcons = new MeshRenderer[3];
 		for (int i = 0; i < 3; i++) p.missionIcons[i] = Part<TweenScale>("MissionIcon" + i, t).GetComponent<MeshRenderer>();
 		p.levelName = Text("LevelName", t);
@@ -343,6 +354,13 @@ public static class Scenes
 		p.startPressedSound = p.endPressedSound = Clip();
 		p.audioSettings = Settings();
 		return go;
+	}
+
+	// an overlay slides in from above when its tween is played, and not before
+	static void Overlay(TweenPosition tween)
+	{
+		tween.from = new Vector3(0, 10, 0);
+		tween.enabled = false;
 	}
 
 	static IngameNeededDotPlane DotPlane()
@@ -415,7 +433,8 @@ public static class Scenes
 		SpikePlant_Animated sp = spikes.AddComponent<SpikePlant_Animated>();
 		sp.anticipationSpeed = sp.explosionSpeed = sp.resetSpeed = 1;
 		sp.attackSound = sp.relaxSound = sp.anticipateSound = Clip();
-		sp.audioSettings = Settings();
+		// its relax sound fades out by the player's distance within 10
+		sp.audioSettings = new Sound.BrividorAudioSettings { volume = 0.5f, pitch = 1, minDist = 1, maxDist = 10, frequencyMap = new int[1] };
 		sp.camShake = sp.camShakeHitGoo = spikes.AddComponent<CamShakeTrigger>();
 		sp.spikeRoot = Obj("Spikes", spikes.transform);
 		GameObject spike = Art("Spike", sp.spikeRoot.transform, 0, 0.5f);

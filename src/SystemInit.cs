@@ -23,7 +23,6 @@ public class SystemInit : MonoBehaviour
 	public	IngameUI					ingameUI;
 	public	IngamePoints				ingamePoints;
 	public	Inlay						inlay;
-	public	IngamePause					ingamePause;
 	public	IngameCamera				gameCamera;
 	public	IngameTutorials				ingameTutorials;
 	public	Sound						soundScript;
@@ -115,7 +114,6 @@ public class SystemInit : MonoBehaviour
 		ingameUI			=	Find(ingameUI);
 		inlay				=	Find(inlay);
 		ingamePoints		=	Find(ingamePoints);
-		ingamePause			=	Find(ingamePause);
 		gameCamera			=	Find(gameCamera);
 		ingameTutorials		=	Find(ingameTutorials);
 		soundScript			=	Find(soundScript);

@@ -1,12 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's motor: puts the swarm on the checkpoint it starts from. matteLeft is set when the
-/// last goo is lost.
+/// The player's motor: the player stands where the goo that leads the swarm is, and the motor puts
+/// the swarm on the checkpoint it starts from. matteLeft is set when the last goo is lost.
 /// </summary>
 public class ThirdPersonController : MonoBehaviour
 {
 	public	static	bool	matteLeft;
+	
+	void LateUpdate()
+	{
+		if(ScriptPlayer.Controls != null && ScriptPlayer.Controls.MainGoo != null)
+			transform.position	=	ScriptPlayer.Controls.MainGoo.position;
+	}
 	
 	/// <summary>
 	/// Moves the swarm so that the player's goo stands on the checkpoint to play, else on the

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: Physics. The queries (Raycast, RaycastAll, Linecast,
 // OverlapSphere) test the enabled colliders of active scene objects by their world axis-aligned
 // bounds, with layer masks. Simulate is the fixed step that Engine.Step runs: it moves the
-// rigidbodies, then finds the overlapping pairs (at least one side with a rigidbody), pushes a
+// rigidbodies, then finds the overlapping pairs (at least one side with a rigidbody, their layers
+// not ignored by IgnoreLayerCollision, the project's layer collision matrix), pushes a
 // dynamic body out of a static collider along the axis of least penetration and sends
 // OnTriggerEnter/Stay/Exit and OnCollisionEnter/Stay/Exit to both sides.
 using System;
@@ -32,8 +33,18 @@ namespace UnityEngine
 		static readonly List<Contact> contacts = new List<Contact>();
 		static readonly Dictionary<long, Contact> contactByPair = new Dictionary<long, Contact>();
 
+		// bit b of ignoredLayers[a]: layers a and b do not meet
+		static readonly int[] ignoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2)
+		{
+			ignoredLayers[layer1] |= 1 << layer2;
+			ignoredLayers[layer2] |= 1 << layer1;
+		}
+
 		internal static void ResetState()
 		{
+			Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
 			contacts.Clear();
 			contactByPair.Clear();
 			gravity = defaultGravity;
@@ -187,6 +198,7 @@ namespace UnityEngine
 					if (cols[ia].id > cols[ib].id) { ia = j; ib = i; }
 					Rigidbody ra = bodies[ia], rb = bodies[ib];
 					if (ra == null && rb == null || ra == rb) continue;
+					if ((ignoredLayers[cols[ia].gameObject.layer] & 1 << cols[ib].gameObject.layer) != 0) continue;
 					if (!boxes[ia].Intersects(boxes[ib])) continue;
 					bool trigger = cols[ia].isTrigger || cols[ib].isTrigger;
 					bool dynA = ra != null && ra.IsDynamic, dynB = rb != null && rb.IsDynamic;

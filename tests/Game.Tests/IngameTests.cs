@@ -103,11 +103,6 @@ public class IngameTests : EngineTest
 		ui.GooBoost();
 		Engine.Run(25);
 		Assert.True(m.color.r < 0.5f && m.color.g == 1);
-		ui.GooLoose();
-		ui.GooNormal();
-		Engine.Run(70);
-		Assert.Equal(new Color(1, 1, 0, 1), m.color);
-
 		Color clear = sys.backGraphs.touch_overlay.color;
 		clear.a = 0;
 		sys.backGraphs.touch_overlay.color = clear;
@@ -119,6 +114,11 @@ public class IngameTests : EngineTest
 		ui.ShowTouchControlOverlay(Vector3.zero);
 		Engine.Run(40);
 		Assert.True(sys.backGraphs.touch_overlay.color.a >= 0.99f && ui.touchPoint.GetComponent<Renderer>().enabled);
+		Assert.Empty(Engine.Exceptions);	// the point is placed by the player
+		ui.GooLoose();
+		ui.GooNormal();
+		Engine.Run(70);
+		Assert.Equal(new Color(1, 1, 0, 1), m.color);
 
 		ui.ShowPause();
 		Engine.Step(Dt);
@@ -226,12 +226,17 @@ public class IngameTests : EngineTest
 		Tap(p.muteButton.transform);
 		Assert.Same(p.muteTexture, beaker.mainTexture);
 
-		TweenPosition howTo = p.howToOverlay[0].GetComponent<TweenPosition>();
-		Tap(p.howToOverlay[0].transform);
-		Assert.True(howTo.enabled);
+		Engine.Run(120);	// the overlays wait for their taps
+		for (int i = 0; i < 2; i++)
+		{
+			Transform howTo = p.howToOverlay[i].transform;
+			Tap(p.howToOverlay[0].transform);
+			Engine.Run(28);
+			Assert.InRange(howTo.localPosition.y, 4, 6);	// sliding in
+			Engine.Run(40);
+			Assert.Equal(howTo.GetComponent<TweenPosition>().from, howTo.localPosition);
+		}
 		Assert.Equal(HUD_PauseSettings.HowToState.Found, sys.IngameHUD.pauseSettings.howTo_State);
-		Engine.Run(70);
-		Assert.Equal(howTo.from, p.howToOverlay[0].transform.localPosition);
 
 		Tap(p.replayButton.transform);
 		sys.ingameUI.ShowPause();
@@ -246,11 +251,13 @@ public class IngameTests : EngineTest
 	{
 		SystemInit sys = Level();
 		IngamePause p = OpenPause(sys);
+		Engine.Run(120);
 		p.SendMessage("OpenControlOverlay");
-		Assert.True(p.controlOverlay.GetComponent<TweenPosition>().enabled);
 		Tap(p.changeControlsButton.transform);
 		Assert.True(p.loadingText.activeSelf);
-		Engine.Run(70);
+		Engine.Run(28);
+		Assert.InRange(p.controlOverlay.transform.localPosition.y, 4, 6);
+		Engine.Run(40);
 		Assert.Equal(new Vector3(0, 10, 0), p.controlOverlay.transform.localPosition);
 		Engine.Run(150);
 		Assert.Equal(Scenes.Menu, Application.loadedLevel);

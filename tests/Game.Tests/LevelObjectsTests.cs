@@ -183,28 +183,11 @@ public class LevelObjectsTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static SpikePlant_Animated SpikePlant(float x)
-	{
-		GameObject go = Obj("SpikePlantAnimated", x);
-		Col<SphereCollider>(go).radius = 1;
-		go.AddComponent<AudioSource>();
-		Anim(Obj("Anim", 0, 0, go.transform), "anticipation", "attack", "reset");
-		SpikePlant_Animated sp = go.AddComponent<SpikePlant_Animated>();
-		sp.spikeRoot = Obj("Spikes", 0, 0, go.transform);
-		GameObject spike = Obj("Spike", 1, 0, sp.spikeRoot.transform);
-		spike.AddComponent<Rigidbody>().isKinematic = true;
-		spike.AddComponent<SpikeOfPlant_Animated>();
-		sp.camShake = go.AddComponent<CamShakeTrigger>();
-		sp.camShakeHitGoo = go.AddComponent<CamShakeTrigger>();
-		sp.anticipationSpeed = sp.explosionSpeed = sp.resetSpeed = 1;
-		return sp;
-	}
-
 	[Fact]
-	public void J22_SpikePlantKillsAFastGooAndAttacks()
+	public void J22_SpikePlantKillsAFastGooAttacksAndItsRelaxSoundFadesAway()
 	{
-		SpikePlant_Animated sp = null;
-		Level(() => sp = SpikePlant(12));
+		Level();
+		SpikePlant_Animated sp = O.FindObjectOfType<SpikePlant_Animated>();
 		GameObject slow = Goo(1), fast = Goo(0);
 		Animation a = sp.GetComponentInChildren<Animation>();
 		Into(slow, sp, 5);
@@ -215,10 +198,12 @@ public class LevelObjectsTests : EngineTest
 		Assert.True(fast == null);
 		Assert.DoesNotContain(fast, sys.swarm.gooObjects);
 		Assert.True(a.IsPlaying("attack"));
+		Assert.NotNull(GameObject.Find("Sound/soundAtPos"));
 		Engine.Run(70);
 		Assert.True(a.IsPlaying("reset"));
-		// the goo's body collider, a child without a rigidbody, trips the plant's speed read
-		Assert.All(Engine.Exceptions, e => Assert.IsType<NullReferenceException>(e));
+		Engine.Run(1200);	// the relax sound fades by the player's distance, then removes itself
+		Assert.Null(GameObject.Find("Sound/soundAtPos"));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
