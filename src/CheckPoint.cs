@@ -121,9 +121,9 @@ public class CheckPoint : MonoBehaviour {
         return objsToReset.Where(go => go != null).SelectMany(go => go.GetComponentsInChildren<T>(true)).Distinct().ToArray();
     }
 
-    // what the swarm had here comes back: the registered objects, its goos and its energy
+    // what the swarm had here comes back: the registered objects, shown again after their reset, its goos and its energy
     void ResetRegisteredObjects() {
-        foreach (IngameObjects igo in allEatableStuff.Concat(allMovable)) if (igo != null) igo.StartAllOver();
+        foreach (IngameObjects igo in allEatableStuff.Concat(allMovable)) if (igo != null) { igo.StartAllOver(); igo.gameObject.SetActive(true); }
         foreach (ShyGrassCore sgc in allShyGrasses) if (sgc != null) sgc.StartAllOver();
         foreach (SeedPadParent spp in allSeedPadParents) if (spp != null) spp.StartAllOver();
         if (system.ingameUI != null) system.ingameUI.StartAllOver(gooCount);

@@ -96,18 +96,23 @@ public class IngameControls : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes the living goo that is farthest ahead in dir the main goo; every goo of the swarm follows
-	/// it from then on.
+	/// Makes the controllable goo that is farthest ahead in dir the main goo (a lost one only when no
+	/// other lives); every goo of the swarm follows it from then on.
 	/// </summary>
 	public void ChooseMainGoo(Vector3 dir, Vector3 velocity)
 	{
 		Transform chosen = null;
+		bool chosenControlable = false;
 		float ahead = float.MinValue;
 		foreach (GooControls goo in allGooControls)
 		{
-			if (goo == null || goo.state == GooControls.GooState.dead || Vector3.Dot(goo.transform.position, dir) <= ahead)
+			if (goo == null || goo.state == GooControls.GooState.dead)
+				continue;
+			bool controlable = goo.state == GooControls.GooState.controlable;
+			if (chosenControlable && !controlable || controlable == chosenControlable && Vector3.Dot(goo.transform.position, dir) <= ahead)
 				continue;
 			chosen = goo.transform;
+			chosenControlable = controlable;
 			ahead = Vector3.Dot(chosen.position, dir);
 		}
 		if (chosen == null)

@@ -111,4 +111,21 @@ public partial class IngamePoints
 	{
 		return lastRead[(int)type] != null ? lastRead[(int)type] : GetRead(type);
 	}
+	
+	/// <summary>
+	/// The swarm is lost after a checkpoint: the level starts over from it. What was registered with
+	/// it comes back with the counter and energy it had, and its goo count of new goos stands on it,
+	/// led by one of them.
+	/// </summary>
+	void StartOverFromCheckpoint()
+	{
+		checkPoint.StartAllOver();
+		gooCount	=	checkPoint.gooCount;
+		for(int i = 0; i < gooCount; i++)
+			CreateGoo();
+		coPointsDisp.SetPoints(gooCount);
+		ScriptPlayer.Controls.ChooseMainGoo(Vector3.zero, Vector3.zero);
+		system.gameManager.goo	=	ScriptPlayer.geeChoosen.gameObject;
+		mainCameraUse.PlayerMotor.MoveToStartCheckpoint();
+	}
 }

@@ -303,7 +303,10 @@ IEnumerator GooCreation()
 			
 		
 		}
-		else if (gooCount <= 0 && checkPoint != null && checkPoint.gotPlayedAlready) 	DoPlaySound.soundList.FindSoundByName(PickleBase.PickleActionName.StopAll_Sound);	
+		else if (gooCount <= 0 && checkPoint != null && checkPoint.gotPlayedAlready) {
+			DoPlaySound.soundList.FindSoundByName(PickleBase.PickleActionName.StopAll_Sound);	
+			StartOverFromCheckpoint();
+		}
 		coPointsDisp.SetPoints(gooCount);
 
 		

@@ -28,7 +28,6 @@ public class LevelEnd : MonoBehaviour
 	void OnTriggerEnter(Collider col)
 	{
 		if(reachedLevelEnd || col.tag != "gooPartA")	return;
-		reachedLevelEnd	=	true;
 		Solved("end");
 	}
 
@@ -41,6 +40,7 @@ public class LevelEnd : MonoBehaviour
 		{
 			return;
 		}
+		reachedLevelEnd	=	true;
 		
 		
 		// The saved level state is 0-based, one below LevelPlaying.

@@ -212,6 +212,26 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
+	public void J19_AGooAtTheEndDuringTheIntroLeavesTheEndOpen()
+	{
+		LevelButton.levelNrPlaying = 3;
+		Scenes.Register();
+		Engine.LoadNow(Scenes.Level);
+		Engine.Run(2);
+		GameObject goo = SystemInit.GetInstance().swarm.gooObjects[0];
+		Vector3 start = goo.transform.position;
+		goo.transform.position = GameObject.Find("LevelEnd").transform.position;
+		Engine.Run(3);
+		Assert.False(LevelEnd.reachedLevelEnd);
+		SystemInit.GetInstance().introSouldBePlayed = false;
+		goo.transform.position = start;
+		Engine.Run(3);
+		goo.transform.position = GameObject.Find("LevelEnd").transform.position;
+		Engine.Run(3);
+		Assert.True(EncryptedPlayerPrefs.GetBool("levelState_2"));
+	}
+
+	[Fact]
 	public void J19_SolvedDuringIntroCountsNothing()
 	{
 		LevelEnd end = LevelEndScene(out SystemInit sys);

@@ -176,17 +176,53 @@ public class IngameTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// a finger on the target until the condition holds
+	static void Steer(Transform target, System.Func<bool> done)
+	{
+		for (int i = 0; i < 1200 && !done(); i++)
+		{
+			Input.SetTouch(0, Camera.main.WorldToScreenPoint(target.position), i == 0 ? TouchPhase.Began : TouchPhase.Moved);
+			Engine.Step(Dt);
+		}
+		if (Input.touchCount > 0) Input.SetTouch(0, Input.GetTouch(0).position, TouchPhase.Ended);
+		Engine.Step(Dt);
+	}
+
 	[Fact]
-	public void ReplayedCheckpointLosesNoGameAndSpawningNeedsAFreeSwarm()
+	public void J18_LosingTheSwarmAfterACheckpointStartsOverFromIt()
+	{
+		SystemInit sys = Level();
+		Transform grass = GameObject.Find("Grass").transform, cp = GameObject.Find("CheckPoint").transform;
+		Steer(grass, () => !grass.gameObject.activeSelf);
+		Engine.Run(120);
+		Steer(cp, () => Globals.globals.data.checkpointToPlay.transform == cp);
+		float energy = sys.inlay.energyWeHave;
+		sys.IngameHUD.ShowEnergyPointScaleThing(5, 0, Vector3.zero);
+		Engine.Run(60);
+		foreach (GameObject goo in sys.swarm.gooObjects.ToArray())
+		{
+			goo.GetComponent<IngameSchwarm>().GooIsDead(IngameSchwarm.GooDiesOccasion.deepFall);
+			Engine.Run(2);
+		}
+		Assert.Null(GameObject.Find("GameOverPrefab"));
+		Assert.Equal(3, sys.swarm.gooObjects.Count);
+		Assert.All(sys.swarm.gooObjects, g => Assert.InRange(Vector3.Distance(g.transform.position, cp.position), 0, 1));
+		Assert.Equal("3", sys.ingamePoints.coPointsDisp.pointsText.text);
+		Assert.Equal(energy, sys.inlay.energyWeHave);
+		Steer(grass, () => !grass.gameObject.activeSelf);
+		Engine.Run(120);
+		Assert.Equal(energy + 15, sys.inlay.energyWeHave);	// the plant on the way and the grass, eaten again
+		Steer(GameObject.Find("LevelEnd").transform, () => LevelEnd.reachedLevelEnd);
+		Assert.True(LevelEnd.reachedLevelEnd);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SpawningNeedsAFreeSwarm()
 	{
 		SystemInit sys = Level();
 		IngamePoints points = sys.ingamePoints;
-		CheckPoint cp = GameObject.Find("CheckPoint").GetComponent<CheckPoint>();
-		cp.gotPlayedAlready = true;
-		points.SetCheckpoint(cp);
-		points.DecreaseGooCount(3);
-		Assert.Null(GameObject.Find("GameOverPrefab"));
-
+		points.AddPoints(-2);	// with one goo left a new one comes at once
 		sys.swarm.gooSpawn.invincibility = 1;
 		points.SpawnGoo();
 		Engine.Step(Dt);

@@ -155,6 +155,20 @@ public class SwarmCameraTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void TheLeadGoesToAControllableGooALostOneOnlyWhenNoOtherLives()
+	{
+		Level();
+		GameObject lost = Goos()[0];
+		lost.transform.position += Vector3.up * 6.6f;
+		lost.GetComponent<GooControls>().state = GooControls.GooState.inControlable;
+		ScriptPlayer.Controls.ChooseMainGoo(Vector3.up, Vector3.zero);	// the turn and a dying main goo call it
+		Assert.NotSame(lost.transform, ScriptPlayer.geeChoosen);
+		foreach (GameObject g in Goos()) g.GetComponent<GooControls>().state = GooControls.GooState.inControlable;
+		ScriptPlayer.Controls.ChooseMainGoo(Vector3.up, Vector3.zero);
+		Assert.Same(lost.transform, ScriptPlayer.geeChoosen);
+	}
+
 	// --- J15 camera ---
 
 	// the swarm climbs onto a ledge 8 higher
