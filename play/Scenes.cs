@@ -393,6 +393,7 @@ public static class Scenes
 		Ground("GroundRight", 17.5f, 21);
 		sys.startCheckpoint = CheckPointObj("StartCheckPoint", 2, new GameObject[0]);
 		GameObject grass = Eatable("Grass", IngameObjects.CollectionType.Grass, 3.5f, 1);
+		Obj("Debris", grass.transform).AddComponent<EatenDebris>().debrisPrefab = new[] { Prefab("DebrisPiece", 1) };
 		GameObject plant = Eatable("Plant", IngameObjects.CollectionType.PlantSmall, 5, 2);
 		CheckPointObj("CheckPoint", 7.5f, new[] { grass, plant });
 		// pushing it on costs the swarm a goo

@@ -37,17 +37,18 @@ public class FadingLerpCam : MonoBehaviour
 
 	/// <summary>
 	/// As above, with the strength scaled by lerpVal and, for a zero direction, the kicks pushed
-	/// away from fromPos.
+	/// away from fromPos. The multiplier counts for this call only, a refused shake's too.
 	/// </summary>
 	public void ShakeOnce(bool overwrite, Vector3 dir, Vector3 fromPos, float lerpVal)
 	{
+		float shakeMultiplier = multiplier;
+		multiplier = 1;
 		if (kicksLeft > 0 && !overwrite) return;
 
 		if (dir == Vector3.zero && fromPos != Vector3.zero)
 			dir = (transform.position - fromPos).normalized;
 		direction = dir;
-		kickStrength = strength * multiplier * lerpVal;
-		multiplier = 1;
+		kickStrength = strength * shakeMultiplier * lerpVal;
 		kicksLeft = shakeQuantity;
 		timer = -delay;
 	}

@@ -11,6 +11,7 @@ public partial class IngameObjects
 {
 	public Transform endPointTr;		// seed pad grass: where it lands
 	public Transform explosionTr;		// seed pad grass: where it bursts to first
+	Vector3 gooDir;						// the direction of the goo that came in
 
 	void Awake()
 	{
@@ -25,7 +26,9 @@ public partial class IngameObjects
 		if (col.tag != "gooPartA" || system == null || hit || objectEaten)
 			return;
 
-		gooSpeed = col.attachedRigidbody != null ? col.attachedRigidbody.velocity.magnitude : 0;
+		Vector3 gooVelocity = col.attachedRigidbody != null ? col.attachedRigidbody.velocity : Vector3.zero;
+		gooSpeed = gooVelocity.magnitude;
+		gooDir = gooVelocity.normalized;
 
 		switch (collectionType)
 		{
@@ -133,6 +136,9 @@ public partial class IngameObjects
 	/// </summary>
 	IEnumerator Eating()
 	{
+		// what is eaten leaves debris, thrown by the goo that came in at its speed
+		EatenDebris debris = GetComponentInChildren<EatenDebris>();
+		if (debris != null) debris.Play(Mathf.Clamp01(gooSpeed / ScriptPlayer.Controls.maxInputVelocity), gooDir);
 		if (eatingParticles != null) eatingParticles.Play();
 		if (grasslikeParticles != null) grasslikeParticles.Play();
 

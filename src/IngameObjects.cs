@@ -274,6 +274,9 @@ public partial class IngameObjects : MonoBehaviour
 		// Eaten objects were deactivated, so they must be reactivated before any animation or
 		// coroutine work below.
 		if (objectEaten == true) gameObject.SetActive(true);
+		// the debris of the eaten object goes
+		EatenDebris debris = GetComponentInChildren<EatenDebris>();
+		if (objectEaten && debris != null) debris.StartAllOver();
 		if (isMovable)
 		{
 			// The start pose comes from the AnimationOffset component on the GameObject, not from

@@ -230,9 +230,10 @@ public class TriggerObjFallWithParent : MonoBehaviour
 
         }
 
-        for (int k = 0; k < objectsToFall.childCount; k++)
+        // each child leaves objectsToFall as it falls, so the next one is always the first
+        while (objectsToFall.childCount > 0)
         {
-            Transform target = objectsToFall.GetChild(k);
+            Transform target = objectsToFall.GetChild(0);
 
             DoPhysics(target);
         }

@@ -373,7 +373,7 @@ public class LevelObjectsTests : EngineTest
 			fall = Obj("FallTrigger", 12).AddComponent<TriggerObjFallWithParent>();
 			Col<BoxCollider>(fall.gameObject);
 			fall.objectsToFall = Obj("Bridge", 12, 2).transform;
-			Obj("Plank", 0, 0, fall.objectsToFall);
+			for (int i = 0; i < 4; i++) Obj("Plank", i, 0, fall.objectsToFall);
 			fall.visualizeWillBreakDown = fall.visualizeDuringBreakingDown = new ParticleSystem[0];
 			fall.camShake = fall.gameObject.AddComponent<CamShakeTrigger>();
 			fall.rigidbodyMass = fall.secondsUntilItBreak = 3;
@@ -386,6 +386,8 @@ public class LevelObjectsTests : EngineTest
 		Assert.Null(fall.objectsToFall.parent);
 		Assert.Equal(3, fall.objectsToFall.rigidbody.mass);
 		Assert.NotNull(fall.objectsToFall.GetChild(0).rigidbody);
+		Engine.Run(200);
+		Assert.Equal(0, fall.objectsToFall.childCount);	// every plank falls
 
 		// the twin is switched on only while the level runs
 		Into(Goo(), twinA);
@@ -479,6 +481,13 @@ public class LevelObjectsTests : EngineTest
 
 		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.once, shake.transform);
 		float once = Shake(cam, 60);
+		FadingLerpCam flc = cam.GetComponent<FadingLerpCam>();
+		flc.ShakeOnce(false, Vector3.up);
+		flc.multiplier = 0;
+		flc.ShakeOnce(false, Vector3.up);	// refused while one runs, its multiplier with it
+		Shake(cam, 60);
+		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.once, shake.transform);
+		Assert.Equal(once, Shake(cam, 60), 3);
 		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.mult_low, shake.transform);
 		Assert.InRange(Shake(cam, 60), 0.01f, once * 0.5f);
 		shake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.repeating, shake.transform);
@@ -518,28 +527,21 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J29_EatenDebrisFallsPieceByPieceIntoOneObject()
+	public void J29_EatenGrassLeavesDebrisWhichItsStartOverRemoves()
 	{
-		EatenDebris debris = null, none = null;
-		Engine.Build(() =>
-		{
-			GameObject piece = Engine.Prefab("Piece");
-			piece.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
-			debris = Obj("Debris", 0).AddComponent<EatenDebris>();
-			debris.debrisPrefab = new[] { piece };
-			debris.debrisCount = 4;
-			none = Obj("NoDebris", 5).AddComponent<EatenDebris>();
-		});
-		Engine.Run(1);
-		debris.Play(0.5f, Vector3.forward);
-		none.Play(0.5f, Vector3.forward);
-		Engine.Run(30);
-		Assert.False(debris.debrisReady);
+		Level();
+		IngameObjects grass = GameObject.Find("Grass").GetComponent<IngameObjects>();
+		EatenDebris debris = grass.GetComponentInChildren<EatenDebris>();
+		Into(Goo(), grass, 30, 4);
+		Assert.False(debris.debrisReady);	// the pieces come after the debris' delay
 		Engine.Run(60);
-		Assert.True(debris.debrisReady && !none.debrisReady);
-		debris.StartAllOver();
+		Assert.True(debris.debrisReady);
+		GameObject pieces = (GameObject)typeof(EatenDebris).GetField("combinedDebris", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(debris);
+		Assert.Equal(10, pieces.transform.childCount);
+		Engine.Run(120);
+		grass.StartAllOver();
 		Engine.Run(1);
-		Assert.True(debris == null);
+		Assert.True(debris == null && pieces == null);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
