@@ -39,8 +39,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -101,7 +99,6 @@ public abstract class UITweener : MonoBehaviour
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { if (onFinished != null) onFinished.Remove(del); }
 
 	public void Sample(float factor, bool isFinished)
 	{
@@ -109,8 +106,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void Play() { Play(true); }
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Play(bool forward)
 	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
@@ -174,7 +169,6 @@ public class EventDelegate
 
 	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; } }
 	public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; } }
-	public bool isValid { get { return mCallback != null || mTarget != null && !string.IsNullOrEmpty(mMethodName); } }
 
 	public bool Execute()
 	{

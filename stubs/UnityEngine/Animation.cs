@@ -148,7 +148,6 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 		public AnimationClip GetClip(string name)
 		{
 			AnimationState s = this[name];

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Application. Level loads run the scene builders that the start
 // registered with Engine.RegisterScene; the load takes place at the end of the frame (the async
 // forms a frame later), as in the engine.
-using System;
 
 namespace UnityEngine
 {
@@ -13,13 +12,10 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isLoadingLevel { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string systemLanguage { get { return "English"; } }
 		public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-data");
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		public static void LoadLevel(int index) { Engine.RequestLoad(index, null, false, false); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(-1, name, false, false); }
@@ -33,6 +29,5 @@ namespace UnityEngine
 		/// <summary>Set by Quit; the start ends its loop when it sees it.</summary>
 		public static bool quitRequested { get; private set; }
 		public static void Quit() { quitRequested = true; }
-		public static void OpenURL(string url) { Debug.Log("[engine] open url " + url); }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
-		public bool isReadyToPlay { get { return true; } }
 
 		// A clip of silence of the given size; its length is lengthSamples / frequency seconds.
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
@@ -41,7 +40,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
@@ -50,7 +48,6 @@ namespace UnityEngine
 		public float panLevel { get; set; } = 1f;
 		public float dopplerLevel { get; set; } = 1f;
 		public float spread { get; set; }
-		public bool ignoreListenerVolume { get; set; }
 
 		/// <summary>Host side: every clip started on this source (Play and PlayOneShot), in order.</summary>
 		public List<AudioClip> PlayedClips { get; private set; } = new List<AudioClip>();

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 
 		internal override void DoEnable() { base.DoEnable(); if (!enabledCameras.Contains(this)) enabledCameras.Add(this); }
 		internal override void DoDisable() { base.DoDisable(); enabledCameras.Remove(this); }
@@ -57,7 +56,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera[] allCameras { get { return Live().ToArray(); } }
-		public static int allCamerasCount { get { return Live().Count; } }
 
 		// The viewport rect, kept inside 0..1 as the engine does.
 		public Rect rect
@@ -75,8 +73,6 @@ namespace UnityEngine
 			get { return new Rect(viewport.x * Screen.width, viewport.y * Screen.height, viewport.width * Screen.width, viewport.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 
 		public float aspect
 		{
@@ -88,7 +84,6 @@ namespace UnityEngine
 			}
 			set { fixedAspect = value; }
 		}
-		public void ResetAspect() { fixedAspect = -1f; }
 
 		// ---- projection ----
 

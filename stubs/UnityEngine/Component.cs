@@ -89,7 +89,6 @@ namespace UnityEngine
 				if (value) DoEnable(); else DoDisable();
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public partial class MonoBehaviour : Behaviour
@@ -101,8 +100,6 @@ namespace UnityEngine
 		internal override void DoEnable() { Engine.Message(this, "OnEnable"); }
 		internal override void DoDisable() { Engine.Message(this, "OnDisable"); }
 		internal override void DoDestroy() { Engine.Message(this, "OnDestroy"); Engine.CancelInvokes(this, null); }
-
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -116,7 +113,6 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, e, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }

@@ -21,9 +21,7 @@ namespace UnityEngine
 
 		public int fingerId { get { return fingerIdValue; } }
 		public Vector2 position { get { return positionValue; } }
-		public Vector2 deltaPosition { get { return deltaPositionValue; } }
 		public float deltaTime { get { return deltaTimeValue; } }
-		public int tapCount { get { return tapCountValue; } }
 		public TouchPhase phase { get { return phaseValue; } }
 	}
 
@@ -42,7 +40,7 @@ namespace UnityEngine
 	{
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static readonly HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
+		static readonly HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>();
 		static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 		static Vector3 mousePositionValue;
 		static bool touchMouseHeld;
@@ -71,14 +69,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-		public static bool GetButton(string buttonName) { return buttonsHeld.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return buttonsDown.Contains(buttonName); }
-		public static bool GetButtonUp(string buttonName) { return buttonsUp.Contains(buttonName); }
 
-		public static bool anyKey
-		{
-			get { return keysHeld.Count > 0 || buttonsHeld.Count > 0 || Array.IndexOf(mouseHeld, true) >= 0 || TouchMouseHeld(); }
-		}
 		public static bool anyKeyDown
 		{
 			get
@@ -188,7 +180,7 @@ namespace UnityEngine
 		}
 		public static void ReleaseButton(string buttonName)
 		{
-			if (buttonsHeld.Remove(buttonName)) buttonsUp.Add(buttonName);
+			buttonsHeld.Remove(buttonName);
 		}
 
 		// ---- the frame loop ----
@@ -196,7 +188,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			keysDown.Clear(); keysUp.Clear();
-			buttonsDown.Clear(); buttonsUp.Clear();
+			buttonsDown.Clear();
 			Array.Clear(mouseDown, 0, mouseDown.Length);
 			Array.Clear(mouseUp, 0, mouseUp.Length);
 			touchMouseHeld = TouchMouseHeld();
@@ -215,7 +207,7 @@ namespace UnityEngine
 		{
 			touchList.Clear();
 			keysHeld.Clear(); keysDown.Clear(); keysUp.Clear();
-			buttonsHeld.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+			buttonsHeld.Clear(); buttonsDown.Clear();
 			Array.Clear(mouseHeld, 0, mouseHeld.Length);
 			Array.Clear(mouseDown, 0, mouseDown.Length);
 			Array.Clear(mouseUp, 0, mouseUp.Length);

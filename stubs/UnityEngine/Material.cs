@@ -98,10 +98,6 @@ namespace UnityEngine
 			return textures.TryGetValue(propertyName, out Texture t) ? t : null;
 		}
 		public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
-		public Vector4 GetVector(string propertyName)
-		{
-			return vectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
-		}
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName)
 		{

@@ -77,8 +77,6 @@ namespace UnityEngine
 				new Vector4(cz.x, cz.y, cz.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
 		// The rotation part, with any scale taken out of the columns.
 		public Quaternion rotation
 		{

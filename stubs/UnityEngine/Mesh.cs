@@ -60,23 +60,7 @@ namespace UnityEngine
 		public Vector3[] normals { get { return Dup(norms); } set { norms = Dup(value); } }
 		public Vector4[] tangents { get { return Dup(tans); } set { tans = Dup(value); } }
 		public Vector2[] uv { get { return Dup(uvs); } set { uvs = Dup(value); } }
-		public Vector2[] uv2 { get { return Dup(uvs2); } set { uvs2 = Dup(value); } }
 		public Color[] colors { get { return Dup(cols); } set { cols = Dup(value); } }
-		public Color32[] colors32
-		{
-			get
-			{
-				Color32[] c = new Color32[cols.Length];
-				for (int i = 0; i < c.Length; i++) c[i] = cols[i];
-				return c;
-			}
-			set
-			{
-				Color[] c = new Color[value == null ? 0 : value.Length];
-				for (int i = 0; i < c.Length; i++) c[i] = value[i];
-				cols = c;
-			}
-		}
 
 		// All submeshes' triangles in one list; setting makes a single submesh.
 		public int[] triangles
@@ -95,15 +79,6 @@ namespace UnityEngine
 		}
 
 		public int vertexCount { get { return verts.Length; } }
-		public int subMeshCount
-		{
-			get { return subMeshes.Count; }
-			set
-			{
-				while (subMeshes.Count > value && subMeshes.Count > 1) subMeshes.RemoveAt(subMeshes.Count - 1);
-				while (subMeshes.Count < value) subMeshes.Add(new int[0]);
-			}
-		}
 		internal int[] SubMesh(int index) { return Dup(subMeshes[index]); }
 
 		public Bounds bounds { get { return box; } set { box = value; } }

@@ -60,8 +60,6 @@ namespace UnityEngine
 		public float time { get { return timeValue; } set { timeValue = Mathf.Max(0f, value); } }
 		public int particleCount { get { return particles.Count; } }
 		public bool isPlaying { get { return playing && !paused; } }
-		public bool isPaused { get { return paused; } }
-		public bool isStopped { get { return !playing && !paused; } }
 
 		internal override void OnCloned()
 		{
@@ -146,13 +144,6 @@ namespace UnityEngine
 			p.color = startColor;
 			p.randomValue = (float)rng.NextDouble();
 			particles.Add(p);
-		}
-
-		public int GetParticles(Particle[] particles)
-		{
-			int n = Mathf.Min(particles.Length, this.particles.Count);
-			this.particles.CopyTo(0, particles, 0, n);
-			return n;
 		}
 
 		public void SetParticles(Particle[] particles, int size)
@@ -277,7 +268,6 @@ namespace UnityEngine
 		{
 			energies.Add(energy);
 		}
-		public void ClearParticles() { energies.Clear(); }
 
 		internal override void EngineFrame(float deltaTime)
 		{

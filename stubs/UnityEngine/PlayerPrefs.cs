@@ -32,8 +32,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static bool HasKey(string key) { Load(); return key != null && values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Load(); if (key != null) values.Remove(key); }
-		public static void DeleteAll() { Load(); values.Clear(); }
 
 		public static void Save()
 		{

@@ -57,15 +57,5 @@ namespace UnityEngine
 		{
 			get { return onUnitSphere * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0); }
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = s_Rng.NextDouble() * 2.0 * Math.PI;
-				double r = Math.Sqrt(s_Rng.NextDouble());
-				return new Vector2((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)));
-			}
-		}
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
-		public bool isVisible { get { return visible; } }
 
 		internal override void OnCloned()
 		{
@@ -80,10 +79,6 @@ namespace UnityEngine
 		{
 			block = properties == null ? new Dictionary<string, object>() : new Dictionary<string, object>(properties.values);
 		}
-		public void GetPropertyBlock(MaterialPropertyBlock dest)
-		{
-			dest.values = new Dictionary<string, object>(block);
-		}
 
 		public Bounds bounds { get { return WorldBounds(); } }
 
@@ -136,7 +131,7 @@ namespace UnityEngine
 	{
 		Vector3[] points = new Vector3[0];
 		float widthStart = 1f, widthEnd = 1f;
-		Color colorStart = Color.white, colorEnd = Color.white;
+		Color colorStart = Color.white;
 
 		public bool useWorldSpace { get; set; } = true;
 
@@ -146,12 +141,6 @@ namespace UnityEngine
 			points = (Vector3[])points.Clone();
 		}
 
-		public void SetVertexCount(int count)
-		{
-			Vector3[] p = new Vector3[Mathf.Max(0, count)];
-			System.Array.Copy(points, p, Mathf.Min(points.Length, p.Length));
-			points = p;
-		}
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (index < 0 || index >= points.Length)
@@ -162,15 +151,10 @@ namespace UnityEngine
 			points[index] = position;
 		}
 		public void SetWidth(float start, float end) { widthStart = start; widthEnd = end; }
-		public void SetColors(Color start, Color end) { colorStart = start; colorEnd = end; }
+		public void SetColors(Color start, Color end) { colorStart = start; }
 
 		// Read-backs for the start and the tests (named as in later versions of the engine).
-		public int positionCount { get { return points.Length; } }
-		public Vector3 GetPosition(int index) { return points[index]; }
-		public float startWidth { get { return widthStart; } }
-		public float endWidth { get { return widthEnd; } }
 		public Color startColor { get { return colorStart; } }
-		public Color endColor { get { return colorEnd; } }
 
 		internal override Bounds WorldBounds()
 		{

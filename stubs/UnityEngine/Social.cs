@@ -139,13 +139,6 @@ namespace UnityEngine
 			if (callback != null) callback(result);
 		}
 
-		public static IAchievement CreateAchievement() { return new Achievement(); }
-
-		public static void ShowAchievementsUI()
-		{
-			shownAchievementsUI++;
-			Debug.Log("[engine] Game Center achievements screen");
-		}
 		public static void ShowLeaderboardUI()
 		{
 			shownLeaderboardUI++;
