@@ -14,9 +14,8 @@ namespace UnityEngine
 	public partial struct Touch
 	{
 		internal int fingerIdValue;
-		internal Vector2 positionValue, deltaPositionValue;
+		internal Vector2 positionValue;
 		internal float deltaTimeValue, changedAt;
-		internal int tapCountValue;
 		internal TouchPhase phaseValue;
 
 		public int fingerId { get { return fingerIdValue; } }
@@ -133,13 +132,11 @@ namespace UnityEngine
 		{
 			int i = touchList.FindIndex(t => t.fingerIdValue == fingerId);
 			float now = Time.realtimeSinceStartup;
-			Touch touch = new Touch { fingerIdValue = fingerId, positionValue = position, phaseValue = phase, tapCountValue = 1, changedAt = now };
+			Touch touch = new Touch { fingerIdValue = fingerId, positionValue = position, phaseValue = phase, changedAt = now };
 			if (i >= 0 && phase != TouchPhase.Began)
 			{
 				Touch old = touchList[i];
-				touch.deltaPositionValue = position - old.positionValue;
 				touch.deltaTimeValue = now - old.changedAt;
-				touch.tapCountValue = old.tapCountValue;
 				touchList[i] = touch;
 			}
 			else if (i >= 0) touchList[i] = touch;
@@ -197,7 +194,6 @@ namespace UnityEngine
 			{
 				Touch t = touchList[i];
 				t.phaseValue = TouchPhase.Stationary;
-				t.deltaPositionValue = Vector2.zero;
 				touchList[i] = t;
 			}
 			if (touchList.Count == 0) touchMouseHeld = false;

@@ -125,14 +125,6 @@ namespace UnityEngine
 			return current + Sign(target - current) * maxDelta;
 		}
 
-		// Shortest difference between two angles in degrees, -180..180.
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return delta;
-		}
 
 		// Interpolates with smoothing at the limits; t is clamped to 0..1.
 		public static float SmoothStep(float from, float to, float t)

@@ -20,7 +20,6 @@ namespace UnityEngine
 		Vector3[] norms = new Vector3[0];
 		Vector4[] tans = new Vector4[0];
 		Vector2[] uvs = new Vector2[0];
-		Vector2[] uvs2 = new Vector2[0];
 		Color[] cols = new Color[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 		Bounds box;
@@ -33,7 +32,7 @@ namespace UnityEngine
 		{
 			Mesh m = new Mesh();
 			m.name = name;
-			m.verts = verts; m.norms = norms; m.tans = tans; m.uvs = uvs; m.uvs2 = uvs2; m.cols = cols;
+			m.verts = verts; m.norms = norms; m.tans = tans; m.uvs = uvs; m.cols = cols;
 			m.subMeshes = new List<int[]>(subMeshes);
 			m.box = box;
 			return m;
@@ -112,7 +111,7 @@ namespace UnityEngine
 		public void Clear()
 		{
 			verts = new Vector3[0]; norms = new Vector3[0]; tans = new Vector4[0];
-			uvs = new Vector2[0]; uvs2 = new Vector2[0]; cols = new Color[0];
+			uvs = new Vector2[0]; cols = new Color[0];
 			subMeshes = new List<int[]> { new int[0] };
 			box = new Bounds(Vector3.zero, Vector3.zero);
 		}
@@ -126,15 +125,15 @@ namespace UnityEngine
 		{
 			List<CombineInstance> parts = new List<CombineInstance>();
 			foreach (CombineInstance ci in combine) if (ci.mesh) parts.Add(ci);
-			bool anyNormals = false, anyTangents = false, anyUv = false, anyUv2 = false, anyColors = false;
+			bool anyNormals = false, anyTangents = false, anyUv = false, anyColors = false;
 			foreach (CombineInstance ci in parts)
 			{
 				anyNormals |= ci.mesh.norms.Length > 0; anyTangents |= ci.mesh.tans.Length > 0;
-				anyUv |= ci.mesh.uvs.Length > 0; anyUv2 |= ci.mesh.uvs2.Length > 0; anyColors |= ci.mesh.cols.Length > 0;
+				anyUv |= ci.mesh.uvs.Length > 0; anyColors |= ci.mesh.cols.Length > 0;
 			}
 			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
 			List<Vector4> t = new List<Vector4>();
-			List<Vector2> u = new List<Vector2>(), u2 = new List<Vector2>();
+			List<Vector2> u = new List<Vector2>();
 			List<Color> c = new List<Color>();
 			List<int> merged = new List<int>();
 			List<int[]> separate = new List<int[]>();
@@ -155,7 +154,6 @@ namespace UnityEngine
 						t.Add(new Vector4(dir.x, dir.y, dir.z, tan.w));
 					}
 					if (anyUv) u.Add(i < m.uvs.Length ? m.uvs[i] : Vector2.zero);
-					if (anyUv2) u2.Add(i < m.uvs2.Length ? m.uvs2[i] : Vector2.zero);
 					if (anyColors) c.Add(i < m.cols.Length ? m.cols[i] : Color.white);
 				}
 				int sub = Mathf.Clamp(ci.subMeshIndex, 0, m.subMeshes.Count - 1);
@@ -165,7 +163,7 @@ namespace UnityEngine
 				if (mergeSubMeshes) merged.AddRange(tris); else separate.Add(tris);
 			}
 			verts = v.ToArray(); norms = n.ToArray(); tans = t.ToArray();
-			uvs = u.ToArray(); uvs2 = u2.ToArray(); cols = c.ToArray();
+			uvs = u.ToArray(); cols = c.ToArray();
 			subMeshes = mergeSubMeshes ? new List<int[]> { merged.ToArray() } : separate;
 			if (subMeshes.Count == 0) subMeshes.Add(new int[0]);
 			RecalculateBounds();

@@ -22,18 +22,8 @@ namespace UnityEngine
 			m_Distance = d;
 		}
 
-		// Through three points; the normal follows the left-handed winding a, b, c.
-		public Plane(Vector3 a, Vector3 b, Vector3 c)
-		{
-			m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
-			m_Distance = -Vector3.Dot(m_Normal, a);
-		}
-
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		// Signed: positive on the side the normal points to.
-		public float GetDistanceToPoint(Vector3 inPt) { return Vector3.Dot(m_Normal, inPt) + m_Distance; }
 
 		// enter is the distance along the ray to the plane; false for a parallel ray or one pointing away
 		// (then enter is negative).

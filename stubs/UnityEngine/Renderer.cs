@@ -131,7 +131,6 @@ namespace UnityEngine
 	{
 		Vector3[] points = new Vector3[0];
 		float widthStart = 1f, widthEnd = 1f;
-		Color colorStart = Color.white;
 
 		public bool useWorldSpace { get; set; } = true;
 
@@ -151,10 +150,7 @@ namespace UnityEngine
 			points[index] = position;
 		}
 		public void SetWidth(float start, float end) { widthStart = start; widthEnd = end; }
-		public void SetColors(Color start, Color end) { colorStart = start; }
-
-		// Read-backs for the start and the tests (named as in later versions of the engine).
-		public Color startColor { get { return colorStart; } }
+		public void SetColors(Color start, Color end) { }
 
 		internal override Bounds WorldBounds()
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Social and the UnityEngine.SocialPlatforms interfaces, in the part
 // that Game Center (a sign-in service) plays for the game. No network: the local user signs in at
 // once, reported scores and achievement progress are kept in memory and given back by the Load
-// calls, and the Show calls count that their screen was asked for. Callbacks run at once.
+// calls, and ShowLeaderboardUI counts that its screen was asked for. Callbacks run at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -84,11 +84,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
 
 		// Host side: what the stand-in user is called, whether signing in works, and how often
-		// the game asked for the Game Center screens.
+		// the game asked for the leaderboard screen.
 		public static string localUserName = "Player";
 		public static string localUserId = "G:1";
 		public static bool authenticationSucceeds = true;
-		public static int shownAchievementsUI;
 		public static int shownLeaderboardUI;
 
 		public static ILocalUser localUser { get { return user; } }
@@ -154,7 +153,6 @@ namespace UnityEngine
 			localUserName = "Player";
 			localUserId = "G:1";
 			authenticationSucceeds = true;
-			shownAchievementsUI = 0;
 			shownLeaderboardUI = 0;
 		}
 
