@@ -488,8 +488,7 @@ public partial class IngameObjects : MonoBehaviour
 			an.Play();
 			// End Animation
 			tr.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-			// The enumerator is created but never started, so GrowPlant's body does not run here.
-			IEnumerator enu = system.IngameHUD.GrowPlant(tr);
+			StartCoroutine(system.IngameHUD.GrowPlant(tr));
 			IngameHUD.HitPlantHead -= new IngameHUD.MyEvent(PointsChange);
 			if (neededGooPlaneViz)
 				neededGooPlaneViz.OneDot(goosUneed);

@@ -544,8 +544,8 @@ public class IngamePause : MonoBehaviour
 		{
 			case 0:
 				missionOverlayActive = true;
-				// Opening the first how-to moves the state to Found, and each later case except 1
-				// marks it Completed.
+				// Opening the first how-to moves the state to Found, and each later case marks it
+				// Completed.
 				system.IngameHUD.pauseSettings.howTo_State = HUD_PauseSettings.HowToState.Found;
 				howToOverlay[type].transform.localPosition = new Vector3(0.0001553988f, -0.0001573981f, -1.5f);
 				howToOverlay[type].GetComponent<TweenPosition>().Play(true);
@@ -553,12 +553,13 @@ public class IngamePause : MonoBehaviour
 				howToOverlay[type].GetComponent<TweenPosition>().AddOnFinished(new EventDelegate(this, "CloseOverlay"));
 				break;
 
-			// Case 1 leaves the how-to state and missionOverlayActive unchanged and adds no
-			// CloseOverlay callback.
 			case 1:
+				missionOverlayActive = true;
+				system.IngameHUD.pauseSettings.howTo_State = HUD_PauseSettings.HowToState.Completed;
 				howToOverlay[type].transform.localPosition = new Vector3(0.0001553988f, -0.0001573981f, -1.5f);
 				howToOverlay[type].GetComponent<TweenPosition>().Play(true);
 				howToOverlay[type].GetComponent<TweenPosition>().AddOnFinished(new EventDelegate(howToOverlay[type].GetComponent<TweenPosition>(), "ResetPosition"));
+				howToOverlay[type].GetComponent<TweenPosition>().AddOnFinished(new EventDelegate(this, "CloseOverlay"));
 				break;
 
 			case 2:

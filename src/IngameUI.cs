@@ -511,8 +511,7 @@ public partial class IngameUI : MonoBehaviour
 			Vector3	animationPos		=	new Vector3(0, 1, -1) * 10 * Time.deltaTime;
 			touchOverlayMat.color		=	alpha;
 			
-			// The offset's x part is always 0, so y does not change during the fade-out.
-			defaultPos.y				-=	animationPos.x;
+			defaultPos.y				+=	animationPos.y;
 			defaultPos.z				+=	animationPos.z;
 			touchOverlay.localPosition	=	defaultPos;
 			

@@ -157,9 +157,8 @@ public class SkillPopup : MonoBehaviour {
 					system.skillJump = true;
 				}
 
-				// Lacks a gotSkill check, so right after JUMP is granted this also grants CLIMB in
-				// the same call and its text overwrites JUMP.
 				if(system.skillWallturn == false
+				   && gotSkill == false 
 				   && system.skillJump == true) {
 					gotSkill = true;
 

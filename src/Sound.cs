@@ -332,8 +332,8 @@ public class Sound : MonoBehaviour {
 			wantedVol = vol + volSteps*0.5f;
 			
 			// Raises volume in steps of 0.1 up to half a step above vol; with nextPitch at 5 or
-			// above newVol stops growing and this loop never ends.
-			while (newVol < wantedVol) {
+			// above it is not raised any more.
+			while (newVol < wantedVol && nextPitch < 5.0f) {
 				if(checkNull == true && soundSource == null) {
 					break;
 				}

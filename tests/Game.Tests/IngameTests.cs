@@ -106,11 +106,16 @@ public class IngameTests : EngineTest
 		Color clear = sys.backGraphs.touch_overlay.color;
 		clear.a = 0;
 		sys.backGraphs.touch_overlay.color = clear;
+		float restY = ui.touchOverlay.localPosition.y;
 		ui.ShowTouchControlOverlay(Vector3.zero);
 		Engine.Run(5);
+		float fadedInZ = ui.touchOverlay.localPosition.z;
 		ui.RemoveTouchControlOverlay();
 		Engine.Run(30);
 		Assert.False(ui.touchOverlay.GetComponent<Renderer>().enabled);
+		Vector3 fadedOut = ui.touchOverlay.localPosition;
+		Assert.True(fadedInZ - fadedOut.z > 0.1f);
+		Assert.Equal(fadedInZ - fadedOut.z, fadedOut.y - restY, 3);	// the fade-out moves up as it moves back
 		ui.ShowTouchControlOverlay(Vector3.zero);
 		Engine.Run(40);
 		Assert.True(sys.backGraphs.touch_overlay.color.a >= 0.99f && ui.touchPoint.GetComponent<Renderer>().enabled);
@@ -263,16 +268,17 @@ public class IngameTests : EngineTest
 		Assert.Same(p.muteTexture, beaker.mainTexture);
 
 		Engine.Run(120);	// the overlays wait for their taps
-		for (int i = 0; i < 2; i++)
+		HUD_PauseSettings.HowToState[] states = { HUD_PauseSettings.HowToState.Found, HUD_PauseSettings.HowToState.Completed, HUD_PauseSettings.HowToState.Completed };
+		for (int i = 0; i < 3; i++)
 		{
 			Transform howTo = p.howToOverlay[i].transform;
 			Tap(p.howToOverlay[0].transform);
+			Assert.Equal(states[i], sys.IngameHUD.pauseSettings.howTo_State);
 			Engine.Run(28);
 			Assert.InRange(howTo.localPosition.y, 4, 6);	// sliding in
 			Engine.Run(40);
 			Assert.Equal(howTo.GetComponent<TweenPosition>().from, howTo.localPosition);
 		}
-		Assert.Equal(HUD_PauseSettings.HowToState.Found, sys.IngameHUD.pauseSettings.howTo_State);
 
 		Tap(p.replayButton.transform);
 		sys.ingameUI.ShowPause();

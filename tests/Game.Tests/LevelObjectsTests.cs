@@ -99,7 +99,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J20_TooFewGoosLeaveItTheSeedIsPlantedAtTheCountAndStartingOverMakesItEatable()
+	public void J20_TooFewGoosLeaveItTheSeedIsPlantedAtTheCountAndStartingOverRegrowsAndMakesItEatable()
 	{
 		IngameObjects big = null, seed = null, flower = null;
 		Level(() =>
@@ -117,6 +117,10 @@ public class LevelObjectsTests : EngineTest
 		Engine.Run(5);
 		Assert.False(seed.gameObject.activeSelf);
 		Assert.True(flower.gameObject.activeInHierarchy && flower.transform.localScale.x < 0.5f);
+		Engine.Run(90);
+		Assert.Equal(Vector3.one, flower.transform.localScale);
+		flower.StartAllOver();	// as the checkpoint's start-over calls it: the plant grows again
+		Assert.Equal(0.1f, flower.transform.localScale.x);
 		Engine.Run(90);
 		Assert.Equal(Vector3.one, flower.transform.localScale);
 

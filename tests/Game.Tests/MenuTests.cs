@@ -161,8 +161,8 @@ public class MenuTests : EngineTest
 		Engine.Run(20);
 		Assert.NotNull(GameObject.Find("System/soundAtPos"));
 		Engine.Run(40);
-		Assert.Equal("CLIMB up the wall", popup.skillUnlocked.GetComponent<TextMesh>().text + " " + popup.skillDescription.GetComponent<TextMesh>().text);
-		Assert.True(sys.skillJump && sys.skillWallturn);
+		Assert.Equal("JUMP against walls to pass gaps", popup.skillUnlocked.GetComponent<TextMesh>().text + " " + popup.skillDescription.GetComponent<TextMesh>().text);
+		Assert.True(sys.skillJump && !sys.skillWallturn);
 		Assert.NotNull(pic);
 		Assert.Same(pic, popup.skillPicMr.material.GetTexture("_MainTex"));
 		popup.closeButton.GetComponent<MenuButton>().InvokeButton();

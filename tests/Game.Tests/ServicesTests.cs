@@ -156,4 +156,25 @@ public class ServicesTests : EngineTest
 		Engine.Run(1);
 		Assert.Equal("0 0.5", dyn.source_a.volume + " " + dyn.source_b.volume);
 	}
+
+	[Fact]
+	public void J10_ADelayedSoundFadesOutAndGoesEvenOnceItsPitchPassesFive()
+	{
+		GameObject player = null;
+		Sound s = null;
+		Engine.Build(() =>
+		{
+			(player = new GameObject("Player")).tag = "Player";
+			s = new GameObject("Sound").AddComponent<Sound>();
+		});
+		player.transform.position = new Vector3(9, 0, 0);
+		Sound.BrividorAudioSettings set = new Sound.BrividorAudioSettings { volume = 1, pitch = 1, minDist = 1, maxDist = 10 };
+		s.PlaySoundAtPosDelayed(AudioClip.Create("c", 441000, 1, 44100, false, false), Vector3.zero, set, 0);
+		Engine.Run(1080);
+		AudioSource src = GameObject.Find("Sound/soundAtPos").audio;
+		Assert.True(src.pitch >= 5);
+		Engine.Run(900);
+		Assert.True(src == null);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
