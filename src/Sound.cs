@@ -338,8 +338,7 @@ public class Sound : MonoBehaviour {
 					break;
 				}
 				
-				if(nextPitch < 5.0f)
-					newVol += volSteps;
+				newVol += volSteps;
 				
 				if(newVol <= 1.0f)
 					soundSource.volume = newVol;
