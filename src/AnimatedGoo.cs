@@ -71,16 +71,16 @@ public class AnimatedGoo : MonoBehaviour {
 
     /// <summary>
     /// playIndependend forces the delay to zero so this goo starts at once; otherwise a nonzero
-    /// delay waits in a coroutine.
+    /// delay waits in a coroutine. A chained clip plays on from the current clip, not the first.
     /// </summary>
-    public void Play()
+    public void Play(bool fromFirstClip = true)
 	{
 		if (playIndependend)
 		{
 			delay = 0;
 		}
-		if (delay == 0) StartPlaying();
-		else StartCoroutine(DelayedPlaying());
+		if (delay == 0) StartPlaying(fromFirstClip);
+		else StartCoroutine(DelayedPlaying(fromFirstClip));
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class AnimatedGoo : MonoBehaviour {
         lerpToNextAnimPos = _lerpToNextAnimPos;
         currentAnimationNr++;
         if (currentAnimationNr >= allPositions.Length) return;
-        if (animationType[currentAnimationNr] == AnimationType.onceAndNext) { PlayNextAnimation(lerpToNextAnimPos); Play(); }
+        if (animationType[currentAnimationNr] == AnimationType.onceAndNext) { PlayNextAnimation(lerpToNextAnimPos); Play(false); }
     }
 
     /// <summary>
@@ -156,11 +156,11 @@ public class AnimatedGoo : MonoBehaviour {
         standardFramerateMultiplier = 30f/(1f/Time.fixedDeltaTime);
     }
 
-    void StartPlaying()
+    void StartPlaying(bool fromFirstClip)
 	{
         play = true;
         frame = 0;
-        currentAnimationNr = 0;
+        if (fromFirstClip) currentAnimationNr = 0;
 		speed = 4;
         // One extra slot beyond the clip count so the index after the last clip stays in range.
         alreadyPlayNextAnimation = new bool[allPositions.Length + 1];
@@ -194,8 +194,8 @@ public class AnimatedGoo : MonoBehaviour {
         }
         if (animationType[currentAnimationNr] == AnimationType.onceAndIdle)
         {
-            // Called with no argument, so randomIdle falls back to -1.
-            StartPlayingIdle();
+            // Passes -1, so no random idle is chosen.
+            StartPlayingIdleReverse(-1);
         }
         else StartPlayingIdleReverse(randomIdle);
     }
@@ -214,8 +214,8 @@ public class AnimatedGoo : MonoBehaviour {
         tr.GetComponent<Animation>().Stop();
     }
 
-    IEnumerator DelayedPlaying() {
+    IEnumerator DelayedPlaying(bool fromFirstClip) {
         yield return new WaitForSeconds(delay);
-        StartPlaying();
+        StartPlaying(fromFirstClip);
     }
 }

@@ -205,9 +205,9 @@ public class CheckPoint : MonoBehaviour {
                     IKillableObject script;
                     foreach (var dup in duplicatedObjs) {
                         CheckPoint checkpoint = dup.GetComponentInChildren<CheckPoint>();
-                        GameObject go = checkpoint.objStruct[a].gos[0];
+                        GameObject go = checkpoint.objStruct[a].gos[i];
                         if (go.transform == dup.transform || go.transform.IsChildOf(dup.transform)) {
-                            checkpoint.objStruct[a].gos[0].SetActive(false); // das dup ist ausgeschaltet wenn bestandteil von sich selbst
+                            checkpoint.objStruct[a].gos[i].SetActive(false); // das dup ist ausgeschaltet wenn bestandteil von sich selbst
                             continue;
                         }
                         script = FW.Script.GameObject.FindNextScript(go, a) as IKillableObject;
@@ -283,9 +283,10 @@ public class CheckPoint : MonoBehaviour {
             allChildsFromResetObjs[n] = go;
             n++;
         }
+        allChildsFromResetObjs[n] = obj;
     }
     public void AddGameObjectToReset(GameObject[] obj) {
-        allChildsFromResetObjs = new GameObject[obj.Length];
+        allChildsFromResetObjs = new GameObject[0];
         foreach (GameObject go in obj) {
             GameObject[] childs = go.GetAllChildGameObjects();
             if (childs != null && childs.Length > 0) {

@@ -201,6 +201,7 @@ public partial class IngameCamera : MonoBehaviour
         }
 
         goos = allGoos;
+        int count = 0;
 
         for (int i = 0; i < allGoosLength; i++)
         {
@@ -210,13 +211,16 @@ public partial class IngameCamera : MonoBehaviour
                 center += tr.position;
                 previousPos += tr.position;
                 previousRota += tr.position;
+                count++;
             }
         }
 
         // The offset is applied before the divide, so the center drops by 0.5 divided by the goo
-        // count. An empty list divides by zero.
+        // count. Missing goos are not counted; with none the camera stays where it is.
         center.y -= 0.5f;
-        center /= allGoosLength;
+        if (count == 0)
+            return;
+        center /= count;
 
         tr = inlayCamTr;
 
@@ -288,6 +292,7 @@ public partial class IngameCamera : MonoBehaviour
 
         }
 
+        maxDistToTarget = 0;
         for (int i = 1; i < ScriptPlayer.Controls.allGooControls.Length; i += everyPosInGooDistSet)
         {
             if (i > 1 && i < everyPosInGooDistAdded)
@@ -307,7 +312,7 @@ public partial class IngameCamera : MonoBehaviour
             } else
             {
 
-                maxDistToTarget = Mathf.Max(0, dist);
+                maxDistToTarget = Mathf.Max(maxDistToTarget, dist);
             }
         }
 

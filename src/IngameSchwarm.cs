@@ -322,12 +322,12 @@ public	void	InputVelocity(Vector3 newLerpVelocity, float newVelocityLerpValue, b
 				
 				if(cVelo.normalized == Vector3.zero)
 				{
-				mainGooRg.angularVelocity = Vector3.Lerp(mainGooRg.angularVelocity, Vector3.zero, velocityLerpValue);
+				rg.angularVelocity = Vector3.Lerp(rg.angularVelocity, Vector3.zero, velocityLerpValue);
 				
 				}
 				else
 				{
-				mainGooRg.angularVelocity = Vector3.Lerp(mainGooRg.angularVelocity, Vector3.Cross(mainGooRg.transform.up,rg.velocity * 10), velocityLerpValue);
+				rg.angularVelocity = Vector3.Lerp(rg.angularVelocity, Vector3.Cross(rg.transform.up,rg.velocity * 10), velocityLerpValue);
 				}
 				
 				#endregion
@@ -590,9 +590,9 @@ public enum StateOfCollectPlant
 								uv02_id = (startPoint.x > 0? vertexUvs.Length - 1 : 0) + (vertexUvs.Length / 2 * (startPoint.x > 0? -1 : 1)) + (uv02_id * (Mathf.RoundToInt((vertexUvs.Length / 2) / 90f)) * (startPoint.x > 0? -1 : 1));
 
 
-								// Only the lower bound is clamped; uv02_id is not checked against
-								// the array length.
+								// Clamped to the array's bounds.
 								if(uv02_id < uv02_idUp) uv02_id = uv02_idUp;
+								if(uv02_id > uv02_idDown) uv02_id = uv02_idDown;
 
 							Vector2 uv02 = vertexUvs[uv02_id];
 								DebugMat.debug.lineRendererWall.SetPosition(1,mainGooTr.position + rayHit.point );
@@ -755,6 +755,8 @@ private void OnCollisionEnter(Collision collisionInfo)
 	else if(collisionInfo.transform.GetComponentInChildren<DoTheObstacleEffect>() != null ||
 	collisionInfo.transform.GetComponentInChildren<DoTheObstacleEffect>() != null)
 	{
+		// Without controls the blend of the object's velocity restarts from zero with each contact.
+		velocityLerpValue01 = 0;
 
 		if(IngamePoints.gooDependingOnOutOfSwarm == false)
 		{
@@ -801,7 +803,7 @@ private void OnCollisionEnter(Collision collisionInfo)
 						{
 							try
 							{
-							trigger.GetComponentInChildren<DoTheObstacleEffect>().going2jump = false;
+							effect.going2jump = false;
 							}catch{}
 						}
 
@@ -950,12 +952,6 @@ void OnCollisionStay(Collision collisionInfo) {
 				#endregion
 				collisionInfo.transform.position += -collisionInfo.contacts[0].normal * Time.deltaTime;
 			
-			if(collisionControls == null)
-			{
-				// Without controls the blend restarts from zero and rises each frame.
-				velocityLerpValue01 = 0;
-
-			}
 				{
 				rg.velocity = (newVelocity*velocityLerpValue01)+(rg.velocity*(1-velocityLerpValue01)) ;
 				}

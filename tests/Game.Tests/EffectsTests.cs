@@ -85,6 +85,15 @@ public class EffectsTests : EngineTest
 		Assert.Equal(0, goo.speed);
 		Engine.Run(20);
 		Assert.Equal(4, goo.speed);
+
+		// a chained clip plays on from there, so the next step is past the last clip and starts nothing
+		goo.animationType = new[] { AnimatedGoo.AnimationType.once, AnimatedGoo.AnimationType.onceAndNext };
+		goo.PlayNextAnimation(false);
+		Engine.Run(40);
+		goo.speed = 0;
+		goo.PlayNextAnimation(false);
+		Engine.Run(40);
+		Assert.Equal(0, goo.speed);
 	}
 
 	[Fact]

@@ -169,7 +169,50 @@ public class SwarmCameraTests : EngineTest
 		Assert.Same(lost.transform, ScriptPlayer.geeChoosen);
 	}
 
+	[Fact]
+	public void FollowersRollThemselvesAndAMovingBlockCarriesTheGoosItTouches()
+	{
+		Level();
+		Touch(new Vector3(8, 0.5f, 0), 10);
+		Assert.True(Goos().Where(g => g.transform != ScriptPlayer.geeChoosen).Sum(g => g.rigidbody.angularVelocity.magnitude) > 5);
+
+		Level();
+		Block(new Vector3(1.4f, 1, 0), new Vector3(1, 2, 4), b => {
+			b.AddComponent<DoTheObstacleEffect>().blocking = true;
+			b.AddComponent<Rigidbody>().useGravity = false;
+			b.rigidbody.velocity = Vector3.left * 2;
+		});
+		float vx = 0;
+		for (int f = 0; f < 30; f++)
+		{
+			Engine.Step(Dt);
+			vx = Mathf.Min(vx, Goos().Min(g => g.rigidbody.velocity.x));
+		}
+		Assert.True(vx < -0.3f);
+	}
+
 	// --- J15 camera ---
+
+	[Fact]
+	public void CameraRisesByTheLowestGooAndStaysWhenNoGooIsControllable()
+	{
+		Level();
+		Block(new Vector3(5, 7.5f, 0), new Vector3(12, 1, 10));
+		GooControls[] c = ScriptPlayer.Controls.allGooControls;
+		c[0].transform.position += Vector3.up * 8;	// the main goo and the last one climb, the middle one stays below
+		c[2].transform.position += Vector3.up * 8;
+		Engine.Run(10, Dt);
+		Assert.InRange(sys.gameCamera.maxDistToTarget, 6, 9);
+
+		// paused with no goo controllable, a new start keeps the camera where it was
+		sys.ingameUI.ShowPause();
+		Engine.Step(Dt);
+		float y = sys.gameCamera.transform.position.y;
+		foreach (GooControls g in c) g.state = GooControls.GooState.inControlable;
+		sys.gameCamera.StartIngameAgain();
+		Engine.Step(Dt);
+		Assert.Equal(y, sys.gameCamera.transform.position.y, 2);
+	}
 
 	// the swarm climbs onto a ledge 8 higher
 	void Climb()
