@@ -180,7 +180,7 @@ public class AnimationOffset : MonoBehaviour {
 		}
 	}
 	void OnBecameInvisible() { // do this only for legacy animation
-		if (anim != null) {
+		if (anim != null && stopOnBecomeInvisible) {
 			stopPlayingLoop ++;
 			StartCoroutine(DelayedStopPlaying(1.5f));
 		}
@@ -188,7 +188,7 @@ public class AnimationOffset : MonoBehaviour {
 	}
 	IEnumerator DelayedStopPlaying(float wait) {
 		yield return new WaitForSeconds(wait);
-		if (stopPlayingLoop == 1) { // because someone else can get on screen in that second, so we want the last one only
+		if (stopPlayingLoop == 1 && !renderer.isVisible) { // because someone else can get on screen in that second, so we want the last one only
 			foreach (AnimationState state in anim)
 			{
 				state.enabled = false;
@@ -243,8 +243,8 @@ public class AnimationOffset : MonoBehaviour {
 			state.time = 0;
 		}
 		
-		GetComponent<Animation>()["Idle"].enabled = true;
-		GetComponent<Animation>()["Idle"].weight = 1;
+		anim["Idle"].enabled = true;
+		anim["Idle"].weight = 1;
 	}
 	
 	

@@ -45,10 +45,10 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 		// 1st pass: check if mesh has same material and everything is okay
 		checkForSameMaterial = true;
 		Material [] materials = combineThese [0].sharedMaterials;
-		// Once a material mismatch is found the flag stays false, so every later active renderer
-		// is dropped too, not only the mismatching one.
+		// Each renderer is compared with index 0 on its own, so only a mismatching one is dropped.
 		for(int i = 0, q=combineThese.Length; i < q; i++) {	
 			if(i > 0) {
+				checkForSameMaterial = true;
 				Material [] materialsOfOther = combineThese [i].sharedMaterials;
 				if(materials.Length != materialsOfOther.Length) 
 					checkForSameMaterial = false;
@@ -102,8 +102,7 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 			CombineInstance[] combine = new CombineInstance[combineThese.Length];
 			int j = 0;
 			
-			// Null slots stay empty in combine, so combine always has the same length as
-			// combineThese.
+			// Null slots stay empty in combine here; they are left out before combining.
 			while (j < combineThese.Length) {
 				if(combineThese[j] == null) {
 					j ++;
@@ -111,7 +110,7 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 					if(brividorShadowSettings[j] != null) {
 						combine [j].mesh = ((MeshFilter)combineThese [j].gameObject.GetComponent (typeof(MeshFilter))).sharedMesh;
 
-						combine [j].transform = combineThese [j].gameObject.transform.localToWorldMatrix;
+						combine [j].transform = transform.worldToLocalMatrix * combineThese [j].gameObject.transform.localToWorldMatrix;
 						
 						Object.Destroy (combineThese [j].GetComponent (typeof(MeshFilter)));
 						Object.Destroy (combineThese [j]);
@@ -124,6 +123,7 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 			MeshFilter filter = (MeshFilter)transform.GetComponent (typeof(MeshFilter));
 			if (!filter)filter = (MeshFilter)gameObject.AddComponent (typeof(MeshFilter));
 			filter.mesh = new Mesh();
+			combine = System.Array.FindAll(combine, c => c.mesh != null);
 			// mergeSubMeshes true yields a single submesh, which relies on all kept renderers
 			// sharing the same materials.
 			filter.mesh.CombineMeshes (combine, true, true);

@@ -26,6 +26,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
+		public bool isVisible { get { return visible; } }
 
 		internal override void OnCloned()
 		{

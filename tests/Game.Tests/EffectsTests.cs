@@ -33,12 +33,40 @@ public class EffectsTests : EngineTest
 		Assert.Equal(1.3f, an["Idle"].time, 2);
 		plant.transform.position = -50 * Vector3.forward;
 		Engine.Run(120);
+		Assert.True(an.isPlaying);
+		// Stops off screen only when asked, and not when back on screen before the delay ends.
+		plant.GetComponent<AnimationOffset>().stopOnBecomeInvisible = true;
+		plant.transform.position = Vector3.zero;
+		Engine.Run(2);
+		plant.transform.position = -50 * Vector3.forward;
+		Engine.Run(30);
+		plant.transform.position = Vector3.zero;
+		Engine.Run(100);
+		Assert.True(an.isPlaying);
+		plant.transform.position = -50 * Vector3.forward;
+		Engine.Run(120);
 		Assert.False(an.isPlaying);
 		plant.transform.position = Vector3.zero;
 		Engine.Run(2);
 		Assert.True(an.IsPlaying("Idle") && an.IsPlaying("Sway"));
 		plant.GetComponent<AnimationOffset>().ScriptPlayingReverse();
 		Assert.True(an["Sway"].speed < 0 && an["Sway"].time > 1.8f);
+	}
+
+	[Fact]
+	public void J30_ResetStackUsesAnimationOfNamesakeChild()
+	{
+		AnimationOffset top = null, own = null;
+		Engine.Build(() => {
+			GameObject bush = new GameObject("Bush"), child = new GameObject("Bush");
+			child.transform.parent = bush.transform;
+			own = Offset(child, "Idle");
+			top = bush.AddComponent<AnimationOffset>();
+		});
+		Engine.Run(10);
+		top.ResetAnimationStack();
+		AnimationState idle = own.animation["Idle"];
+		Assert.True(idle.enabled && idle.weight == 1f && idle.time == 0f);
 	}
 
 	[Fact]
@@ -123,6 +151,7 @@ public class EffectsTests : EngineTest
 			odd.transform.parent = new GameObject("Q").AddComponent<SetRenderQueueChildren>().transform;
 			odd.GetComponentInParent<SetRenderQueueChildren>().m_queue = 3100;
 			root = new GameObject("Combined");
+			root.transform.position = Vector3.right * 10;
 			CombineTheseAtRuntimeDelayed c = root.AddComponent<CombineTheseAtRuntimeDelayed>();
 			c.combineThese = new[] { (MeshRenderer)a.renderer, (MeshRenderer)b.renderer, (MeshRenderer)odd.renderer };
 			c.delay = 0.2f;
@@ -132,7 +161,7 @@ public class EffectsTests : EngineTest
 		Engine.Run(60);
 		Mesh m = root.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(48, m.vertexCount);
-		Assert.Equal(3.5f, m.bounds.max.x, 3);
+		Assert.Equal(-6.5f, m.bounds.max.x, 3); // in the combining object's own space
 		Assert.False(a.activeSelf || b.activeSelf || b.renderer);
 		Assert.True(odd.activeSelf && odd.renderer);
 	}
