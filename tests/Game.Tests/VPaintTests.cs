@@ -37,20 +37,26 @@ public class VPaintTests : EngineTest
 	[Fact]
 	public void BlendDirectionalRendersLayersAndActionsOnTargetMesh()
 	{
-		VPaintObject ground = null, bare = null, target = null;
+		VPaintObject ground = null, bare = null, target = null, twin = null;
 		Engine.Build(() =>
 		{
-			ground = Obj("Ground", Vector3.zero, new Vector3(-1, -0.5f, -1), new Vector3(1, 0.5f, 1));
+			ground = Obj("Ground", new Vector3(2, 0, 0), new Vector3(-1, -0.5f, -1), new Vector3(1, 0.5f, 1));
 			ground.gameObject.AddComponent<MeshCollider>().sharedMesh = ground.mesh;
 			bare = Obj("Bare", Vector3.zero, Vector3.zero);
-			target = Obj("Target", new Vector3(5, 0, 0), Vector3.zero, Vector3.right, Vector3.forward);
+			target = Obj("Target", new Vector3(2, 0, 0), Vector3.zero, Vector3.right * 3);
+			twin = Obj("Twin", new Vector3(2, 0, 0), Vector3.zero, Vector3.right * 3);
 		});
 		VPaintLayer shade = new VPaintLayer();
 		shade.action.brightnessAdjustment = -0.05f;
-		// 5 hits per layer on Ground (Bare has no collider), kept over both layers: 10 steps of -0.05.
-		VPaintUtility.BlendDirectional(new[] { Layer(Data(target, Color.red)), shade }, new[] { ground, bare }, new[] { target }, Vector3.up, 3f);
+		// 5 hits per layer at (2, 0.5, 0) on Ground (Bare has no collider), once for both targets:
+		// the top layer's 5 steps of -0.05 reach only the vertex within falloff 1 of them.
+		VPaintUtility.BlendDirectional(new[] { Layer(Data(target, Color.red), Data(twin, Color.red)), shade }, new[] { ground, bare }, new[] { target, twin }, Vector3.up, 3f, 1f, 1f, null, new Bounds());
 		Engine.Step(0.02f);
-		Assert.All(target.mesh.colors, c => Near(new Color(0.5f, 0f, 0f), c));
+		foreach (VPaintObject t in new[] { target, twin })
+		{
+			Near(new Color(0.75f, 0f, 0f), t.mesh.colors[0]);
+			Near(Color.red, t.mesh.colors[1]);
+		}
 	}
 
 	[Fact]
@@ -90,8 +96,9 @@ public class VPaintTests : EngineTest
 		Near(new Color(0.16f, 0f, 0.16f), target[0]);
 		Assert.Equal(0.44f, targetT[0], 3);
 		target[0] = Color.black;
+		// Without target transparency the alpha pass (1 toward 0.5 by 0.8) lands in target's alpha.
 		VPaintUtility.MergeColors(new[] { Color.white }, new[] { 0.5f }, target, null, VPaintBlendMode.NORMAL, 0.8f, true, true, true, true);
-		Near(new Color(0.8f, 0.8f, 0.8f), target[0]);
+		Near(new Color(0.8f, 0.8f, 0.8f, 0.6f), target[0]);
 	}
 
 	[Fact]

@@ -51,8 +51,10 @@ namespace Mivolia.VPaint
             // Alpha Blending
             if(maskA && sourceTransparency != null)
             {
-                // With no target transparency, blending starts from a fully opaque array.
-                if(targetTransparency == null)
+                // With no target transparency, blending starts from a fully opaque array and its
+                // result goes into target's alpha.
+                bool alphaIntoTarget = targetTransparency == null;
+                if(alphaIntoTarget)
                 {
                     targetTransparency = new float[target.Length];
                     for (int i = 0; i < targetTransparency.Length; i++)
@@ -80,6 +82,8 @@ namespace Mivolia.VPaint
                         o = sourceTransparency[i] * o;
 
                     targetTransparency[i] = Blend.Colors(blendMode, s, t, o).r;
+                    if (alphaIntoTarget)
+                        target[i].a = targetTransparency[i];
                 }
             }
 
@@ -134,8 +138,7 @@ namespace Mivolia.VPaint
             float intensity = 1, float falloff = 1,
             Vector3? offset = null, Bounds? bounds = null)
         {
-            // Declared outside the layer loop, so hits keep adding up across every layer and
-            // object in the call.
+            // Emptied at the start of each layer, so a layer applies only its own hits.
             List<RaycastHit> collisionPoints = new List<RaycastHit>();
 
             // Local Variables
@@ -150,6 +153,7 @@ namespace Mivolia.VPaint
             {
 
                 VPaintLayer blendLayer = layers[layer];
+                collisionPoints.Clear();
 
                 for (int obj = 0; obj < blendObjects.Length; obj++)
                 {
@@ -162,8 +166,7 @@ namespace Mivolia.VPaint
                     if (meshCollider == null)
                         continue;
 
-                    for (index = 0; index < blendTargets.Length; index++)
-                    { // Loop through each object
+                    { // The rays do not depend on the targets, so they are cast once per object
                         // Samples run from -|distance| up to distance in thirds. For example,
                         // distance 3 gives -3, -2, -1, 0, 1, 2. A distance of zero or below gives
                         // no samples.
@@ -182,9 +185,9 @@ namespace Mivolia.VPaint
                                 spcOffset = Vector3.zero;
                             }
 
-                            // Abs makes negative samples mirror positive ones. As above, w 0 means
-                            // the object's position is not added.
-                            Vector3 spcRange = surfaceObj.transform.localToWorldMatrix * direction.normalized * Mathf.Abs(currRange);
+                            // Abs makes negative samples mirror positive ones. The samples start from
+                            // the object's position.
+                            Vector3 spcRange = surfaceObj.transform.localToWorldMatrix.MultiplyPoint3x4(direction.normalized * Mathf.Abs(currRange));
                             Vector3 spcDir = surfaceObj.transform.localToWorldMatrix * direction.normalized * distance;
 
                             // Casts back against the scaled direction, toward the surface.
@@ -195,9 +198,8 @@ namespace Mivolia.VPaint
                                 collisionPoints.Add(hitInfo);
                             }
 
-                            // Reads offset.Value whenever bounds is set, so offset must be given
-                            // too. Otherwise Nullable throws.
-                            if (bounds != null && meshCollider.Raycast(new Ray(ray.origin + offset.Value, ray.direction.normalized), out hitInfo, Mathf.Infinity))
+                            // With bounds, a second ray is cast shifted by the offset, if one is given.
+                            if (bounds != null && offset != null && meshCollider.Raycast(new Ray(ray.origin + offset.Value, ray.direction.normalized), out hitInfo, Mathf.Infinity))
                             {
                                 collisionPoints.Add(hitInfo);
                             }
@@ -217,13 +219,14 @@ namespace Mivolia.VPaint
 
                         // colorBuffer must hold at least vertexCount entries.
                         vertCount = blendTargets[index].mesh.vertexCount;
+                        Vector3[] verts = blendTargets[index].mesh.vertices;
                         for (int i = 0; i < vertCount; i++)
                         { // For each vert
 
-                            // The hit data is not read. The action runs once per collected hit, so
-                            // the hit count sets how many times each vertex is adjusted.
+                            // The action runs once per collected hit within falloff of the vertex.
                             foreach (RaycastHit p in collisionPoints)
                             { // For each point
+                                if (Vector3.Distance(p.point, blendTargets[index].transform.TransformPoint(verts[i])) <= falloff)
                                 {
                                     // Get Cached alpha value
                                     newAlpha = colorBuffer[i].a;
