@@ -68,11 +68,12 @@ public class EmptyLoadingScene : MonoBehaviour {
 		public static int[] zLayerSorting = new int[]{-100, 100, 200};
 		
 		/// <summary>
-		/// Any existing black plane is destroyed first, since SetToAspect only resizes an object it
-		/// is given.
+		/// Any existing black plane is destroyed first and a new one is built, since SetToAspect only
+		/// resizes an object it is given.
 		/// </summary>
 		public static void ScaleIngameFadeBlackObject(Transform trToScale, float scale) {
 			if (HelperFunctions.fadeToBlackObj != null) Object.Destroy(HelperFunctions.fadeToBlackObj);
+			HelperFunctions.FadeInstant(null, -1001, 0, FW.Get.EmptyLoadingScene.UiController().transform);
 			// With no target the plane goes to the fixed z of -1001 with standard layer and
 			// parenting.
 			if (trToScale == null) {
@@ -159,7 +160,7 @@ public class EmptyLoadingScene : MonoBehaviour {
 				// Starts tiny so FadeObjectInstant can grow it.
 				fadeToBlackObj.transform.localScale = new Vector3(0.01f, 0.01f, 0);
 				fadeToBlackObj.GetComponentInChildren<Renderer>().sharedMaterial.SetFloat("_Alpha", fadeTo);
-				FW.Get.EmptyLoadingScene.UiController().Call(FadeObjectInstant(fadeToBlackObj, 0.01f, 0.01f)); 
+				FW.Get.EmptyLoadingScene.UiController().Call(FadeObjectInstant(fadeToBlackObj, 1f, 30f)); 
 				return;
 			}
 			// The material is created from the shader at runtime, so it needs to be included in

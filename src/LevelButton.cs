@@ -135,7 +135,7 @@ public partial class LevelButton : MonoBehaviour
 		if (missions == null)
 			return;
 		
-		if(missions.Length < 2)
+		if(missions.Length < 1)
 		{
 			return;
 		}
@@ -334,9 +334,8 @@ public partial class LevelButton : MonoBehaviour
 		
 		if (val)
 		{
-			// These are shared materials, so the change affects every button that uses them.
-			icon.sharedMaterial.mainTexture = levelAvailableTexture;
-			iconForeground.sharedMaterial.mainTexture = levelNotAvailableTexture;
+			icon.material.mainTexture = levelAvailableTexture;
+			iconForeground.material.mainTexture = levelNotAvailableTexture;
 			for(int count = 0; count < dependingWay.Length; count++)
 			{
 				// Line i starts drawing at (i+1)/n of lineDurationToAppear, so the lines appear
@@ -346,7 +345,7 @@ public partial class LevelButton : MonoBehaviour
 		}
 		else
 		{
-			icon.sharedMaterial.mainTexture = levelNotAvailableTexture;
+			icon.material.mainTexture = levelNotAvailableTexture;
 			for(int count = 0; count < dependingWay.Length; count++)
 			{
 				StartCoroutine(LineDrawing(dependingWay[count], (lineDurationToAppear / dependingWay.Length) * (count + 1), true));

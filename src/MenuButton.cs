@@ -235,9 +235,8 @@ public class MenuButton : MonoBehaviour
 				new Vector3(objPos.x, camPos.y, gameObject.transform.localPosition.z)
 			};
 			
-			// t is the distance divided by the frame time, so it is large and depends on the frame
-			// rate.
-			t		=	Vector3.Distance(newPositions[0], oldPositions[0]) / Time.deltaTime;
+			// t is the time to cover the distance at one unit per second, as the press moves.
+			t		=	Vector3.Distance(newPositions[0], oldPositions[0]);
 		}
 
 		// A justLoadScene release that was not started through Activated is ignored.
@@ -282,7 +281,8 @@ public class MenuButton : MonoBehaviour
 		Action1		actionToSend		=	Button.ButtonTypeConverter(button);
 		if(activatedButton)
 		{
-			MenuControls	controller	=	new MenuControls();
+			// the level start hands on the controls that activated it
+			MenuControls	controller	=	button == ButtonType.startLevel ? this.controller : new MenuControls();
 		
 			if(button != ButtonType.startLevel)
 			{
@@ -295,8 +295,7 @@ public class MenuButton : MonoBehaviour
 		else
 		{
 			MenuControls	controller	=	new MenuControls();
-			// A button cannot be both types at once, so this is always Type.none.
-			controller.type			=	button == ButtonType.goToLevelScreen	&&	button == ButtonType.closeMission
+			controller.type			=	button == ButtonType.goToLevelScreen	||	button == ButtonType.closeMission
 					? MenuControls.Type.mouse : MenuControls.Type.none;
 			controller.controllerType=	MenuControls.ControllerType.none;
 

@@ -39,6 +39,8 @@ public class SkillPopup : MonoBehaviour {
 		
 		skillPicMr.material.SetTexture ("_MainTex", skillPic);
 		
+		// Close hid the texts and the close button; each shows again as its turn comes.
+		skillUnlocked.SetActive (true);
 		float te01 = 0.0f;
 		while (te01 < 1.0f) {
 			te01 += 0.03f;
@@ -49,6 +51,7 @@ public class SkillPopup : MonoBehaviour {
 			yield return new WaitForFixedUpdate ();
 		}
 		
+		congratsText.SetActive (true);
 		te01 = 0.0f;
 		while (te01 < 1.0f) {
 			te01 += 0.03f;
@@ -79,6 +82,7 @@ public class SkillPopup : MonoBehaviour {
 			yield return new WaitForFixedUpdate ();
 		}
 
+		skillDescription.SetActive (true);
 		te01 = 0.0f;
 		while (te01 < 1.0f) {
 			te01 += 0.03f;
@@ -88,6 +92,7 @@ public class SkillPopup : MonoBehaviour {
 			
 			yield return new WaitForFixedUpdate ();
 		}
+		closeButton.SetActive (true);
 	}
 	
 	public void Close() {
@@ -191,7 +196,7 @@ public class SkillPopup : MonoBehaviour {
 
 				if(system.skillPivot == false
 				   && gotSkill == false 
-				   && system.skillWallturn == false 
+				   && system.skillWallturn == true 
 				   && system.skillJump == true
 				   && system.startWithNrSkills == false
 				   && system.debugReset == false) {
@@ -208,7 +213,7 @@ public class SkillPopup : MonoBehaviour {
 
 				if(system.skillBounce == false
 				   && gotSkill == false 
-				   && system.skillWallturn == false 
+				   && system.skillWallturn == true 
 				   && system.skillJump == true
 				   && system.startWithNrSkills == false
 				   && system.debugReset == false) {

@@ -41,6 +41,22 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void J01_TheBlackPlaneScaledAgainIsRebuiltAndFadesIn()
+	{
+		Transform target = new GameObject("Target").transform;
+		EmptyLoadingScene.HelperFunctions.FadeInstant(null, 0, 0, target);
+		EmptyLoadingScene.Dimensions.ScaleIngameFadeBlackObject(target, 1);
+		Engine.Run(10);
+		GameObject plane = EmptyLoadingScene.HelperFunctions.fadeToBlackObj;
+		Assert.True(plane);	// not the one destroyed
+		Assert.Equal(1f, plane.renderer.sharedMaterial.GetFloat("_Alpha"));
+		Assert.Equal(1.03f, plane.transform.localScale.x);
+		EmptyLoadingScene.Dimensions.ScaleIngameFadeBlackObject(null, 1);
+		Engine.Run(1);
+		Assert.Equal(-1001f, EmptyLoadingScene.HelperFunctions.fadeToBlackObj.transform.position.z);
+	}
+
+	[Fact]
 	public void J02_FirstLevelUnlocksTheNextAndLockingTakesItBack()
 	{
 		Menu();
@@ -57,6 +73,9 @@ public class MenuTests : EngineTest
 		Assert.Equal(new Vector2(1, 0), L(2).dependingWay[0].material.mainTextureOffset);	// taken back
 		Assert.Equal(0.632f, L(1).GetComponent<ResetLevels>().resetButton.localPosition.y, 4);
 		Assert.Equal(2.528f, L(2).GetComponent<ResetLevels>().resetButton.localPosition.y, 4);
+		L(2).icon.sharedMaterial = L(1).icon.sharedMaterial;	// two buttons on one material
+		L(1).SetAvailable(true);	// opens the second too
+		Assert.Same(L(1).levelAvailableTexture, L(1).icon.sharedMaterial.mainTexture);
 	}
 
 	[Fact]
@@ -74,6 +93,11 @@ public class MenuTests : EngineTest
 		Missions(lb)[0].udid = "14";
 		lb.InitMissionPlayerPrefs();
 		Assert.Equal(new[] { "12", "13", "11" }, A.ConvertAll(Missions(lb), m => m.udid));
+		LevelMenuMissions one = Missions(lb)[0];
+		one.udid = "9";
+		typeof(LevelButton).GetField("missions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lb, new[] { one });
+		lb.InitMissionPlayerPrefs();
+		Assert.Equal("12", one.udid);	// a level with a single mission
 	}
 
 	[Fact]
@@ -117,8 +141,19 @@ public class MenuTests : EngineTest
 		Assert.Equal(4, Sound.menuSound.OneShotCount);
 		LevelButton.levelNrPlaying = Scenes.Level;
 		Find<MenuButton>("Start").InvokeButton();
-		Engine.Run(60);
+		Engine.Run(35);	// the release (0.5 s) hands on the controls that pressed it
 		Assert.Equal(Scenes.Level, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void J04_APressThatEndsInTheTargetBandFinishesSoon()
+	{
+		Menu();
+		MenuButton social = Find<MenuButton>("Social");
+		social.transform.localPosition = new Vector3(-2, -0.7f, 0);	// pressed, it rises into the band above -0.7
+		social.InvokeButton();
+		Engine.Run(70);
+		Assert.Equal(-1, Get<int>(social, "toggleAudioDeletePps"));
 	}
 
 	[Fact]
@@ -165,6 +200,8 @@ public class MenuTests : EngineTest
 		Assert.True(sys.skillJump && !sys.skillWallturn);
 		Assert.NotNull(pic);
 		Assert.Same(pic, popup.skillPicMr.material.GetTexture("_MainTex"));
+		Engine.Run(180);
+		Assert.True(popup.skillUnlocked.activeSelf && popup.skillDescription.activeSelf && popup.closeButton.activeSelf);
 		popup.closeButton.GetComponent<MenuButton>().InvokeButton();
 		Assert.False(popup.gameObject.activeSelf);
 	}
@@ -178,6 +215,21 @@ public class MenuTests : EngineTest
 		sys.startWithNrSkills = sys.skillJump = sys.skillWallturn = true;
 		popup.Close();
 		Assert.False(popup.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J05_AfterClimbComeSurviveAndBounce()
+	{
+		Menu();
+		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
+		SystemInit sys = popup.GetComponent<SystemInit>();
+		sys.skillJump = sys.skillWallturn = true;
+		popup.Close();
+		Assert.Equal("SURVIVE", popup.skillUnlocked.GetComponent<TextMesh>().text);
+		typeof(SkillPopup).GetField("isOpen", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, false);
+		popup.Close();
+		Assert.Equal("BOUNCE", popup.skillUnlocked.GetComponent<TextMesh>().text);
+		Assert.True(sys.skillPivot && sys.skillBounce);
 	}
 
 	class Probe : MonoBehaviour { public int seen; void LateUpdate() { if (Get<bool>(GetComponent<MenuCalibrate>(), "start")) seen++; } }
