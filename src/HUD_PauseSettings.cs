@@ -38,7 +38,7 @@ public class HUD_PauseSettings
 	public	HowToState		howTo_State					=	HowToState.New;
 	public	MissionText		missionText;
 	/// <summary>
-	/// 1 when solved; also the number of the mission icon.
+	/// 1 when solved.
 	/// </summary>
 	public	int				missionState_GooFound		=	1;
 	public	int				missionState_SeedPlanted;

@@ -190,7 +190,7 @@ public class IngamePause : MonoBehaviour
 			// decides how many copies appear.
 			if (i <= (int) system.IngameHUD.pauseSettings.howTo_State - 1)
 			{
-				GameObject gb = Instantiate(howToOverlay[0], Vector3.zero, howToOverlay[0].transform.rotation) as GameObject;
+				GameObject gb = Instantiate(howToOverlay[i], Vector3.zero, howToOverlay[i].transform.rotation) as GameObject;
 				gb.transform.parent = howToOverlay[0].transform.parent;
 				gb.transform.localPosition = Vector3.zero;
 				// The x Euler angle is set from the quaternion's raw y component, not from an
@@ -205,31 +205,30 @@ public class IngamePause : MonoBehaviour
 		switch (system.IngameHUD.pauseSettings.missionText)
 		{
 			case HUD_PauseSettings.MissionText.FindGoo:
-				// missionState_GooFound is used as a 1-based index here, so a value of 0 throws an
-				// index exception.
-				missionIcons[system.IngameHUD.pauseSettings.missionState_GooFound -1].material.mainTexture = findGooUI;
+				// The level's mission shows on the first icon, solved or not.
+				missionIcons[0].material.mainTexture = findGooUI;
 				break;
 			
 			case HUD_PauseSettings.MissionText.FirstLevelExit:
-				missionIcons[system.IngameHUD.pauseSettings.missionState_GooFound -1].material.mainTexture = firstLevelExitUI;
+				missionIcons[0].material.mainTexture = firstLevelExitUI;
 				break;
 			
 			case HUD_PauseSettings.MissionText.Fruit:
 				// The cast truncates the random float, so indices 0, 1 and 2 all occur, with index
 				// 2 about half as likely as the others.
-				missionIcons[system.IngameHUD.pauseSettings.missionState_GooFound -1].material.mainTexture = fruitsUI[(int) UnityEngine.Random.Range(0.0f, 2.49f)];
+				missionIcons[0].material.mainTexture = fruitsUI[(int) UnityEngine.Random.Range(0.0f, 2.49f)];
 				break;
 				
 			case HUD_PauseSettings.MissionText.HiddenExit:
-				missionIcons[system.IngameHUD.pauseSettings.missionState_GooFound -1].material.mainTexture = hiddenExitUI;
+				missionIcons[0].material.mainTexture = hiddenExitUI;
 				break;
 				
 			case HUD_PauseSettings.MissionText.NoGooDies:
-				missionIcons[system.IngameHUD.pauseSettings.missionState_GooFound -1].material.mainTexture = noGooDiesUI;
+				missionIcons[0].material.mainTexture = noGooDiesUI;
 				break;
 				
 			case HUD_PauseSettings.MissionText.PlantSeed:
-				missionIcons[system.IngameHUD.pauseSettings.missionState_SeedPlanted -1].material.mainTexture = plantSeedUI;
+				missionIcons[0].material.mainTexture = plantSeedUI;
 				break;
 		}
 			

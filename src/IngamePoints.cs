@@ -79,7 +79,7 @@ public void Init(SystemInit sys) {
 		// Reuses an existing "SoundGo" object so repeated inits do not stack looping atmosphere
 		// sources.
 		if(GameObject.Find("SoundGo") == null)
-		    atmoEnergy = (GameObject)Instantiate(new GameObject("SoundGo", typeof(AudioSource)));
+		    atmoEnergy = new GameObject("SoundGo", typeof(AudioSource));
 		else
 		    atmoEnergy = GameObject.Find("SoundGo");
 		atmoEnergy.audio.clip = soundAtmo01;
@@ -216,11 +216,12 @@ IEnumerator GooCreation()
 						// plant anchor instead of the particle's own position.
 						motivationParticleTr.localPosition = new Vector3(GameObject.Find("UIAnchor-BottomCenter/Floor/Plantanker").transform.localPosition.x + pos.x, posF.y + pos.y, posF.z + pos.z);
 				
-				// After the delay the coroutine restarts itself, so it keeps dividing until the
-				// count or invincibility conditions stop it.
+				// After the delay the division's particle gives way to the new goo, and the coroutine
+				// restarts itself, so it keeps dividing until the count or invincibility conditions
+				// stop it.
 				yield return new WaitForSeconds(2.0f);
-				if(gooCount == 0)
-					CreateGoo();
+				Destroy(go);
+				CreateGoo();
 				StartCoroutine(GooCreation());
 			}
 		}

@@ -331,8 +331,8 @@ public partial class IngameUI : MonoBehaviour
 	{
 		if(touchToContinueIs)
 		{
-			continueText.localPosition	=	new Vector3(0, -100, 0);
-			touchToContinueIs			=	false;
+			continueText.FindInChilds("IngameTouchToContinue").localPosition	=	new Vector3(0, -100, 0);
+			touchToContinueIs															=	false;
 		}
 		else
 		{
@@ -349,9 +349,9 @@ public partial class IngameUI : MonoBehaviour
 		Color		alpha		=	blackMat.color;
 		float		iterations	=	0.0f;
 		
-		// Alpha drops by the same step as iterations grows, so it reaches 0 long before iterations
-		// reaches 70.
-		while(iterations < 70)
+		// Alpha drops by the same step as iterations grows, so the black is clear when iterations
+		// reaches 1, after 1 / duration seconds.
+		while(iterations < 1)
 		{
 			iterations		+=	Time.deltaTime * duration;
 			alpha.a			-=	Time.deltaTime * duration;
@@ -411,7 +411,7 @@ public partial class IngameUI : MonoBehaviour
 		float	dur			=	animSpeed / 27;
 		float	iterations	=	0;
 		removeTouchOverlay	=	false;
-		int	myCoroutineNr	=	2;
+		int	myCoroutineNr	=	currentCoroutineNr;
 		Color	alpha		=	touchOverlayMat.color;
 		Vector3	defaultPos	=	touchOverlay.localPosition;
 		touchPoint.GetComponent<Renderer>().enabled	=	false;
@@ -440,17 +440,17 @@ public partial class IngameUI : MonoBehaviour
 		
 		while(true)
 		{
-			// Waits while another coroutine number is current; Goo* calls raise currentCoroutineNr
-			// and so change whose turn it is.
-			while(currentCoroutineNr != myCoroutineNr && alpha.a > 0.99f)
+			// Waits while another coroutine number is current, until removal is requested; Goo*
+			// calls raise currentCoroutineNr and so change whose turn it is.
+			while(currentCoroutineNr != myCoroutineNr && alpha.a > 0.99f && !removeTouchOverlay)
 			{
 				yield return	new WaitForSeconds(0.1f);
 			}
 			
-			if(alpha.a <= 0.99f)
+			if(alpha.a <= 0.99f || removeTouchOverlay)
 			{
-				// A fade-out that speeds the exit up threefold only happens once alpha has dropped
-				// to 0.99 or below.
+				// A removal request, or a fade-in that ended at 0.99 or below, leads to the fade-out,
+				// which speeds the exit up threefold.
 				dur	*=	3;
 				break;
 			}
@@ -459,8 +459,8 @@ public partial class IngameUI : MonoBehaviour
 			{
 				if(posToGo != Vector3.zero)
 				{
-					posToGo	=	Camera.main.transform.InverseTransformDirection(posToGo);
-					SetTouchPointPos(Vector3.Lerp(startPos, posToGo, iterations / 30));
+					Vector3	localPosToGo	=	Camera.main.transform.InverseTransformDirection(posToGo);
+					SetTouchPointPos(Vector3.Lerp(startPos, localPosToGo, iterations / 30));
 					
 				}
 				else
@@ -485,8 +485,8 @@ public partial class IngameUI : MonoBehaviour
 			{
 				if(posToGo != Vector3.zero)
 				{
-					posToGo	=	Camera.main.transform.InverseTransformDirection(posToGo);
-					SetTouchPointPos(Vector3.Lerp(posToGo, startPos, iterations / 30));
+					Vector3	localPosToGo	=	Camera.main.transform.InverseTransformDirection(posToGo);
+					SetTouchPointPos(Vector3.Lerp(localPosToGo, startPos, iterations / 30));
 					
 				}
 				else

@@ -132,11 +132,8 @@ public partial class Inlay : MonoBehaviour
 
 
         // Rectangle consists of 2 Triangles
-        triangles = new int[12] {
+        triangles = new int[6] {
         // Bottom left triangle (clockwise aligned)
-            0, 1, 2,
-        // Top right triangle (clockwise aligned)
-            2, 1, 3,
             0, 1, 2,
         // Top right triangle (clockwise aligned)
             2, 1, 3
@@ -158,7 +155,7 @@ public partial class Inlay : MonoBehaviour
     {
         // Read before the lerp, so the full-energy event fires only on the step where the percent
         // first crosses 0.99, not on every step while it stays full.
-        bool wasMaxReached = currentEnergyPercent >= 1f;
+        bool wasMaxReached = currentEnergyPercent >= 0.99f;
 
         if (energyMaxReached)
             energyOverflow += Time.smoothDeltaTime * minUpdateSpeed;
@@ -204,21 +201,23 @@ public partial class Inlay : MonoBehaviour
         currentEnergyPercent = Mathf.MoveTowards(currentEnergyPercent, 0.01f, Time.smoothDeltaTime * 0.1f);
 
 
-        // Compares against the top-left UV; the mesh is only rewritten when the fill has risen
-        // above it.
-        energyChanged = mesh.uv[1].y < currentEnergyPercent;
+        // Compares against the top-left UV; the mesh is only rewritten when the fill differs
+        // from it.
+        energyChanged = mesh.uv[1].y != currentEnergyPercent;
 
         if (energyChanged)
         {
             // update just top by currentEnergyPercent !
+            // mesh.uv gives a copy, so the copy is changed and given back
+            Vector2[] uvs = mesh.uv;
 
-            mesh.uv[1] = new Vector2(startTextureScale, currentEnergyPercent);
-            mesh.uv[3] = new Vector2(startTextureScale, currentEnergyPercent);
+            uvs[1] = new Vector2(-startTextureScale, currentEnergyPercent);
+            uvs[3] = new Vector2(startTextureScale, currentEnergyPercent);
 
-            mesh.uv[4] = new Vector2(startTextureScale, currentEnergyPercent);
-            mesh.uv[5] = new Vector2(startTextureScale, currentEnergyPercent);
+            uvs[4] = new Vector2(startTextureScale, currentEnergyPercent);
+            uvs[5] = new Vector2(startTextureScale, currentEnergyPercent);
 
-            mesh.uv = mesh.uv;
+            mesh.uv = uvs;
 
             // The width scales with screen width against a 480-pixel baseline, so it is 0.2 at 480
             // px and 0.4 at 960 px. The height is 6 when energySize is 1 and grows by 18 per extra

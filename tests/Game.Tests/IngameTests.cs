@@ -35,13 +35,18 @@ public class IngameTests : EngineTest
 		Assert.Equal(3, Constants.IngameVar.constActiveGooCount);
 		Assert.Equal(3, sys.swarm.gooObjects.Count);
 		Assert.Equal(SystemInit.LevelState.intro, sys.State);
-		bool blinked = false;
-		for (int i = 0; i < 3100 && sys.State == SystemInit.LevelState.intro; i++)
+		Transform text = sys.ingameUI.continueText.FindInChilds("IngameTouchToContinue");
+		System.Func<float> textY = () => sys.ingameUI.transform.InverseTransformPoint(text.position).y;
+		bool blinked = false, shownAgain = false;
+		int i = 0;
+		for (; i < 3100 && sys.State == SystemInit.LevelState.intro; i++)
 		{
 			Engine.Step(Dt);
-			blinked |= sys.ingameUI.continueText.localPosition.y == -100;
+			blinked |= textY() < -100;
 		}
-		Assert.True(blinked);
+		for (int j = 0; j < 30; j++, Engine.Step(Dt)) shownAgain |= blinked && textY() > -10;
+		Assert.True(shownAgain);
+		Assert.InRange(i, 1, 240);	// the bars slide in for 2.6 s, the black clears in 1 / 1.5 s
 		Assert.Null(GameObject.Find("IngameIntro"));
 		Assert.Equal(SystemInit.LevelState.ingame, sys.State);
 		Assert.Empty(Engine.Exceptions);
@@ -124,6 +129,9 @@ public class IngameTests : EngineTest
 		ui.GooNormal();
 		Engine.Run(70);
 		Assert.Equal(new Color(1, 1, 0, 1), m.color);
+		ui.RemoveTouchControlOverlay();	// while it waits for its turn
+		Engine.Run(30);
+		Assert.False(ui.touchOverlay.GetComponent<Renderer>().enabled);
 
 		ui.ShowPause();
 		Engine.Step(Dt);
@@ -145,6 +153,21 @@ public class IngameTests : EngineTest
 		Assert.Contains(got.all, a => a.id == "21" && System.Math.Abs(a.percentCompleted - 30) < 0.01);
 	}
 
+	[Fact]
+	public void J12_TouchOverlayStrokesStraightTowardTheGivenSpotWhenShown()
+	{
+		SystemInit sys = Level();
+		IngameUI ui = sys.ingameUI;
+		ui.animSpeed = 810;	// a stroke of 1 s
+		Camera.main.transform.rotation = Quaternion.Euler(0, 50, 0);	// the spot, seen from the camera, lies aside
+		Vector3 spot = new Vector3(0, 0, 30);
+		ui.ShowTouchControlOverlay(spot);
+		Engine.Run(70);	// stroked out, resting
+		Vector3 reached = ui.touchPoint.localPosition;
+		ui.SetTouchPointPos(Camera.main.transform.InverseTransformDirection(spot));
+		Assert.True(Vector3.Distance(reached, ui.touchPoint.localPosition) < 0.2f);
+	}
+
 	class IAchievementsLoaded
 	{
 		public UnityEngine.SocialPlatforms.IAchievement[] all;
@@ -158,6 +181,7 @@ public class IngameTests : EngineTest
 		IngamePoints points = sys.ingamePoints;
 		Assert.Equal("3", points.coPointsDisp.pointsText.text);
 		Assert.Equal("3", sys.ingameUI.gooCount.GetComponent<TextMesh>().text);
+		Assert.Same(points.soundAtmo01, GameObject.Find("SoundGo").audio.clip);
 		points.AddPoints(-2);
 		points.AddPoints(2);
 		Assert.Equal("3", points.coPointsDisp.pointsText.text);
@@ -166,7 +190,7 @@ public class IngameTests : EngineTest
 		sys.IngameHUD.ShowEnergyPointScaleThing((int)sys.inlay.energyWeNeed, 0, Vector3.zero);
 		Engine.Run(60);
 		Assert.True(points.energyFull);
-		Assert.Equal(0.1f, sys.inlay.energyBarReachedMaxParticle.emissionRate, 3);
+		Assert.Equal(0.6f, sys.inlay.energyBarReachedMaxParticle.emissionRate, 3);	// the bar is 6 high
 
 		while (sys.swarm.gooObjects.Count > 0)
 		{
@@ -236,6 +260,37 @@ public class IngameTests : EngineTest
 		points.SpawnGoo();
 		Assert.Equal(4, sys.swarm.gooObjects.Count);
 		Assert.Equal("Goolumbus", sys.swarm.gooObjects[3].name);
+		points.AddPoints(2);	// with more goos they divide, one every 2 s, while allowed
+		points.SpawnGoo();
+		Engine.Run(125);
+		Assert.Equal(5, sys.swarm.gooObjects.Count);
+		sys.swarm.gooSpawn.invincibility = 1;
+		Engine.Run(250);
+		Assert.Equal(6, sys.swarm.gooObjects.Count);
+		Assert.Null(GameObject.Find("GooCreateParticle(Clone)"));
+	}
+
+	[Fact]
+	public void J13_EnergyBarShowsItsFillAndTellsOnceThatItIsFull()
+	{
+		SystemInit sys = Level();
+		Inlay bar = sys.inlay;
+		bar.CancelInvoke("UpdateEnergy");
+		bar.minUpdateSpeed = 45;	// each step closes three quarters of the gap, so the fill eases in
+		bar.energyWeHave = bar.energyWeNeed;
+		int told = 0;
+		for (int i = 0; i < 30; i++)
+		{
+			sys.ingamePoints.energyFull = false;
+			bar.SendMessage("UpdateEnergy");
+			Engine.Step(Dt);
+			if (sys.ingamePoints.energyFull) told++;
+		}
+		Assert.Equal(1, told);
+		Vector2[] uv = bar.GetComponent<MeshFilter>().sharedMesh.uv;
+		Assert.InRange(uv[1].y, 0.99f, 0.999f);
+		Assert.Equal(new Vector2(-1, uv[1].y), uv[1]);
+		Assert.Equal(6, bar.transform.localScale.y);
 	}
 
 	static IngamePause OpenPause(SystemInit sys)
@@ -285,6 +340,16 @@ public class IngameTests : EngineTest
 		Engine.Step(Dt);
 		Assert.NotSame(sys, SystemInit.GetInstance());
 		Assert.Equal(1, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J14_PausingBeforeTheGooIsFoundHidesItsIcon()
+	{
+		SystemInit sys = Level();
+		sys.IngameHUD.pauseSettings.missionState_GooFound = 0;
+		IngamePause p = OpenPause(sys);
+		Assert.False(p.missionIcons[0].gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -16,6 +16,7 @@ public class LevelObjectsTests : EngineTest
 		Engine.LoadNow(Scenes.Level);
 		Engine.Run(10);
 		sys = SystemInit.GetInstance();
+		sys.ingameUI.StopAllCoroutines();	// the intro is held: its end would put the goos back at the start
 	}
 
 	GameObject Goo(int i = 0) { return sys.swarm.gooObjects[i]; }

@@ -7,7 +7,7 @@ public class SwarmCameraTests : EngineTest
 	const float Dt = 1f / 60f;
 	SystemInit sys;
 
-	// the level scene with its intro over, two seconds in
+	// the level scene with its intro over (its fade-out puts the goos at the start), four seconds in
 	void Level()
 	{
 		Scenes.Register();
@@ -15,7 +15,7 @@ public class SwarmCameraTests : EngineTest
 		sys = SystemInit.GetInstance();
 		Engine.Step(Dt);
 		sys.introSouldBePlayed = false;
-		Engine.Run(120, Dt);
+		Engine.Run(240, Dt);
 	}
 
 	void Touch(Vector3 world, int frames)
