@@ -98,9 +98,8 @@ public class EatenDebris : MonoBehaviour {
             // steps of 0.3.
             debrisToCreate[i].transform.localPosition = new Vector3(0, 0, (i + 1) * (fallDistTillDestroy / debrisCount)) + new Vector3(Random.value * radiusToFall, Random.value * radiusToFall);
             int randomPref = randPref[i];
-            // The world position is reset to the origin afterwards, overriding the spread offset
-            // set above.
-            debrisToCreate[i].position = tr.position;
+            // The pieces have no parent, so the spread offset set above is moved to this position.
+            debrisToCreate[i].position += tr.position;
             if (debrisToCreate[i].GetComponentInChildren<Renderer>() != null)
                 debrisToCreate[i].GetComponentInChildren<Renderer>().material = debrisPrefab[ randomPref].GetComponentInChildren<Renderer>().sharedMaterial;
             debrisToCreate[i].rotation = tr.rotation;

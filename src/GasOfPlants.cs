@@ -102,11 +102,12 @@ public class GasOfPlants : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        // A defence goo passes the check but has no GooControls, so calling Die on it would
-        // dereference null.
+        // A defence goo passes the check but has no GooControls, so only a goo with GooControls
+        // dies.
         if ((col.gameObject.GetComponent<GooControls>() != null || col.gameObject.GetComponent<DefenceGooControls>()) && deadlyTrigger.enabled)
         {
-            col.GetComponent<GooControls>().Die();
+            if (col.GetComponent<GooControls>() != null)
+                col.GetComponent<GooControls>().Die();
         }
     }
 
@@ -118,7 +119,7 @@ public class GasOfPlants : MonoBehaviour
                 // exit.
                 system.TryToActivate(this.gameObject, col.gameObject, true);
 
-            if (deadlyTrigger.enabled)
+            if (deadlyTrigger.enabled && col.GetComponent<GooControls>() != null)
                 col.GetComponent<GooControls>().Die();
         }
     }

@@ -18,11 +18,15 @@ public class GrassDebrisCollision : MonoBehaviour {
         
         for (int i = 0; i < safeLength; i++)
         {
-            // Only impacts with a speed of 4 or more along the normal spawn debris. The other
-            // object is then nudged randomly one way or the other along that normal.
-            if (Vector3.Dot(collisionEvents[i].velocity, collisionEvents[i].normal) >= 4)
+            // Only impacts with a speed of 4 or more into the surface (against its normal) spawn
+            // debris. The other object, if it has a body, is then nudged randomly one way or the
+            // other along that normal.
+            if (Vector3.Dot(-collisionEvents[i].velocity, collisionEvents[i].normal) >= 4)
             {
                 GameObject go = (GameObject)GameObject.Instantiate(grassDebris, collisionEvents[i].intersection, Quaternion.identity);
+
+                if (!other.rigidbody)
+                    continue;
 
                 if (Random.Range(0, 2) == 1)
                     other.rigidbody.AddForce(collisionEvents[i].normal * 1);

@@ -316,7 +316,7 @@ public partial class IngameObjects : MonoBehaviour
 				if (neededGooPlaneViz)
 				neededGooPlaneViz.OneDot(goosUneed);
 				
-				if(collectionType == CollectionType.PlantHead)
+				if(collectionType == CollectionType.PlantHead && IngamePauseScript.instance != null)
 					IngamePauseScript.instance.SetOverlayFoodText(goosUneed);
 				
 				break;
@@ -398,7 +398,7 @@ public partial class IngameObjects : MonoBehaviour
 		}
 		
         // Play audio
-        if (IngameAudio.instance != null && IngameAudio.ObjectSoundOn == true && audioSettings.frequencyMap != null && audioSettings.frequencyMap[0] == 1)
+        if (IngameAudio.instance != null && IngameAudio.ObjectSoundOn == true && audioSettings != null && audioSettings.frequencyMap != null && audioSettings.frequencyMap[0] == 1)
         {
             if (movingAudioSource != null)
             {

@@ -200,12 +200,13 @@ public class RockBehaviour : MonoBehaviour
 
         if (rg && !rg.isKinematic)
         {
-            // Reads the collision stored by OnCollisionEnter or OnCollisionExit, so one of them
-            // must have run before this trigger fires.
-            foreach (ContactPoint c in collision.contacts)
-            {
-                c.thisCollider.rigidbody.freezeRotation = true;
-            }
+            // Reads the collision stored by OnCollisionEnter or OnCollisionExit, if one of them
+            // has run before this trigger fires.
+            if (collision != null)
+                foreach (ContactPoint c in collision.contacts)
+                {
+                    c.thisCollider.rigidbody.freezeRotation = true;
+                }
 
             TestUpwardsCollision();
         }
@@ -403,11 +404,9 @@ public class RockBehaviour : MonoBehaviour
 
         breaked = true;
         
-        DeAttachedChildsFromParent();
-
 
         RockBehaviour rock;
-        // After the unparenting above the child count is usually zero, so this loop may not run.
+        // The pieces are still children here; they are unparented after this loop.
         for (int i = 0; i < transform.childCount; i ++)
         {
             if (!(rock = transform.GetChild(i).gameObject.GetComponent<RockBehaviour>()) || !particlePrefab1)
@@ -418,6 +417,8 @@ public class RockBehaviour : MonoBehaviour
             GameObject go = (GameObject)Instantiate(particlePrefab1, rock.transform.position, Quaternion.identity);
 
         }
+
+        DeAttachedChildsFromParent();
 
         GameObject gob = (GameObject)Instantiate(particlePrefab2, transform.position, particlePrefab2.transform.rotation);
 

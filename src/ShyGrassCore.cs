@@ -106,6 +106,9 @@ public class ShyGrassCore : MonoBehaviour {
 			StartCoroutine ("PlayEatenParticle", eatenParticle);
 		startVanish = false;
 		vanished = true;
+		// the range check ends here, so the goo parts it still tracks are let go
+		while (nrWeCurrentlyCheck > 0)
+			RemoveTrToCheck (currentlyChecking [0]);
 	}
 
 	public void BecomeBig () {
@@ -134,8 +137,8 @@ public class ShyGrassCore : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Decrements the count once per call even when nothing matched, and the array is not
-	/// compacted, so later entries may fall outside the count.
+	/// Each matching entry is removed and the last entry takes its slot, so the tracked ones stay
+	/// within the count.
 	/// </summary>
 	void RemoveTrToCheck(Transform trToRemove) {
 		int i = 0;
@@ -147,13 +150,14 @@ public class ShyGrassCore : MonoBehaviour {
 					curCheckHelper = curChecking.GetComponent<PointHelperForGoo>();
 				if(curCheckHelper != null)
 					curCheckHelper.ShyGrassGone(transform);
-				currentlyChecking[i] = null;
+				nrWeCurrentlyCheck --;
+				currentlyChecking[i] = currentlyChecking[nrWeCurrentlyCheck];
+				currentlyChecking[nrWeCurrentlyCheck] = null;
+				continue;
 			}
 			
 			i ++;
 		}
-		
-		nrWeCurrentlyCheck --;
 	}
 
 	void ReEnable () {

@@ -29,12 +29,13 @@ public class SpikePlant : MonoBehaviour {
 	int spikesCount, activeSpikes;
 	bool activatedAlready;
 
-	CamShakeTrigger camShake;
+	public CamShakeTrigger camShake;
 
 	public Transform posForShakeCalc;
 	
 	// Use this for initialization
 	void Start () {
+		triggerCollider = GetComponent<SphereCollider>();
 		// The search stops at the first entry that is this transform, which
 		// GetComponentsInChildren returns first, so activeSpikes becomes 1.
 		spikes = GetComponentsInChildren<Transform> ();
@@ -83,8 +84,7 @@ public class SpikePlant : MonoBehaviour {
 				i ++;
 			}
 
-			// camShake and triggerCollider are never assigned here, so they must be set before
-			// Explode and FireSpike run.
+			// camShake is set in the inspector, triggerCollider at Start.
 			camShake.isActive = true;
 		}
 	}

@@ -51,6 +51,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
 
         if (cold.gameObject.GetComponent<GooControls>())
         {
+            activated = true;
             camShake.ScriptCall(CamShakeTrigger.ShakeTypeEnum.mult_low, posForShakeCalc);
 
             DoPhysics(objectsToFall);
@@ -92,7 +93,10 @@ public class TriggerObjFallWithParent : MonoBehaviour
             }
         }
 
-        target.gameObject.AddComponent<Rigidbody>().isKinematic = false;
+        // a child that fell with its parent has its rigidbody already
+        if (!target.rigidbody)
+            target.gameObject.AddComponent<Rigidbody>();
+        target.gameObject.rigidbody.isKinematic = false;
         target.gameObject.rigidbody.useGravity = false;
         target.gameObject.rigidbody.mass = rigidbodyMass;
         target.gameObject.rigidbody.drag = rigidbodyDrag;
@@ -184,7 +188,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
         // already spent on the longest delay is subtracted.
         yield return new WaitForSeconds(secondsUntilItBreak - highestDelay);
 
-        if (visualizeDuringBreakingDown != null)
+        if (visualizeDuringBreakingDown != null && visualizeDuringBreakingDown.Length > 0)
         {
             for (int i = 0; i < visualizeDuringBreakingDown.Length; i++)
             {

@@ -39,6 +39,7 @@ public class TriggerPlattformBreak : MonoBehaviour
         // Only the main goo counts; other goos with controls are ignored.
         if (col.gameObject.GetComponent<GooControls>() != null && col.gameObject == ScriptPlayer.Controls.MainGoo.gameObject)
         {
+            activated = true;
 			rgs = new Rigidbody[col.transform.childCount];
 			// Adds the rigidbodies to the goo itself, not to its children; childCount only sizes
 			// the array.

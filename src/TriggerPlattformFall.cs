@@ -37,6 +37,7 @@ public class TriggerPlattformFall : MonoBehaviour {
 
         if (cold.gameObject.GetComponent<GooControls>() != null)
         {
+            activated = true;
             StartCoroutine(DelayNext());
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using O = UnityEngine.Object;
@@ -135,6 +136,21 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
+	public void J20_StartingOverNeedsNoPauseScriptNorAudioSettings()
+	{
+		IngameObjects head = null, grass = null;
+		Level(() =>
+		{
+			head = Eatable(CT.PlantHead, 12, 2);
+			grass = Eatable(CT.Grass, 16, 1);
+			Obj("Audio", 0).AddComponent<IngameAudio>();
+		});
+		head.StartAllOver();
+		grass.StartAllOver();
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void J20_PushedObjectMovesOnceAndCostsItsGoos()
 	{
 		IngameObjects box = null;
@@ -184,6 +200,22 @@ public class LevelObjectsTests : EngineTest
 		Assert.Equal(shy.transform, helper.lastShyGrassGone);
 		Engine.Run(60);
 		Assert.True(vanish.speed == 0 && vanish.time == 1);
+
+		// two goos tracked at once: each is let go when it leaves
+		PointHelperForGoo second = Goo(1).AddComponent<PointHelperForGoo>();
+		Goo().transform.position = Goo(1).transform.position = shy.transform.position;
+		shy.EnteredTrigger(Goo().transform);
+		shy.SendMessage("ReEnable");
+		shy.EnteredTrigger(Goo(1).transform);
+		for (int i = 0; i < 2; i++)
+		{
+			Goo(i).transform.position = new Vector3(20, 1, 0);
+			Engine.Run(12);
+		}
+		Assert.Equal(shy.transform, second.lastShyGrassGone);
+		// a goo still near when the grass is small is let go then, however often
+		Goo().transform.position = shy.transform.position;
+		for (int i = 0; i < 4; i++) { shy.StaySmall(); shy.EnteredTrigger(Goo().transform); }
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -273,6 +305,8 @@ public class LevelObjectsTests : EngineTest
 		}
 		Assert.Equal("110111", deadly);
 		Assert.Equal(1, stays.matToFade.color.a);
+		Engine.Build(() => Body(20, typeof(DefenceGooControls)));	// a defence goo does not die of it
+		Engine.Run(3);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -359,7 +393,14 @@ public class LevelObjectsTests : EngineTest
 			Engine.Run(5);
 		}
 		Assert.Equal(0, Count<RockBehaviour>());
-		Engine.Run(90);
+		HashSet<AudioSource> warnings = new HashSet<AudioSource>();
+		for (int i = 0; i < 45; i++)
+		{
+			Engine.Step(1f / 60);
+			foreach (AudioSource a in O.FindObjectsOfType<AudioSource>()) if (a.name == "One shot audio") warnings.Add(a);
+		}
+		Assert.Single(warnings);	// it warns once
+		Engine.Run(45);
 		RockBehaviour[] pieces = O.FindObjectsOfType<RockBehaviour>();
 		Assert.Single(pieces);
 		Assert.Equal(5, pieces[0].rigidbody.mass);
@@ -372,10 +413,11 @@ public class LevelObjectsTests : EngineTest
 	{
 		TriggerObjFallWithParent fall = null;
 		TriggerObjFall twinA = null, twinB = null;
+		TriggerPlattformBreak brk = null;
 		Level(() =>
 		{
 			fall = Obj("FallTrigger", 12).AddComponent<TriggerObjFallWithParent>();
-			Col<BoxCollider>(fall.gameObject);
+			Col<BoxCollider>(fall.gameObject).size = Vector3.one * 3;
 			fall.objectsToFall = Obj("Bridge", 12, 2).transform;
 			for (int i = 0; i < 4; i++) Obj("Plank", i, 0, fall.objectsToFall);
 			fall.visualizeWillBreakDown = fall.visualizeDuringBreakingDown = new ParticleSystem[0];
@@ -385,13 +427,23 @@ public class LevelObjectsTests : EngineTest
 			twinB = Obj("TwinB", 24).AddComponent<TriggerObjFall>();
 			Col<BoxCollider>(twinA.gameObject);
 			twinA.objBecomeActiveWithinThisCollider = Col<BoxCollider>(twinB.gameObject);
+			brk = Obj("BreakTrigger", 28).AddComponent<TriggerPlattformBreak>();
+			Col<BoxCollider>(brk.gameObject);
+			brk.plattformToBreak = brk.transform;
+			brk.visualizeWillBreakDown = Engine.Prefab("Warning").AddComponent<ParticleSystem>();
+			brk.secondsUntilItBreak = 100;
 		});
 		Into(Goo(), fall);
 		Assert.Null(fall.objectsToFall.parent);
 		Assert.Equal(3, fall.objectsToFall.rigidbody.mass);
-		Assert.NotNull(fall.objectsToFall.GetChild(0).rigidbody);
+		Transform plank = fall.objectsToFall.GetChild(0);
+		Assert.NotNull(plank.rigidbody);
+		Goo().transform.position = Vector3.zero;
+		Engine.Run(2);
+		Into(Goo(), fall);	// a second entry starts nothing again
 		Engine.Run(200);
 		Assert.Equal(0, fall.objectsToFall.childCount);	// every plank falls
+		Assert.Single(plank.GetComponents<Rigidbody>());
 
 		// the twin is switched on only while the level runs
 		Into(Goo(), twinA);
@@ -401,6 +453,15 @@ public class LevelObjectsTests : EngineTest
 		Engine.Run(2);
 		Into(Goo(), twinA);
 		Assert.True(twinB.enabled);
+
+		// the platform warns once, however often the main goo enters
+		for (int i = 0; i < 2; i++)
+		{
+			Into(Goo(), brk);
+			Goo().transform.position = Vector3.zero;
+			Engine.Run(2);
+		}
+		Assert.Equal(1, Count<ScaleObjectBySpecificWayAtField>());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -439,6 +500,31 @@ public class LevelObjectsTests : EngineTest
 		int rocks = Count<RockBehaviour>();
 		Engine.Run(180);
 		Assert.Equal(rocks, Count<RockBehaviour>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void J26_ARockMayMeetATriggerFirstAndBreaksIntoItsPieces()
+	{
+		RockBehaviour rock = null;
+		Engine.Build(() =>
+		{
+			Col<BoxCollider>(Obj("Trigger", 3, 3));
+			GameObject go = Obj("Rock", 0, 3);
+			Col<BoxCollider>(go, false);
+			go.AddComponent<Rigidbody>().useGravity = false;
+			go.rigidbody.velocity = Vector3.right * 10;
+			go.AddComponent<MeshFilter>();
+			go.AddComponent<MeshRenderer>();
+			rock = go.AddComponent<RockBehaviour>();
+			rock.particlePrefab1 = Engine.Prefab("Dust");
+			rock.particlePrefab2 = Engine.Prefab("Burst");
+			Obj("Piece", 0, 0, go.transform).AddComponent<RockBehaviour>();
+		});
+		Engine.Run(30);
+		rock.BreakToPieces();
+		Assert.NotNull(GameObject.Find("Dust(Clone)"));	// a piece's dust
+		Assert.Null(GameObject.Find("Piece").transform.parent);
 		Assert.Empty(Engine.Exceptions);
 	}
 
