@@ -222,11 +222,12 @@ namespace Mivolia.VPaint
                         Vector3[] verts = blendTargets[index].mesh.vertices;
                         for (int i = 0; i < vertCount; i++)
                         { // For each vert
+                            Vector3 vertWorld = blendTargets[index].transform.TransformPoint(verts[i]);
 
                             // The action runs once per collected hit within falloff of the vertex.
                             foreach (RaycastHit p in collisionPoints)
                             { // For each point
-                                if (Vector3.Distance(p.point, blendTargets[index].transform.TransformPoint(verts[i])) <= falloff)
+                                if (Vector3.Distance(p.point, vertWorld) <= falloff)
                                 {
                                     // Get Cached alpha value
                                     newAlpha = colorBuffer[i].a;
