@@ -25,7 +25,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		return sys;
 	}
 
-	// --- J17 tutorials ---
+	// --- tutorials ---
 
 	IngameTutorials Tutorials(int level, out Transform slide)
 	{
@@ -62,7 +62,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J17_SlidesShowAfterDelayAndAKeyClosesEach()
+	public void SlidesShowAfterDelayAndAKeyClosesEach()
 	{
 		IngameTutorials tut = Tutorials(1, out Transform slide);
 		Random.seed = 7; // rolls 68 and 96 show two slides, 23 ends the third round
@@ -86,7 +86,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J17_NoSlidesWhenSwitchedOffOrLevelHasNone()
+	public void NoSlidesWhenSwitchedOffOrLevelHasNone()
 	{
 		EncryptedPlayerPrefs.SetBool("IntroductionDeactivated", true);
 		IngameTutorials tut = Tutorials(1, out Transform slide);
@@ -105,7 +105,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// --- J18 checkpoints ---
+	// --- checkpoints ---
 
 	static CheckPoint Checkpoint(string name, Vector3 pos, params GameObject[] toReset)
 	{
@@ -121,7 +121,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J18_GooReachesCheckpointsAndStartsOverFromThem()
+	public void GooReachesCheckpointsAndStartsOverFromThem()
 	{
 		CheckPoint a = null, b = null;
 		GameObject goo = null, grass = null, stranger = null;
@@ -177,7 +177,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// --- J19 level end ---
+	// --- level end ---
 
 	LevelEnd LevelEndScene(out SystemInit sys)
 	{
@@ -201,7 +201,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J19_SolvedSavesStateAnalyticAndRunScore()
+	public void SolvedSavesStateAnalyticAndRunScore()
 	{
 		LevelEnd end = LevelEndScene(out SystemInit sys);
 		end.Solved("m1");
@@ -212,7 +212,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J19_AGooAtTheEndDuringTheIntroLeavesTheEndOpen()
+	public void AGooAtTheEndDuringTheIntroLeavesTheEndOpen()
 	{
 		LevelButton.levelNrPlaying = 3;
 		Scenes.Register();
@@ -232,7 +232,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 	}
 
 	[Fact]
-	public void J19_SolvedDuringIntroCountsNothing()
+	public void SolvedDuringIntroCountsNothing()
 	{
 		LevelEnd end = LevelEndScene(out SystemInit sys);
 		sys.introSouldBePlayed = true;
@@ -242,7 +242,7 @@ public class CheckpointTutorialLevelEndTests : EngineTest
 		Assert.Equal(0, PlayerPrefs.GetInt("score_2_runs"));
 	}
 	[Fact]
-	public void J19_LastLevelLooksAtTargetSubmitsScoreAndStartsOutro()
+	public void LastLevelLooksAtTargetSubmitsScoreAndStartsOutro()
 	{
 		LevelEnd end = LevelEndScene(out SystemInit sys);
 		Transform camTr = Camera.main.transform, target = new GameObject("Building").transform;

@@ -19,7 +19,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J30_OffsetClipPlaysAtSpeedAndStopsOffScreen()
+	public void OffsetClipPlaysAtSpeedAndStopsOffScreen()
 	{
 		GameObject plant = null;
 		Engine.Build(() => {
@@ -54,7 +54,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J30_ResetStackUsesAnimationOfNamesakeChild()
+	public void ResetStackUsesAnimationOfNamesakeChild()
 	{
 		AnimationOffset top = null, own = null;
 		Engine.Build(() => {
@@ -70,7 +70,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J30_SeedTriggerInitRestartsFirstClipClamped()
+	public void SeedTriggerInitRestartsFirstClipClamped()
 	{
 		AnimationOffset ao = null;
 		GameObject goo = null;
@@ -93,7 +93,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J30_GooReadsPathsAndStartsAfterDelay()
+	public void GooReadsPathsAndStartsAfterDelay()
 	{
 		const string xml = "<a><f localPosition=\"1 2 3\" localAngle=\"0,90,0\"/><f localPosition=\"4 5 6\"/></a>";
 		AnimatedGoo goo = null;
@@ -125,7 +125,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J31_TextureScrollsAndCutoffAnimates()
+	public void TextureScrollsAndCutoffAnimates()
 	{
 		GameObject own = null, shared = null;
 		Engine.Build(() => {
@@ -148,7 +148,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J32_CombinesSameMaterialRenderersAndSetsQueues()
+	public void CombinesSameMaterialRenderersAndSetsQueues()
 	{
 		GameObject a = null, b = null, odd = null, root = null;
 		Engine.Build(() => {
@@ -176,7 +176,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J32_GrassRandomizesOnceWhenAsked()
+	public void GrassRandomizesOnceWhenAsked()
 	{
 		RandomizeGrass g = null;
 		Engine.Build(() => {
@@ -192,7 +192,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J33_EffectsStopFadeAndDestroy()
+	public void EffectsStopFadeAndDestroy()
 	{
 		GameObject parent = null, fx = null, light = null, once = null;
 		Engine.Build(() => {
@@ -222,7 +222,7 @@ public class EffectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J33_DemoBrowsesSpawnsAndClears()
+	public void DemoBrowsesSpawnsAndClears()
 	{
 		GameObject cam = null, fire = null;
 		Engine.Build(() => {

@@ -25,7 +25,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J11_LevelStartJoinsThePartsBuildsTheSwarmLinesAndPlaysTheIntro()
+	public void LevelStartJoinsThePartsBuildsTheSwarmLinesAndPlaysTheIntro()
 	{
 		SystemInit sys = Level(true);
 		Assert.Same(sys, GameObject.Find("System").GetComponent<SystemInit>());
@@ -100,7 +100,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J12_GooCounterFlashesTouchOverlayFadesPauseTogglesAndMissionsReachGameCenter()
+	public void GooCounterFlashesTouchOverlayFadesPauseTogglesAndMissionsReachGameCenter()
 	{
 		SystemInit sys = Level();
 		IngameUI ui = sys.ingameUI;
@@ -154,7 +154,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J12_TouchOverlayStrokesStraightTowardTheGivenSpotWhenShown()
+	public void TouchOverlayStrokesStraightTowardTheGivenSpotWhenShown()
 	{
 		SystemInit sys = Level();
 		IngameUI ui = sys.ingameUI;
@@ -175,7 +175,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J13_GoosComeFromTheStartCountEnergyFillsAndLosingTheLastEndsTheGame()
+	public void GoosComeFromTheStartCountEnergyFillsAndLosingTheLastEndsTheGame()
 	{
 		SystemInit sys = Level();
 		IngamePoints points = sys.ingamePoints;
@@ -218,7 +218,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J18_LosingTheSwarmAfterACheckpointStartsOverFromIt()
+	public void LosingTheSwarmAfterACheckpointStartsOverFromIt()
 	{
 		SystemInit sys = Level();
 		Transform grass = GameObject.Find("Grass").transform, cp = GameObject.Find("CheckPoint").transform;
@@ -271,7 +271,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J13_EnergyBarShowsItsFillAndTellsOnceThatItIsFull()
+	public void EnergyBarShowsItsFillAndTellsOnceThatItIsFull()
 	{
 		SystemInit sys = Level();
 		Inlay bar = sys.inlay;
@@ -306,7 +306,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J14_PauseScreenShowsMissionsTogglesSoundOpensHowToAndReplays()
+	public void PauseScreenShowsMissionsTogglesSoundOpensHowToAndReplays()
 	{
 		SystemInit sys = Level();
 		IngamePause p = OpenPause(sys);
@@ -344,7 +344,7 @@ public class IngameTests : EngineTest
 	}
 
 	[Fact]
-	public void J14_PausingBeforeTheGooIsFoundHidesItsIcon()
+	public void PausingBeforeTheGooIsFoundHidesItsIcon()
 	{
 		SystemInit sys = Level();
 		sys.IngameHUD.pauseSettings.missionState_GooFound = 0;

@@ -84,7 +84,7 @@ public class LevelObjectsTests : EngineTest
 	static int Count<T>() where T : O { return O.FindObjectsOfType<T>().Length; }
 
 	[Fact]
-	public void J20_GooEatsGrassAndLumbersThePlantForEnergy()
+	public void GooEatsGrassAndLumbersThePlantForEnergy()
 	{
 		Level();
 		GameObject grass = GameObject.Find("Grass"), plant = GameObject.Find("Plant");
@@ -101,7 +101,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J20_TooFewGoosLeaveItTheSeedIsPlantedAtTheCountAndStartingOverRegrowsAndMakesItEatable()
+	public void TooFewGoosLeaveItTheSeedIsPlantedAtTheCountAndStartingOverRegrowsAndMakesItEatable()
 	{
 		IngameObjects big = null, seed = null, flower = null;
 		Level(() =>
@@ -137,7 +137,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J20_StartingOverNeedsNoPauseScriptNorAudioSettings()
+	public void StartingOverNeedsNoPauseScriptNorAudioSettings()
 	{
 		IngameObjects head = null, grass = null;
 		Level(() =>
@@ -152,7 +152,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J20_PushedObjectMovesOnceAndCostsItsGoos()
+	public void PushedObjectMovesOnceAndCostsItsGoos()
 	{
 		IngameObjects box = null;
 		Level(() =>
@@ -176,7 +176,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J21_ShyGrassHidesFromTheGooAndLetsItGo()
+	public void ShyGrassHidesFromTheGooAndLetsItGo()
 	{
 		ShyGrassCore shy = null;
 		Level(() =>
@@ -221,7 +221,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J22_SpikePlantKillsAFastGooAttacksAndItsRelaxSoundFadesAway()
+	public void SpikePlantKillsAFastGooAttacksAndItsRelaxSoundFadesAway()
 	{
 		Level();
 		SpikePlant_Animated sp = O.FindObjectOfType<SpikePlant_Animated>();
@@ -244,7 +244,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J22_SpikesKillKillTaggedObjectsOnlyWhileDeadly()
+	public void SpikesKillKillTaggedObjectsOnlyWhileDeadly()
 	{
 		Component[] spikes = new Component[2];
 		IngameObjects[] victims = new IngameObjects[4];
@@ -289,7 +289,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J23_GasKillsTheGooOnceItIsThickAndComesAndGoesUnlessItStays()
+	public void GasKillsTheGooOnceItIsThickAndComesAndGoesUnlessItStays()
 	{
 		GasOfPlants gas = null, stays = null;
 		Level(() => { gas = Gas(12, false); stays = Gas(20, true); });
@@ -336,7 +336,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J24_BothPadsTouchedBurstTheGrassOut()
+	public void BothPadsTouchedBurstTheGrassOut()
 	{
 		SeedPadParent spp = null;
 		Level(() => spp = SeedPad(12));
@@ -356,7 +356,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J24_SeedTriggerRestartsItsAnimationAndTheCheckpointTakesItBack()
+	public void SeedTriggerRestartsItsAnimationAndTheCheckpointTakesItBack()
 	{
 		TriggerForSeedAnimation tfs = null;
 		Level(() =>
@@ -382,7 +382,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J25_PlatformBreaksOnceAfterTheGooStepsOnIt()
+	public void PlatformBreaksOnceAfterTheGooStepsOnIt()
 	{
 		Level();
 		GameObject platform = GameObject.Find("FallingPlatform");
@@ -410,7 +410,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J25_FallingObjectsDropTheirPartsAndSwitchOnTheirTwin()
+	public void FallingObjectsDropTheirPartsAndSwitchOnTheirTwin()
 	{
 		TriggerObjFallWithParent fall = null;
 		TriggerObjFall twinA = null, twinB = null;
@@ -467,7 +467,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J26_GelStartsTheRockFallUntilTheGooIsBackNear()
+	public void GelStartsTheRockFallUntilTheGooIsBackNear()
 	{
 		TriggerSpawnRocks trigger = null;
 		Level(() =>
@@ -505,7 +505,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J26_ARockMayMeetATriggerFirstAndBreaksIntoItsPieces()
+	public void ARockMayMeetATriggerFirstAndBreaksIntoItsPieces()
 	{
 		RockBehaviour rock = null;
 		Engine.Build(() =>
@@ -552,7 +552,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J27_GooInTheTriggerShakesTheCameraWhichSettlesBack()
+	public void GooInTheTriggerShakesTheCameraWhichSettlesBack()
 	{
 		Transform cam = null;
 		CamShakeTrigger shake = null;
@@ -591,7 +591,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J28_AnimationTriggersPlayForTheirGoos()
+	public void AnimationTriggersPlayForTheirGoos()
 	{
 		Animation[] anims = new Animation[3];
 		Type[] triggers = { typeof(NPCGooAnimationTrigger), typeof(GooEating_AnimationTrigger), typeof(BreakingPlatformPlant_AnimationTrigger) };
@@ -618,7 +618,7 @@ public class LevelObjectsTests : EngineTest
 	}
 
 	[Fact]
-	public void J29_EatenGrassLeavesDebrisWhichItsStartOverRemoves()
+	public void EatenGrassLeavesDebrisWhichItsStartOverRemoves()
 	{
 		Level();
 		IngameObjects grass = GameObject.Find("Grass").GetComponent<IngameObjects>();

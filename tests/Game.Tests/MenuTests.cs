@@ -15,7 +15,7 @@ public class MenuTests : EngineTest
 	static void Menu() { Scenes.Register(); Engine.LoadNow(Scenes.Menu); Engine.Run(2); }
 
 	[Fact]
-	public void J01_LoadingSceneFitsCoverAndViewThenStartsTheLevel()
+	public void LoadingSceneFitsCoverAndViewThenStartsTheLevel()
 	{
 		Screen.SetResolution(480, 900, false);
 		try
@@ -41,7 +41,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J01_TheBlackPlaneScaledAgainIsRebuiltAndFadesIn()
+	public void TheBlackPlaneScaledAgainIsRebuiltAndFadesIn()
 	{
 		Transform target = new GameObject("Target").transform;
 		EmptyLoadingScene.HelperFunctions.FadeInstant(null, 0, 0, target);
@@ -57,7 +57,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J02_FirstLevelUnlocksTheNextAndLockingTakesItBack()
+	public void FirstLevelUnlocksTheNextAndLockingTakesItBack()
 	{
 		Menu();
 		L(1).FirstLevel();
@@ -79,7 +79,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J02_TheMenuShowsMissionsByTheirSavedStatesAndKeepsTheJustSolvedOne()
+	public void TheMenuShowsMissionsByTheirSavedStatesAndKeepsTheJustSolvedOne()
 	{
 		EncryptedPlayerPrefs.SetInt("11", (int)MS.solvedRightNow);
 		EncryptedPlayerPrefs.SetInt("12", (int)MS.unlocked);
@@ -101,7 +101,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J03_MissionStatesAreStoredEncryptedWithMd5()
+	public void MissionStatesAreStoredEncryptedWithMd5()
 	{
 		Menu();
 		LevelMenuMissions m = Find<LevelMenuMissions>("LevelMap/Level2/Mission1");
@@ -123,7 +123,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J04_SoundButtonMutesAndUnmutesAndStartLoadsTheLevel()
+	public void SoundButtonMutesAndUnmutesAndStartLoadsTheLevel()
 	{
 		Menu();
 		MenuButton sound = Find<MenuButton>("Sound");
@@ -146,7 +146,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J04_APressThatEndsInTheTargetBandFinishesSoon()
+	public void APressThatEndsInTheTargetBandFinishesSoon()
 	{
 		Menu();
 		MenuButton social = Find<MenuButton>("Social");
@@ -157,7 +157,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J04_RepositionRefusedPressAndJustLoadScene()
+	public void RepositionRefusedPressAndJustLoadScene()
 	{
 		Menu();
 		MenuButton social = Find<MenuButton>("Social");
@@ -176,7 +176,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J07_TheGameCenterButtonOpensTheLeaderboard()
+	public void TheGameCenterButtonOpensTheLeaderboard()
 	{
 		Menu();
 		Find<MenuButton>("GameCenter").InvokeButton();
@@ -186,7 +186,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J05_SkillPopupOpensWithTheSkillAndItsCloseButtonClosesIt()
+	public void SkillPopupOpensWithTheSkillAndItsCloseButtonClosesIt()
 	{
 		Menu();
 		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
@@ -207,7 +207,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J05_NothingLeftToGrantHidesThePopup()
+	public void NothingLeftToGrantHidesThePopup()
 	{
 		Menu();
 		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
@@ -218,7 +218,7 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
-	public void J05_AfterClimbComeSurviveAndBounce()
+	public void AfterClimbComeSurviveAndBounce()
 	{
 		Menu();
 		SkillPopup popup = Object.FindObjectOfType<SkillPopup>();
@@ -235,7 +235,7 @@ public class MenuTests : EngineTest
 	class Probe : MonoBehaviour { public int seen; void LateUpdate() { if (Get<bool>(GetComponent<MenuCalibrate>(), "start")) seen++; } }
 
 	[Fact]
-	public void J06_StartButtonSetsTheCalibrationForOneFrame()
+	public void StartButtonSetsTheCalibrationForOneFrame()
 	{
 		Menu();
 		Probe p = GameObject.Find("Start").AddComponent<Probe>();

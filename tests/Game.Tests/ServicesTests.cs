@@ -10,7 +10,7 @@ public class ServicesTests : EngineTest
 	static string Fields(int i) { return string.Join(" ", System.Linq.Enumerable.Select(Analytics.Events[i].fields, f => f.Key + "=" + f.Value)); }
 
 	[Fact]
-	public void J07_GameCenterSignsInAndTakesScoresAndMissionProgress()
+	public void GameCenterSignsInAndTakesScoresAndMissionProgress()
 	{
 		PlayerPrefs.SetInt("LevelPlaying", 3);
 		IngameUI ui = Level().ingameUI;
@@ -25,7 +25,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J07_SignedOutScoreWaitsForSignInAndLoadedProgressIsKept()
+	public void SignedOutScoreWaitsForSignInAndLoadedProgressIsKept()
 	{
 		Social.authenticationSucceeds = false;
 		GameCenterScript gc = null;
@@ -43,7 +43,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J08_NewUserEventsKeepTheGivenValuesAndLevelEventsTheLevel()
+	public void NewUserEventsKeepTheGivenValuesAndLevelEventsTheLevel()
 	{
 		GA_User user = new GA_User();
 		user.NewUser(GA_User.Gender.Female, 1990, null);
@@ -70,7 +70,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J09_SwitchingLanguageRetextsMeshesAndSwapsAssets()
+	public void SwitchingLanguageRetextsMeshesAndSwapsAssets()
 	{
 		Sheets("EN", "DE");
 		Texture de = new Texture2D(1, 1);
@@ -93,7 +93,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J09_ALanguageWithoutItsSheetIsNotSwitchedTo()
+	public void ALanguageWithoutItsSheetIsNotSwitchedTo()
 	{
 		Sheets("EN");
 		Language.SwitchLanguage(LanguageCode.DE);
@@ -101,7 +101,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J10_SoundFadesMusicInLowersAndRaisesItAndPlaysSounds()
+	public void SoundFadesMusicInLowersAndRaisesItAndPlaysSounds()
 	{
 		Sound s = Level().soundScript;
 		AudioSource music = s.audio, atmo = s.transform.GetChild(1).audio;
@@ -126,7 +126,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J10_SoundsAtAPlaceDelayedSoundsAndDynamicVolumes()
+	public void SoundsAtAPlaceDelayedSoundsAndDynamicVolumes()
 	{
 		GameObject player = null;
 		Sound s = null;
@@ -158,7 +158,7 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
-	public void J10_ADelayedSoundFadesOutAndGoesEvenOnceItsPitchPassesFive()
+	public void ADelayedSoundFadesOutAndGoesEvenOnceItsPitchPassesFive()
 	{
 		GameObject player = null;
 		Sound s = null;

@@ -46,7 +46,7 @@ public class SwarmCameraTests : EngineTest
 		return go;
 	}
 
-	// --- J16 swarm ---
+	// --- swarm ---
 
 	[Fact]
 	public void TouchSteersTheSwarmAndATurnHandsTheLeadOn()
@@ -191,7 +191,7 @@ public class SwarmCameraTests : EngineTest
 		Assert.True(vx < -0.3f);
 	}
 
-	// --- J15 camera ---
+	// --- camera ---
 
 	[Fact]
 	public void CameraRisesByTheLowestGooAndStaysWhenNoGooIsControllable()
