@@ -135,7 +135,7 @@ public class CheckPoint : MonoBehaviour {
 
 
     void CheckForSimiliarConnectedGameObjects(int classStructNr) {
-        GameObject go = objStruct[classStructNr].gos[0] as GameObject;
+        GameObject go = objStruct[classStructNr].gos[0];
         similarObjs[classStructNr] = new SmiliarObjectClass(duplicatedObjs.Length);
         for (int j = 0; j < duplicatedObjs.Length; j++) { // for each cloned object
             for (int i = 0; i < duplicatedObjs[j].GetComponentInChildren<CheckPoint>().objStruct[classStructNr].gos.Length; i++) { // find the array number in each array of the checkpoints by searching in each structClass for this instance
@@ -259,8 +259,7 @@ public class CheckPoint : MonoBehaviour {
 
             for (int r = 0; r < allMissions.Length; r++) {
                 if (allMissions[r] == null) continue;
-                var b = allMissions[r] as MissionTriggerClass;
-                b.ResetMe(false);
+                allMissions[r].ResetMe(false);
 
             }
             ResetRegisteredObjects();

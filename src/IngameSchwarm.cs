@@ -455,14 +455,14 @@ public void Init(SystemInit sys) {
 	psObj = new GameObject("ParticleSystem_Jumping");
 	psObj.transform.position = transform.position;
 	psObj.transform.parent = transform;
-	ps_jumping = psObj.AddComponent<IngameGooStartJumpingParticle>() as IngameGooStartJumpingParticle;
+	ps_jumping = psObj.AddComponent<IngameGooStartJumpingParticle>();
 	ps_jumping.Init(sys);
 	psObj = new GameObject("ParticleSystem_mainGoo_Jumping",typeof(ParticleSystem));
 	psObj.transform.position = transform.position;
 	psObj.transform.parent = transform;
 	psObj.GetComponent<ParticleSystem>().renderer.sharedMaterial = Resources.Load("materials/SparkMitAlpha") as Material;
 	psObj.particleSystem.gameObject.renderer.enabled = false;
-	tr_jumping = psObj.AddComponent<IngameGooJumpingTrail>() as IngameGooJumpingTrail;
+	tr_jumping = psObj.AddComponent<IngameGooJumpingTrail>();
 	tr_jumping.Init(sys);
 	
 	psObj = new GameObject("ParticleSystem_Landing",typeof(IngameGooLandingParticle));

@@ -136,13 +136,13 @@ public partial class IngameUI : MonoBehaviour
 	
 	public void GooPlus(int count)
 	{
-		gooCountTm.text		=	Mathf.RoundToInt(count).ToString();
+		gooCountTm.text		=	count.ToString();
 		
 	}
 	
 	public void GooMinus(int count)
 	{
-		gooCountTm.text		=	Mathf.RoundToInt(count).ToString();
+		gooCountTm.text		=	count.ToString();
 		
 	}
 	

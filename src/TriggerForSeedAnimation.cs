@@ -116,7 +116,7 @@ public class TriggerForSeedAnimation : MonoBehaviour {
 			if (reset)
             {
                 if(System.Array.Exists(animationScripts[k].gameObject.GetComponents<CouldPlay>(), i => i.exact ==  seedAnimationNr))
-                    WithinLevelManager.instance.RemovedAnimations.Add(animationScripts[k].gameObject.GetComponent<Animation>() as object);
+                    WithinLevelManager.instance.RemovedAnimations.Add(animationScripts[k].gameObject.GetComponent<Animation>());
                 else
                     WithinLevelManager.instance.RemovedAnimations.Add("Del:" + animationScripts[k].transform.name + "/" + seedAnimationNr);
 

@@ -81,7 +81,7 @@ public class TriggerPlattformFall : MonoBehaviour {
             // Repeatedly moves one warning effect along x; only the final position remains.
             for (int i = 0; i < (int)(go.transform.localScale.x) - 1; i += 2)
             {
-                go.transform.position = new Vector3(gameObject.transform.position.x + (1f + ((float)(1f / Mathf.Max(go.transform.localScale.x, 2f)))) * i - ((float)(go.transform.localScale.x / 2f)) + (1f / Mathf.Max(go.transform.localScale.x, 2f)) + 0.5f,
+                go.transform.position = new Vector3(gameObject.transform.position.x + (1f + (1f / Mathf.Max(go.transform.localScale.x, 2f))) * i - (go.transform.localScale.x / 2f) + (1f / Mathf.Max(go.transform.localScale.x, 2f)) + 0.5f,
                                             go.transform.position.y - 0.5f, gameObject.transform.position.z);
             }
         }
@@ -108,7 +108,7 @@ public class TriggerPlattformFall : MonoBehaviour {
 
             for (int i = 0; i < go.transform.localScale.x; i ++)
             {
-                go.transform.position = new Vector3(gameObject.transform.position.x + (1f + ((float)(1f / Mathf.Max(go.transform.localScale.x, 2f)))) * i - ((float)(go.transform.localScale.x / 2f)) + (1f / Mathf.Max(go.transform.localScale.x, 2f)),
+                go.transform.position = new Vector3(gameObject.transform.position.x + (1f + (1f / Mathf.Max(go.transform.localScale.x, 2f))) * i - (go.transform.localScale.x / 2f) + (1f / Mathf.Max(go.transform.localScale.x, 2f)),
                                             go.transform.position.y, gameObject.transform.position.z);
             }
         }
