@@ -11,23 +11,23 @@ public static class Program
 {
 	const float Dt = 1f / 60f;
 
-	static int gooAmount, scene, playing;
+	static int gooAmount, scene, levelPlaying;
 	static CheckPoint checkpoint;
 
 	public static int Main(string[] args) { return Run(args); }
 
 	public static int Run(string[] args)
 	{
-		int scene = Scenes.Loading, frames = -1;
+		int start = Scenes.Loading, frames = -1;
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
-			if (args[i] == "--scene") scene = int.Parse(args[++i]);
+			if (args[i] == "--scene") start = int.Parse(args[++i]);
 			else if (args[i] == "--frames") frames = int.Parse(args[++i]);
 		}
 		Engine.Reset();
 		Scenes.Register();
-		gooAmount = 0; checkpoint = null; Program.scene = scene; playing = LevelButton.levelNrPlaying;
-		Engine.LoadNow(scene);
+		gooAmount = 0; checkpoint = null; scene = start; levelPlaying = LevelButton.levelNrPlaying;
+		Engine.LoadNow(start);
 
 		bool done = true;
 		if (frames >= 0)
@@ -66,9 +66,9 @@ public static class Program
 		if (Application.loadedLevel != scene)
 		{
 			if (scene == Scenes.Level)
-				Say("level " + playing + (EncryptedPlayerPrefs.GetBool("levelState_" + (playing - 1)) ? " solved" : " left unsolved"));
+				Say("level " + levelPlaying + (EncryptedPlayerPrefs.GetBool("levelState_" + (levelPlaying - 1)) ? " solved" : " left unsolved"));
 			scene = Application.loadedLevel;
-			playing = LevelButton.levelNrPlaying;
+			levelPlaying = LevelButton.levelNrPlaying;
 		}
 		SystemInit sys = SystemInit.GetInstance();
 		if (Application.loadedLevel != Scenes.Level || sys == null) return;

@@ -87,12 +87,12 @@ public class CamShakeTrigger : MonoBehaviour {
     public void CallCameraShakeTrigger (Vector3 fromPos) {
         if (Camera.main.GetComponent<FadingLerpCam>() != null)
         {
-            Vector3 pos = Vector3.zero;
+            Vector3 dir = Vector3.zero;
             if (maingooDistDependend)
             {
-                pos = transform.position - fromPos;
-                float dist = pos.magnitude;
-                pos = pos.normalized;
+                dir = transform.position - fromPos;
+                float dist = dir.magnitude;
+                dir = dir.normalized;
                 // Strength falls off with squared distance: at half of maxStrengthDist it is 1 -
                 // 0.25 = 0.75, and zero from maxStrengthDist outward.
                 float multiplier = 1 - ((dist*dist)/(maxStrengthDist*maxStrengthDist));
@@ -105,7 +105,7 @@ public class CamShakeTrigger : MonoBehaviour {
             Camera.main.GetComponent<FadingLerpCam>().slowEndingMultiplier = slowEndingMultiplier;
 
             Camera.main.GetComponent<FadingLerpCam>().delay = shakeDelay;
-            StartCoroutine(ShakeAfterWait(fromPos, pos));
+            StartCoroutine(ShakeAfterWait(fromPos, dir));
 
             // Sound is played only after Start has found the system instance and a clip is set.
             if (sys != null && audioClip != null)

@@ -200,28 +200,28 @@ public class CheckPoint : MonoBehaviour {
     public void StartAllOver() {
         if (!checkPointSetupReady) {
             numberOfReactivates++;
-            for (int a = 1; a < objStruct.Length; a++) {
-                for (int i = 0; i < objStruct[a].gos.Length; i++) {
+            for (int structNr = 1; structNr < objStruct.Length; structNr++) {
+                for (int i = 0; i < objStruct[structNr].gos.Length; i++) {
                     IKillableObject script;
                     foreach (var dup in duplicatedObjs) {
                         CheckPoint checkpoint = dup.GetComponentInChildren<CheckPoint>();
-                        GameObject go = checkpoint.objStruct[a].gos[i];
+                        GameObject go = checkpoint.objStruct[structNr].gos[i];
                         if (go.transform == dup.transform || go.transform.IsChildOf(dup.transform)) {
-                            checkpoint.objStruct[a].gos[i].SetActive(false); // das dup ist ausgeschaltet wenn bestandteil von sich selbst
+                            checkpoint.objStruct[structNr].gos[i].SetActive(false); // das dup ist ausgeschaltet wenn bestandteil von sich selbst
                             continue;
                         }
-                        script = FW.Script.GameObject.FindNextScript(go, a) as IKillableObject;
+                        script = FW.Script.GameObject.FindNextScript(go, structNr) as IKillableObject;
                         script.DestroyMe();
                     }
                 }
             }
 
             if (lastLevelAnimationTriggers != null)
-                foreach (var a in lastLevelAnimationTriggers)
+                foreach (var trigger in lastLevelAnimationTriggers)
                 {
-                    a.firstPlay = true;
-                    if (a.particle_explode != null) a.particle_explode.Stop();
-                    a.animIsPlaying = false;
+                    trigger.firstPlay = true;
+                    if (trigger.particle_explode != null) trigger.particle_explode.Stop();
+                    trigger.animIsPlaying = false;
                 }
             for (int j = 0; j < objStruct[2].gos.Length; j++) {
                 if (objStruct[2].gos[j] != null) {
@@ -242,9 +242,9 @@ public class CheckPoint : MonoBehaviour {
                 if (objStruct[2].gos[j] != null) objStruct[2].gos[j].SetActive(false);
 
             }
-            foreach (var a in allMovable) {
-                if (a == null) continue;
-                IngameCollidableObjects ico = a.GetComponent("IngameCollidableObjects") as IngameCollidableObjects;
+            foreach (var movable in allMovable) {
+                if (movable == null) continue;
+                IngameCollidableObjects ico = movable.GetComponent("IngameCollidableObjects") as IngameCollidableObjects;
 
                 if (ico == null) {
                     continue;
@@ -266,8 +266,8 @@ public class CheckPoint : MonoBehaviour {
         }
         else {
             // reconnecte all duplicated old checkpoint with this old objects.
-            for (int a = 1; a < objStruct.Length; a++) {
-                ReconnectSimiliarObjects(a);
+            for (int structNr = 1; structNr < objStruct.Length; structNr++) {
+                ReconnectSimiliarObjects(structNr);
             }
             checkPointSetupReady = false;
         }
@@ -289,10 +289,10 @@ public class CheckPoint : MonoBehaviour {
         foreach (GameObject go in obj) {
             GameObject[] childs = go.GetAllChildGameObjects();
             if (childs != null && childs.Length > 0) {
-                foreach (GameObject golit in childs) {
+                foreach (GameObject child in childs) {
                     allChildsFromResetObjs = FW.Script.Transform.AddTo<GameObject>(allChildsFromResetObjs, null);
-                    allChildsFromResetObjs[allChildsFromResetObjs.Length - 1] = golit;
-                    DebugExtension.DebugWireSphere(golit.transform.position, Color.red, golit.transform.localScale.x, 5);
+                    allChildsFromResetObjs[allChildsFromResetObjs.Length - 1] = child;
+                    DebugExtension.DebugWireSphere(child.transform.position, Color.red, child.transform.localScale.x, 5);
                 }
             }
             else {
@@ -311,8 +311,8 @@ public class CheckPoint : MonoBehaviour {
             SphereCollider sc = GetComponent<SphereCollider>();
 
             Vector3 posTemp = Vector3.zero;
-            foreach (Transform trholl in goosTr) {
-                posTemp += trholl.position;
+            foreach (Transform gooTr in goosTr) {
+                posTemp += gooTr.position;
             }
             posTemp.z = sc.center.z;
             posTemp = transform.TransformPoint(posTemp);
@@ -429,11 +429,11 @@ public class CheckPoint : MonoBehaviour {
                 int i = goosTr.Length;
                 while (i < goosToActivate)
                 {
-                    GameObject goggo = GameObject.Instantiate(gooPrefab) as GameObject;
-                    goggo.hideFlags = HideFlags.HideAndDontSave;
+                    GameObject gooClone = GameObject.Instantiate(gooPrefab) as GameObject;
+                    gooClone.hideFlags = HideFlags.HideAndDontSave;
                     posTemp = Random.insideUnitSphere;
-                    goggo.transform.localPosition = posTemp + this.transform.position;
-                    goggo.name = "G " + (goosTr.Length + 1);
+                    gooClone.transform.localPosition = posTemp + this.transform.position;
+                    gooClone.name = "G " + (goosTr.Length + 1);
                     Transform[] temp = goosTr;
                     goosTr = new Transform[goosTr.Length + 1];
 
@@ -443,7 +443,7 @@ public class CheckPoint : MonoBehaviour {
                         n++;
                     }
 
-                    goosTr[n] = goggo.transform;
+                    goosTr[n] = gooClone.transform;
                     i++;
                 }
             }

@@ -84,11 +84,11 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 		}
 
 		// Shadow flags are cleared here; the second pass combines every kept renderer all the same.
-		foreach (BrividorShadowSettings multiName in brividorShadowSettings) {
-			if(multiName == null)
+		foreach (BrividorShadowSettings shadowSettings in brividorShadowSettings) {
+			if(shadowSettings == null)
 				continue;
-			multiName.cast = false;
-			multiName.recieve = false;
+			shadowSettings.cast = false;
+			shadowSettings.recieve = false;
 		}
 
 
@@ -138,11 +138,11 @@ public class CombineTheseAtRuntimeDelayed : MonoBehaviour {
 
 		}
 
-		foreach (BrividorShadowSettings multiName in brividorShadowSettings) {
-			if(multiName == null)
+		foreach (BrividorShadowSettings shadowSettings in brividorShadowSettings) {
+			if(shadowSettings == null)
 				continue;
-			multiName.cast = true;
-			multiName.recieve = true;
+			shadowSettings.cast = true;
+			shadowSettings.recieve = true;
 		}
 
 		gameObject.SetActive (true);

@@ -300,10 +300,10 @@ public partial class IngameCamera : MonoBehaviour
             if (ScriptPlayer.Controls.allGooControls[i] == null || ScriptPlayer.Controls.allGooControls[i].state == GooControls.GooState.dead || !ScriptPlayer.Controls.allGooControls[i].gameObject.activeInHierarchy)
                 continue;
 
-            int aSIGG = ScriptPlayer.Controls.allGooControls[i].arrayIndex;
-            float dist = calcPos.y - (ScriptPlayer.system.GooSize[aSIGG] == 1 || everyPosInGooDistSet == 1 ? ScriptPlayer.Controls.allGooControls[i].transform : ScriptPlayer.Controls.allGooControls[i].transform.parent).position.y;
+            int gooArrayIndex = ScriptPlayer.Controls.allGooControls[i].arrayIndex;
+            float dist = calcPos.y - (ScriptPlayer.system.GooSize[gooArrayIndex] == 1 || everyPosInGooDistSet == 1 ? ScriptPlayer.Controls.allGooControls[i].transform : ScriptPlayer.Controls.allGooControls[i].transform.parent).position.y;
 
-            if (aSIGG == 0)
+            if (gooArrayIndex == 0)
                 dist *= 1.1f;
 
             if (heightChangeOverTimeTrigger)

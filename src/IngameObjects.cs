@@ -421,12 +421,12 @@ public partial class IngameObjects : MonoBehaviour
 		
 		// The coordinates are truncated toward zero, so a position of 3.9 is written as 3 and -3.9
 		// as -3.
-		int i = ((int) tr.position.x);
-		int j = ((int) tr.position.y);
+		int x = (int) tr.position.x;
+		int y = (int) tr.position.y;
 		
-		int k = ((int) tr.position.z);
-		s += " X=" + i + " Z=" + k;
-		s += " Y=" + j +" collectionType='" + collectionType +"'";
+		int z = (int) tr.position.z;
+		s += " X=" + x + " Z=" + z;
+		s += " Y=" + y +" collectionType='" + collectionType +"'";
 	}
 	
 	public void ResetGrass()

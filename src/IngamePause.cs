@@ -160,11 +160,11 @@ public class IngamePause : MonoBehaviour
 			// Only the leading digits of the stored level string are kept, and reading stops at
 			// the first non-digit. Example: "12b" becomes "12"; a string with no leading digit
 			// leaves number null.
-			foreach (char i in udid)
+			foreach (char c in udid)
 			{
-				if (i >= 48 && i <= 57)
+				if (c >= '0' && c <= '9')
 				{
-					number += i;
+					number += c;
 				}
 				else
 				{

@@ -123,9 +123,9 @@ public void Init(SystemInit sys) {
 		{
 			
 			if(checkPoint.scriptDim.reindeers != null)
-				foreach(GameObject ix in checkPoint.scriptDim.reindeers)
+				foreach(GameObject reindeer in checkPoint.scriptDim.reindeers)
 				{
-					Destroy(ix);
+					Destroy(reindeer);
 				}
 			AddPoints(checkPoint.gooCount);
 		}
@@ -231,15 +231,15 @@ IEnumerator GooCreation()
 			// down to black over another 5.
 			Material mat = GameObject.Find("UIAnchor-BottomCenter/Floor/Plantanker").renderer.material;
 			Color startColor = mat.GetColor("_EmisColor");
-			for(float jx2 = 0; jx2 < 5; jx2 += Time.deltaTime)
+			for(float elapsed = 0; elapsed < 5; elapsed += Time.deltaTime)
 			{
-				mat.SetColor("_EmisColor",Color.Lerp(startColor, Color.red,jx2 / 5.0f));
+				mat.SetColor("_EmisColor",Color.Lerp(startColor, Color.red,elapsed / 5.0f));
 				yield return new WaitForEndOfFrame();
 			}
 			float value = 0;
-			for(float jx2 = 0; jx2 < 5; jx2 += Time.deltaTime)
+			for(float elapsed = 0; elapsed < 5; elapsed += Time.deltaTime)
 			{
-				value = 1 - jx2 / 5.0f;
+				value = 1 - elapsed / 5.0f;
 				mat.SetColor("_EmisColor",new Color(value,0,0));
 				yield return new WaitForEndOfFrame();
 			}
@@ -252,9 +252,9 @@ IEnumerator GooCreation()
 	    if (gooCount == 0)
 			gooCount = 1;
 		GameObject go = (GameObject)Instantiate(gooPrefab,256 * new Vector3(0,0,0),Quaternion.identity);
-		Transform motivationParticleTr = go.transform;
+		Transform gooTr = go.transform;
 	
-		motivationParticleTr.localScale = new Vector3(GooScreenSize.x *.5f,GooScreenSize.y * .5f,1);
+		gooTr.localScale = new Vector3(GooScreenSize.x *.5f,GooScreenSize.y * .5f,1);
 		Transform src =  Globals.globals.cgo.cam.transform;
 
 		float plussY = 1 * GetSizeForY(src,0);
@@ -272,9 +272,9 @@ IEnumerator GooCreation()
 
 		pos += (( src.rotation * Vector3.forward ) * GooScreenSize.x * 0.3f);
 
-		Vector3 posF = motivationParticleTr.position;
+		Vector3 posF = gooTr.position;
 			
-				motivationParticleTr.localPosition = new Vector3(posF.x + pos.x, posF.y + pos.y, posF.z + pos.z);
+				gooTr.localPosition = new Vector3(posF.x + pos.x, posF.y + pos.y, posF.z + pos.z);
 		go.name = "Goolumbus";
 		go.GetComponent<IngameSchwarm>().Init(system);
 		go.GetComponent<IngameSchwarm>().StartCoroutine("LightsStart");
@@ -314,15 +314,15 @@ IEnumerator GooCreation()
 	}
 	
 	public void ScriptGameOver() {
-		GameObject ggp = GameObject.Find("GameOverPrefab");
+		GameObject gameOver = GameObject.Find("GameOverPrefab");
 		// Reuses an existing game-over object by name; the rename below keeps later Find calls
 		// able to locate it.
-		if(ggp == null)
-		ggp = (GameObject)Instantiate(gameOverPrefab,
+		if(gameOver == null)
+		gameOver = (GameObject)Instantiate(gameOverPrefab,
 		 gameOverPrefab.transform.position, gameOverPrefab.transform.rotation);
 
-		ggp.name = gameOverPrefab.name;
-		ggp.transform.localScale = new Vector3(GooScreenSize.x, GooScreenSize.y, GooScreenSize.y);
+		gameOver.name = gameOverPrefab.name;
+		gameOver.transform.localScale = new Vector3(GooScreenSize.x, GooScreenSize.y, GooScreenSize.y);
 			
 		// Destroying the no-goo-died mission on game over stops it from being judged after the run
 		// has ended.

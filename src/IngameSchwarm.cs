@@ -583,16 +583,16 @@ public enum StateOfCollectPlant
 							
 								#region debug23
 							int uv02_id;
-							int uv02_idDown = vertexUvs.Length - 1;
-							int uv02_idUp = 0;
+							int uv02_idMax = vertexUvs.Length - 1;
+							int uv02_idMin = 0;
 
-								uv02_id = Mathf.Max(Mathf.Min(Mathf.RoundToInt(Vector2.Angle(startPoint, new Vector3(0,0,1))), uv02_idDown),uv02_idUp);
+								uv02_id = Mathf.Max(Mathf.Min(Mathf.RoundToInt(Vector2.Angle(startPoint, new Vector3(0,0,1))), uv02_idMax),uv02_idMin);
 								uv02_id = (startPoint.x > 0? vertexUvs.Length - 1 : 0) + (vertexUvs.Length / 2 * (startPoint.x > 0? -1 : 1)) + (uv02_id * (Mathf.RoundToInt((vertexUvs.Length / 2) / 90f)) * (startPoint.x > 0? -1 : 1));
 
 
 								// Clamped to the array's bounds.
-								if(uv02_id < uv02_idUp) uv02_id = uv02_idUp;
-								if(uv02_id > uv02_idDown) uv02_id = uv02_idDown;
+								if(uv02_id < uv02_idMin) uv02_id = uv02_idMin;
+								if(uv02_id > uv02_idMax) uv02_id = uv02_idMax;
 
 							Vector2 uv02 = vertexUvs[uv02_id];
 								DebugMat.debug.lineRendererWall.SetPosition(1,mainGooTr.position + rayHit.point );
@@ -879,20 +879,20 @@ void OnCollisionStay(Collision collisionInfo) {
 				else
 				{
 										
-					int a = 1;
+					int rigidbodyFactor = 1;
 					if(collisionInfo.transform.GetComponent<Rigidbody>() == null)
 					{
-						a = 0;
+						rigidbodyFactor = 0;
 					}
-					if(a >= 1)
+					if(rigidbodyFactor >= 1)
 					{	
 
 
 						transformVelocity += collisionInfo.transform.GetComponent<Rigidbody>().velocity;
 						
 					}
-					// A non-rigidbody object gets a=0, so this shift is zero for it.
-					collisionInfo.transform.position += -collisionInfo.contacts[0].normal * Time.deltaTime * transformVelocity.magnitude * a;
+					// A non-rigidbody object gets a rigidbodyFactor of 0, so this shift is zero for it.
+					collisionInfo.transform.position += -collisionInfo.contacts[0].normal * Time.deltaTime * transformVelocity.magnitude * rigidbodyFactor;
 				
 				
 					newVelocity = transformVelocity;

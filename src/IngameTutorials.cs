@@ -183,9 +183,9 @@ public class IngameTutorials : MonoBehaviour
 			title.GetComponent<Renderer>().enabled	=	true;
 			
 			
-			GameObject	sc	=	Camera.main.transform.FindInChilds("IngameTutorial").gameObject;
-			sc.GetComponent<Renderer>().material	=	mat;
-			sc.GetComponent<Renderer>().enabled	=	true;
+			GameObject	tutorialBackground	=	Camera.main.transform.FindInChilds("IngameTutorial").gameObject;
+			tutorialBackground.GetComponent<Renderer>().material	=	mat;
+			tutorialBackground.GetComponent<Renderer>().enabled	=	true;
 			
 			slideUI.transform.FindInChilds("TouchToContinue").GetComponent<Renderer>().material	=	touchToContinueMat;
 			slideUI.transform.FindInChilds("TouchToContinue").GetComponent<Renderer>().enabled	=	true;
@@ -204,7 +204,7 @@ public class IngameTutorials : MonoBehaviour
 			
 			yield return	new WaitForEndOfFrame();
 			
-			sc.GetComponent<Renderer>().enabled		=	false;
+			tutorialBackground.GetComponent<Renderer>().enabled		=	false;
 			title.GetComponent<Renderer>().enabled	=	false;
 			slideUI.transform.FindInChilds("IngameTutorial").GetComponent<Renderer>().enabled	=	false;
 			slideUI.transform.FindInChilds("TouchToContinue").GetComponent<Renderer>().enabled	=	false;

@@ -80,8 +80,8 @@ public class SpikePlant_Animated : MonoBehaviour {
 
 			if(audioSettings != null) {
 				GameObject go = GameObject.FindGameObjectWithTag("System");
-				SystemInit script = go.GetComponent<SystemInit>();
-				script.soundScript.PlaySoundAtPos(attackSound, transform.position, audioSettings);
+				SystemInit system = go.GetComponent<SystemInit>();
+				system.soundScript.PlaySoundAtPos(attackSound, transform.position, audioSettings);
 			}
 
 			camShake.isActive = true;

@@ -383,14 +383,14 @@ namespace UnityEngine
 			{
 				if (c.done || c.yieldTick >= tick) continue;
 				object w = c.wait;
-				bool go;
-				if (w is Coroutine other) go = other.done;
-				else if (w is AsyncOperation op) go = op.isDone;
-				else if (phase == typeof(WaitForFixedUpdate)) go = w is WaitForFixedUpdate;
-				else if (phase == typeof(WaitForEndOfFrame)) go = w is WaitForEndOfFrame;
-				else if (w is WaitForSeconds) go = Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame;
-				else go = !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame) && Time.frameCount > c.yieldFrame;
-				if (go) Advance(c);
+				bool due;
+				if (w is Coroutine other) due = other.done;
+				else if (w is AsyncOperation op) due = op.isDone;
+				else if (phase == typeof(WaitForFixedUpdate)) due = w is WaitForFixedUpdate;
+				else if (phase == typeof(WaitForEndOfFrame)) due = w is WaitForEndOfFrame;
+				else if (w is WaitForSeconds) due = Time.time >= c.resumeAt && Time.frameCount > c.yieldFrame;
+				else due = !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame) && Time.frameCount > c.yieldFrame;
+				if (due) Advance(c);
 			}
 		}
 

@@ -146,7 +146,7 @@ public class IngameTests : EngineTest
 		ui.MissionGotSolved("12");
 		ui.MissionPartialSolved("21", 30);
 		ui.MissionGotSolved("99");
-		IAchievementsLoaded got = new IAchievementsLoaded();
+		AchievementsLoaded got = new AchievementsLoaded();
 		Social.LoadAchievements(got.Take);
 		Assert.Equal(2, got.all.Length);
 		Assert.Contains(got.all, a => a.id == "12" && a.percentCompleted == 100);
@@ -168,7 +168,7 @@ public class IngameTests : EngineTest
 		Assert.True(Vector3.Distance(reached, ui.touchPoint.localPosition) < 0.2f);
 	}
 
-	class IAchievementsLoaded
+	class AchievementsLoaded
 	{
 		public UnityEngine.SocialPlatforms.IAchievement[] all;
 		public void Take(UnityEngine.SocialPlatforms.IAchievement[] a) { all = a; }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using O = UnityEngine.Object;
+using Object = UnityEngine.Object;
 using CT = IngameObjects.CollectionType;
 
 public class LevelObjectsTests : EngineTest
@@ -81,7 +81,7 @@ public class LevelObjectsTests : EngineTest
 		Col<SphereCollider>(gel);
 	}
 
-	static int Count<T>() where T : O { return O.FindObjectsOfType<T>().Length; }
+	static int Count<T>() where T : Object { return Object.FindObjectsOfType<T>().Length; }
 
 	[Fact]
 	public void GooEatsGrassAndLumbersThePlantForEnergy()
@@ -224,7 +224,7 @@ public class LevelObjectsTests : EngineTest
 	public void SpikePlantKillsAFastGooAttacksAndItsRelaxSoundFadesAway()
 	{
 		Level();
-		SpikePlant_Animated sp = O.FindObjectOfType<SpikePlant_Animated>();
+		SpikePlant_Animated sp = Object.FindObjectOfType<SpikePlant_Animated>();
 		GameObject slow = Goo(1), fast = Goo(0);
 		Animation a = sp.GetComponentInChildren<Animation>();
 		Into(slow, sp, 5);
@@ -398,11 +398,11 @@ public class LevelObjectsTests : EngineTest
 		for (int i = 0; i < 45; i++)
 		{
 			Engine.Step(1f / 60);
-			foreach (AudioSource a in O.FindObjectsOfType<AudioSource>()) if (a.name == "One shot audio") warnings.Add(a);
+			foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>()) if (a.name == "One shot audio") warnings.Add(a);
 		}
 		Assert.Single(warnings);	// it warns once
 		Engine.Run(45);
-		RockBehaviour[] pieces = O.FindObjectsOfType<RockBehaviour>();
+		RockBehaviour[] pieces = Object.FindObjectsOfType<RockBehaviour>();
 		Assert.Single(pieces);
 		Assert.Equal(5, pieces[0].rigidbody.mass);
 		Assert.Same(platform.GetComponent<MeshCollider>().sharedMesh, pieces[0].GetComponent<MeshFilter>().sharedMesh);

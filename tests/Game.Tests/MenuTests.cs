@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using MS = LevelMenuMissions.MissionStatus;
-using A = System.Array;
+using Array = System.Array;
 
 public class MenuTests : EngineTest
 {
@@ -63,7 +63,7 @@ public class MenuTests : EngineTest
 		L(1).FirstLevel();
 		Engine.Run(130);
 		Assert.Same(L(2).levelAvailableTexture, L(2).icon.sharedMaterial.mainTexture);
-		Assert.Equal(new[] { 10, 12, 14 }, A.ConvertAll(Missions(L(2)), m => m.unlockLevelNrFromLevelButton));
+		Assert.Equal(new[] { 10, 12, 14 }, Array.ConvertAll(Missions(L(2)), m => m.unlockLevelNrFromLevelButton));
 		Assert.Equal(Scenes.Level, LevelButton.levelNrPlaying);
 		Assert.Equal(Vector2.zero, L(2).dependingWay[0].material.mainTextureOffset);
 		Assert.Equal("Meadow", Find<TextMesh>("LevelMap/Level1/Fog/FogText").text);
@@ -86,13 +86,13 @@ public class MenuTests : EngineTest
 		Menu();
 		LevelButton lb = L(1);
 		Engine.Run(70);
-		Assert.Equal(new[] { "MissionSolved(Clone)", "MissionAvailable(Clone)", "MissionFresh(Clone)" }, A.ConvertAll(Get<Transform[]>(lb, "missionIcons"), t => t.name));
+		Assert.Equal(new[] { "MissionSolved(Clone)", "MissionAvailable(Clone)", "MissionFresh(Clone)" }, Array.ConvertAll(Get<Transform[]>(lb, "missionIcons"), t => t.name));
 		Assert.Equal(3, Get<Transform[]>(L(2), "missionIcons").Length);
 		Assert.Equal((int)MS.solved, EncryptedPlayerPrefs.GetInt("11"));
 		Assert.True(lb.missionSolvedEndParticle.isPlaying);
 		Missions(lb)[0].udid = "14";
 		lb.InitMissionPlayerPrefs();
-		Assert.Equal(new[] { "12", "13", "11" }, A.ConvertAll(Missions(lb), m => m.udid));
+		Assert.Equal(new[] { "12", "13", "11" }, Array.ConvertAll(Missions(lb), m => m.udid));
 		LevelMenuMissions one = Missions(lb)[0];
 		one.udid = "9";
 		typeof(LevelButton).GetField("missions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lb, new[] { one });
@@ -119,7 +119,7 @@ public class MenuTests : EngineTest
 		Assert.False(EncryptedPlayerPrefs.GetBool("levelState_12"));
 		Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", MD5Core.GetHashString(""));
 		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Core.GetHashString("abc"));
-		Assert.Equal("57edf4a22be3c955ac49da2e2107b67a", MD5Core.GetHashString(string.Concat(A.ConvertAll(new int[8], i => "1234567890"))));
+		Assert.Equal("57edf4a22be3c955ac49da2e2107b67a", MD5Core.GetHashString(string.Concat(Array.ConvertAll(new int[8], i => "1234567890"))));
 	}
 
 	[Fact]
