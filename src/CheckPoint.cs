@@ -411,8 +411,7 @@ public class CheckPoint : MonoBehaviour {
             seedPadColor2 = seedPadMat.GetColor("_EmitColor");
         }
         if (goosTr != null && goosTr.Length > 0) {
-            Transform[] tempGooTr = goosTr;
-            foreach (Transform goTr in tempGooTr) {
+            foreach (Transform goTr in goosTr) {
                 if (UnityEditor.AssetDatabase.GetAssetPath(goTr) != null && UnityEditor.AssetDatabase.GetAssetPath(goTr).Length > 0) {
                     for (int i = 0; i < goosTr.Length; i++) {
                         if (goosToActivate == 0) break;

@@ -176,8 +176,7 @@ public class EmptyLoadingScene : MonoBehaviour {
 			MeshFilter mFilter = fadeToBlackObj.AddComponent<MeshFilter>();
 			MeshRenderer mRenderer = fadeToBlackObj.AddComponent<MeshRenderer>();
 
-			float alpha = fadeTo;
-			mat.SetFloat("_Alpha", alpha);			
+			mat.SetFloat("_Alpha", fadeTo);			
 			mat.SetColor("_Color", Color.black);
 			mat.SetColor("_OutlineColor", Color.black);
 			mat.SetFloat("_Cutoff", 0);

@@ -175,8 +175,6 @@ public partial class IngameCamera : MonoBehaviour
     void CalcGooCenter(bool recalcGoos, IngameControls.GOOTYPE gt = IngameControls.GOOTYPE.CONTROLABLE)
     {
         Transform tr;
-        Vector3 previousPos = Vector3.zero;
-        Vector3 previousRota = Vector3.zero;
 
         Vector3 center = new Vector3(0, 0, 0);
         Transform[] goos;
@@ -209,8 +207,6 @@ public partial class IngameCamera : MonoBehaviour
             {
                 tr = goos[i];
                 center += tr.position;
-                previousPos += tr.position;
-                previousRota += tr.position;
                 count++;
             }
         }
@@ -274,8 +270,6 @@ public partial class IngameCamera : MonoBehaviour
 
     void SetNewHeightHelper(Vector3 calcPos)
     {
-        float previousY = previousCorrectedHeight;
-
         // If any goo size above 1 exists, the loop steps by 4 and jumps to index 4k, where k is
         // the first such size.
         int everyPosInGooDistSet = 1;

@@ -425,9 +425,8 @@ public void Init(SystemInit sys) {
 	col.a = 0.7f;
 	
 	#region addedTransforms
-	GameObject visibleGooModel = gameObject;
-	visibleGooModel.transform.GetComponent<MeshRenderer>().sharedMaterial.shader = system.gooShader;
-	visibleGooModel.GetComponent<MeshRenderer>().material.color = col;
+	GetComponent<MeshRenderer>().sharedMaterial.shader = system.gooShader;
+	GetComponent<MeshRenderer>().material.color = col;
 	#endregion
 	#region IngameGooParticle-Systems
 	GameObject go = new GameObject("Collider",typeof(BoxCollider),typeof(MeshRenderer));

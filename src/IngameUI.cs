@@ -299,8 +299,7 @@ public partial class IngameUI : MonoBehaviour
 		Vector3	newLevelTitle		=	srss[index].ingameLevelPos;
 		Vector3	startLevelTitle		=	srss[index].ingameLevelPos;
 		startLevelTitle.y			+=	4;
-		IEnumerator	ieMoveLevelTitle	=	MoveFadeLoop(levelTitle, startLevelTitle, newLevelTitle, dur);
-		StartCoroutine(ieMoveLevelTitle);
+		StartCoroutine(MoveFadeLoop(levelTitle, startLevelTitle, newLevelTitle, dur));
 		
 		Vector3	newBot		=	srss[index].ingameBottomOriPos;
 		Vector3	startBot	=	srss[index].ingameBottomOriPos;

@@ -194,8 +194,6 @@ public partial class Inlay : MonoBehaviour
 
     void Update()
     {
-        Camera c = Camera.main;
-
         // move up faster according to screensize
 
         currentEnergyPercent = Mathf.MoveTowards(currentEnergyPercent, 0.01f, Time.smoothDeltaTime * 0.1f);

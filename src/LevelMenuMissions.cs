@@ -41,9 +41,7 @@ public	class LevelMenuMissions : MonoBehaviour
 		// The unlock level is shifted by 8, so level 12 gives the prefix "4" in front of the udid.
 		unlockLevelPrefixAffix	=	(unlockLevelNrFromLevelButton - 8) + udid;
 		
-		var	st				= (MissionStatus)EncryptedPlayerPrefs.GetInt("" + udid);
-		
-		status			=	st;
+		status			=	(MissionStatus)EncryptedPlayerPrefs.GetInt("" + udid);
 	}
 	
 	public	void PlayLevel()

@@ -39,14 +39,11 @@ public class SpikePlant : MonoBehaviour {
 		// The search stops at the first entry that is this transform, which
 		// GetComponentsInChildren returns first, so activeSpikes becomes 1.
 		spikes = GetComponentsInChildren<Transform> ();
-		int curInt = 0;
 		foreach (Transform curTr in spikes) {
 			if(curTr == transform) {
 				activeSpikes ++;
 				break;
 			}
-
-			curInt ++;
 		}
 
 		if (activeSpikes > 0) {
@@ -77,8 +74,7 @@ public class SpikePlant : MonoBehaviour {
 			}
 
 			int i = 0;
-			int maxSpikes = activeSpikes;
-			while (i < maxSpikes) {
+			while (i < activeSpikes) {
 				StartCoroutine("FireSpike", spikes[i]);
 
 				i ++;

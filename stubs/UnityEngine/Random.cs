@@ -28,8 +28,7 @@ namespace UnityEngine
 		// min..max, both ends included.
 		public static float Range(float min, float max)
 		{
-			float t = value;
-			return min + (max - min) * t;
+			return min + (max - min) * value;
 		}
 
 		// min included, max excluded. If max is below min, the result lies in (max, min].
