@@ -153,7 +153,7 @@ public class AnimatedGoo : MonoBehaviour {
     void CalcFramerateOnce() {
         // Ratio of physics step to the 30 fps recording: with fixedDeltaTime 0.02 this is 30/50 =
         // 0.6.
-        standardFramerateMultiplier = 30f/(1f/Time.fixedDeltaTime);
+        standardFramerateMultiplier = recordedFrameRate/(1f/Time.fixedDeltaTime);
     }
 
     void StartPlaying(bool fromFirstClip)

@@ -134,7 +134,7 @@ public partial class IngameObjects : MonoBehaviour
 	public float startMass = 10;
 	public float endMass = 50;
 	private float startDrag = 50f;
-	private float endDrag = 0001f;
+	private float endDrag = 1f;
 	
 	public float movingOffset = 30;
 	

@@ -175,7 +175,7 @@ public partial class IngameUI : MonoBehaviour
 	public void StartAllOver(int gooCount)
 	{
 		gooCountTm.text						=	gooCount.ToString();
-		system.backGraphs.iconMat.color		=	new Color(1, 1, 0, 1);
+		system.backGraphs.iconMat.color		=	normalColor;
 	}
 	
 	public void ShowTouchControlOverlay(Vector3 posToShow)
