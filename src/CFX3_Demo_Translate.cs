@@ -4,12 +4,11 @@ public class CFX3_Demo_Translate : MonoBehaviour
 {
 	public float speed;
 	public bool gravity;
+	private Vector3 velocity;
 
 	/// <summary>
 	/// Start runs once, before the first Update, after the object becomes active.
 	/// </summary>
-	private Vector3 velocity;
-
 	private void Start()
 	{
 		velocity = transform.forward * speed;

@@ -185,8 +185,7 @@ public class IngameControls : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Left plain: its only caller, IngameSchwarm.VertexPainting, is called by nothing, and nothing
-	/// tells which colour it applies.
+	/// Does nothing; its only caller is IngameSchwarm.VertexPainting, which nothing calls.
 	/// </summary>
 	public void ApplyVertexUvsColor(int vertexNr)
 	{

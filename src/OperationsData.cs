@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The gameplay settings of the swarm, grouped by what they tune; SystemInit holds the level's set
-/// (gamePlayOperationsData) and the goos read it. Plain values that play well by default.
+/// (gamePlayOperationsData) and the goos read it.
 /// </summary>
 [System.Serializable]
 public class OperationsData

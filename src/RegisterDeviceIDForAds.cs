@@ -1,5 +1,5 @@
 /// <summary>
-/// Only its count of checkpoint trigger types is used: the length of a checkpoint's reset flags.
+/// The count of checkpoint trigger types: the length of a checkpoint's reset flags.
 /// </summary>
 public static class RegisterDeviceIDForAds
 {

@@ -166,43 +166,42 @@ namespace Mivolia.VPaint
                     if (meshCollider == null)
                         continue;
 
-                    { // The rays do not depend on the targets, so they are cast once per object
-                        // Samples run from -|distance| up to distance in thirds. For example,
-                        // distance 3 gives -3, -2, -1, 0, 1, 2. A distance of zero or below gives
-                        // no samples.
-                        for (float currRange = -1 * Mathf.Abs(distance); currRange < distance; currRange += distance / 3f)
+                    // The rays do not depend on the targets, so they are cast once per object.
+                    // Samples run from -|distance| up to distance in thirds. For example,
+                    // distance 3 gives -3, -2, -1, 0, 1, 2. A distance of zero or below gives
+                    // no samples.
+                    for (float currRange = -1 * Mathf.Abs(distance); currRange < distance; currRange += distance / 3f)
+                    {
+                        Vector3 spcOffset;
+                        if (offset != null)
                         {
-                            Vector3 spcOffset;
-                            if (offset != null)
-                            {
-                                // The offset is un-rotated, then pushed through the local-to-world
-                                // matrix. Vector3 converts to Vector4 with w 0, so translation is
-                                // not added.
-                                spcOffset = surfaceObj.transform.localToWorldMatrix * (Quaternion.Inverse(surfaceObj.transform.localToWorldMatrix.rotation) * offset.Value);
-                            }
-                            else
-                            {
-                                spcOffset = Vector3.zero;
-                            }
+                            // The offset is un-rotated, then pushed through the local-to-world
+                            // matrix. Vector3 converts to Vector4 with w 0, so translation is
+                            // not added.
+                            spcOffset = surfaceObj.transform.localToWorldMatrix * (Quaternion.Inverse(surfaceObj.transform.localToWorldMatrix.rotation) * offset.Value);
+                        }
+                        else
+                        {
+                            spcOffset = Vector3.zero;
+                        }
 
-                            // Abs makes negative samples mirror positive ones. The samples start from
-                            // the object's position.
-                            Vector3 spcRange = surfaceObj.transform.localToWorldMatrix.MultiplyPoint3x4(direction.normalized * Mathf.Abs(currRange));
-                            Vector3 spcDir = surfaceObj.transform.localToWorldMatrix * direction.normalized * distance;
+                        // Abs makes negative samples mirror positive ones. The samples start from
+                        // the object's position.
+                        Vector3 spcRange = surfaceObj.transform.localToWorldMatrix.MultiplyPoint3x4(direction.normalized * Mathf.Abs(currRange));
+                        Vector3 spcDir = surfaceObj.transform.localToWorldMatrix * direction.normalized * distance;
 
-                            // Casts back against the scaled direction, toward the surface.
-                            Ray ray = new Ray(spcRange + spcOffset, -spcDir);
+                        // Casts back against the scaled direction, toward the surface.
+                        Ray ray = new Ray(spcRange + spcOffset, -spcDir);
 
-                            if (meshCollider.Raycast(ray, out hitInfo, Mathf.Infinity))
-                            {
-                                collisionPoints.Add(hitInfo);
-                            }
+                        if (meshCollider.Raycast(ray, out hitInfo, Mathf.Infinity))
+                        {
+                            collisionPoints.Add(hitInfo);
+                        }
 
-                            // With bounds, a second ray is cast shifted by the offset, if one is given.
-                            if (bounds != null && offset != null && meshCollider.Raycast(new Ray(ray.origin + offset.Value, ray.direction.normalized), out hitInfo, Mathf.Infinity))
-                            {
-                                collisionPoints.Add(hitInfo);
-                            }
+                        // With bounds, a second ray is cast shifted by the offset, if one is given.
+                        if (bounds != null && offset != null && meshCollider.Raycast(new Ray(ray.origin + offset.Value, ray.direction.normalized), out hitInfo, Mathf.Infinity))
+                        {
+                            collisionPoints.Add(hitInfo);
                         }
                     }
                 }
