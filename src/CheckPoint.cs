@@ -250,7 +250,7 @@ public class CheckPoint : MonoBehaviour {
                     continue;
                 }
                 for (int i = 0; i < ico.isInLevelCollider.Length; i++) {
-                    if (ico.isInLevelCollider[i] == this.transform.gameObject) {
+                    if (ico.isInLevelCollider[i] == gameObject) {
                         ico.isInLevelCollider[i] = null;
                     }
                 }

@@ -96,7 +96,7 @@ public class EatenDebris : MonoBehaviour {
             else fallDistTillDestroy = speed01 * fallDistAtFullSpeed;
             // Piece i is spread (i + 1)/debrisCount along the fall, e.g. 10 pieces over 3 give
             // steps of 0.3.
-            debrisToCreate[i].transform.localPosition = new Vector3(0, 0, (i + 1) * (fallDistTillDestroy / debrisCount)) + new Vector3(Random.value * radiusToFall, Random.value * radiusToFall);
+            debrisToCreate[i].localPosition = new Vector3(0, 0, (i + 1) * (fallDistTillDestroy / debrisCount)) + new Vector3(Random.value * radiusToFall, Random.value * radiusToFall);
             int randomPref = randPref[i];
             // The pieces have no parent, so the spread offset set above is moved to this position.
             debrisToCreate[i].position += tr.position;

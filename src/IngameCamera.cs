@@ -546,7 +546,6 @@ public partial class IngameCamera : MonoBehaviour
         shakeQuantity = quantity;
         slowEndingTimer = 0f;
         slowEndingMultiplier = slowEnding;
-        shake = true;
 
         shakeTimer = -0.5f;
 

@@ -508,8 +508,8 @@ public partial class IngameObjects : MonoBehaviour
 			// Dropping y keeps the push horizontal, and the same vector drives both the force and
 			// the torque.
 			worldPos.y = 0;
-			(gameObject.rigidbody).AddForceAtPosition(worldPos * basicPushForce, tr.position, ForceMode.Force);
-			(gameObject.rigidbody).AddTorque(worldPos * basicRotateForce, ForceMode.Force);
+			gameObject.rigidbody.AddForceAtPosition(worldPos * basicPushForce, tr.position, ForceMode.Force);
+			gameObject.rigidbody.AddTorque(worldPos * basicRotateForce, ForceMode.Force);
 			// The flag lets repeated pushes add force every frame while starting only one DoMoving
 			// coroutine.
 			if (currentlyPushing == false){				
@@ -531,8 +531,8 @@ public partial class IngameObjects : MonoBehaviour
 		system.currentGooAmount -= goosNeededToMove;
 		system.IngameHUD.UpdateHUD();
 		
-		(gameObject.rigidbody).mass = endMass;
-		(gameObject.rigidbody).drag = startDrag;
+		gameObject.rigidbody.mass = endMass;
+		gameObject.rigidbody.drag = startDrag;
 		
 		
 		

@@ -145,8 +145,6 @@ GC.Setup();
 		// The emission flag only stops new particles; SetParticles with a count of 0 also clears
 		// the ones already alive.
 		GameObject.Find("UIAnchor-BottomCenter/Floor/Plantanker").particleSystem.SetParticles(new ParticleSystem.Particle[]{new ParticleSystem.Particle()},0);
-
-		GameObject.Find("UIAnchor-BottomCenter/Floor/Plantanker").particleSystem.SetParticles(new ParticleSystem.Particle[]{new ParticleSystem.Particle()},0); 
 		energypool.SetActive(false);
 	}
 
@@ -391,7 +389,6 @@ if(GameObject.Find("DeathVisualiation") == null)
 	}
 	GameObject deathShitGo = GameObject.Find("DeathVisualiation");
 	deathShitGo.renderer.enabled = false;
-	deathShitGo.renderer.castShadows = false;
 	deathShitGo.renderer.castShadows = false;
 	
 	mpb = new MaterialPropertyBlock();

@@ -192,7 +192,7 @@ public class Sound : MonoBehaviour {
 				}
 								
 				// destroy particle here
-				Destroy (go.gameObject);
+				Destroy (go);
 			}
 		}
 	}
@@ -263,7 +263,7 @@ public class Sound : MonoBehaviour {
 		go.audio.Play ();
 		
 		// The temporary object lives for the clip length; a null clip would fail here.
-		Destroy (go.gameObject, go.audio.clip.length);
+		Destroy (go, go.audio.clip.length);
 	}
 
 	public void PlaySoundAtPosReverse (AudioClip sound, Vector3 pos, BrividorAudioSettings settings) {
@@ -355,6 +355,6 @@ public class Sound : MonoBehaviour {
 			vol -= volSteps*0.5f;
 		}
 		
-		Destroy (go.gameObject);
+		Destroy (go);
 	}
 }

@@ -150,7 +150,7 @@ public class TriggerForSeedAnimation : MonoBehaviour {
                 continue;
 
 			if (animationScripts [k] == null) { continue; }
-			AnimationState ast = (animationScripts[k].animationDetails);
+			AnimationState ast = animationScripts[k].animationDetails;
 
 			if (ast != null)
             	ast.normalizedTime = 0;

@@ -171,7 +171,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
 			{
 				GameObject go = (GameObject)Instantiate(visualizeWillBreakDown[i].gameObject, gameObject.transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 				
-				go.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+				go.transform.position = gameObject.transform.position;
 			}
 		}
 
@@ -194,7 +194,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
             {
                 GameObject go = (GameObject)Instantiate(visualizeDuringBreakingDown[i].gameObject, gameObject.transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 
-                go.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+                go.transform.position = gameObject.transform.position;
             }
 
             int particleSpawnNr = visualizeDuringBreakingDown.Length;
@@ -273,7 +273,7 @@ public class TriggerObjFallWithParent : MonoBehaviour
                 c = shouldTriggerNextObj[i].GetChild(0).GetComponent("TriggerObjFallWithParent");
                 if (c != null)
                 {
-                    ((TriggerObjFallWithParent)c).OnTriggerEnter((shouldTriggerNextObj[i].gameObject.AddComponent<SphereCollider>()));
+                    ((TriggerObjFallWithParent)c).OnTriggerEnter(shouldTriggerNextObj[i].gameObject.AddComponent<SphereCollider>());
                     Destroy(shouldTriggerNextObj[i].gameObject.collider);
                 }
                 else

@@ -59,7 +59,7 @@ public class TriggerPlattformBreak : MonoBehaviour
             StartCoroutine(ActivatePhysics(secondsUntilItBreak, col.transform.childCount));
 
             if (go)
-                go.gameObject.AddComponent<ScaleObjectBySpecificWayAtField>().SpawnAtGao(plattformToBreak, Vector3.one * 2f, secondsUntilItBreak);
+                go.AddComponent<ScaleObjectBySpecificWayAtField>().SpawnAtGao(plattformToBreak, Vector3.one * 2f, secondsUntilItBreak);
 
             IngameMenu.showInlays = false;
         }
